@@ -1,0 +1,317 @@
+using System.Windows.Forms;
+using System.Xml;
+using System.IO;
+
+namespace XMLRW
+{
+    public class xml_AddDel
+    {
+
+        /// <summary>
+        /// Appends a new scene with id sId and position ImgPos to the last child of the root,
+        /// normally PVImageData. Every value is filled with a default so that reads by child index
+        /// always find a node. Duplicate ids are not checked.
+        /// </summary>
+        public bool xml_Add_Data(string SFileName, string sId, string ImgPos)
+        {
+            bool b = false;
+            // Default view limits: pan -180 to 180, tilt -90 to 90, and field of view 20 to 160
+            // starting at 80.
+            string pLimit = "180";
+            string nLimit = "-180";
+            string iPan = "0";
+            string pLimitT = "90";
+            string nLimitT = "-90";
+            string iTilt = "0";
+            string maxFov = "160";
+            string minFov = "20";
+            string iFov = "80";
+            string BP_Height = "0";
+
+            xml_Update o1 = new xml_Update();
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load(SFileName);
+
+
+            XmlElement sceneElement = xmlDoc.CreateElement("PVImage");
+            XmlAttribute sceneId = xmlDoc.CreateAttribute("PVImageId");
+            sceneId.Value = sId;
+
+            sceneElement.SetAttributeNode(sceneId);
+
+            XmlAttribute scenePos = xmlDoc.CreateAttribute("position");
+            scenePos.Value = ImgPos;
+            sceneElement.SetAttributeNode(scenePos);
+
+            XmlElement ImageFileName = xmlDoc.CreateElement("ImageFileName");
+            // A single space keeps a text child, as in xml_Create.
+            ImageFileName.InnerText = " ";
+            sceneElement.AppendChild(ImageFileName);
+
+            XmlElement BPHeight = xmlDoc.CreateElement("BPHeight");
+            BPHeight.InnerText = BP_Height;
+            sceneElement.AppendChild(BPHeight);
+
+            // Image Order
+            XmlElement ImageOrder = xmlDoc.CreateElement("ImageOrder");
+            ImageOrder.InnerText = "1";
+            sceneElement.AppendChild(ImageOrder);
+
+
+            // Thumb Image Size
+            XmlElement ImageSize = xmlDoc.CreateElement("ImageSize");
+            ImageSize.InnerText = "200";
+            sceneElement.AppendChild(ImageSize);
+
+            // Scene Name
+            XmlElement sceneName = xmlDoc.CreateElement("SceneName");
+            sceneName.InnerText = "SceneName";
+            sceneElement.AppendChild(sceneName);
+
+
+            // Scene Description
+            XmlElement sceneDesc = xmlDoc.CreateElement("SceneDescription");
+            sceneDesc.InnerText = " ";
+            sceneElement.AppendChild(sceneDesc);
+
+            // Scene Additional image
+            XmlElement xAdddImgv = xmlDoc.CreateElement("AdditionalImage");
+            // Child order matters: the read and update methods address values by child index.
+            sceneElement.AppendChild(xAdddImgv);
+
+            //        Additional image name
+            XmlElement xAdddImgv1 = xmlDoc.CreateElement("AddImageName");
+            xAdddImgv1.InnerText = " ";
+            xAdddImgv.AppendChild(xAdddImgv1);
+
+            //        Additional image size
+            XmlElement xAdddImgv2 = xmlDoc.CreateElement("AddImageSize");
+            xAdddImgv2.InnerText = "100";
+            xAdddImgv.AppendChild(xAdddImgv2);
+
+
+            //        Additional image transperancy
+            XmlElement xAdddImgv3 = xmlDoc.CreateElement("AddImageTransparency");
+            xAdddImgv3.InnerText = "YES";
+            xAdddImgv.AppendChild(xAdddImgv3);
+
+
+            //        Additional image postion
+            XmlElement xAdddImgv4 = xmlDoc.CreateElement("AddImagePosition");
+            xAdddImgv.AppendChild(xAdddImgv4);
+
+            //        x
+            XmlElement xAdddImgv5 = xmlDoc.CreateElement("PosX");
+            xAdddImgv5.InnerText = "0";
+            xAdddImgv4.AppendChild(xAdddImgv5);
+
+            //        y
+            XmlElement xAdddImgv6 = xmlDoc.CreateElement("PosY");
+            xAdddImgv6.InnerText = "0";
+            xAdddImgv4.AppendChild(xAdddImgv6);
+
+
+
+            /* Added Image End */
+
+            //  Scene Sound
+            XmlElement xmlSceneSound = xmlDoc.CreateElement("Sound");
+            sceneElement.AppendChild(xmlSceneSound);
+
+            XmlElement xmlSceneSound1 = xmlDoc.CreateElement("SoundFileName");
+            xmlSceneSound1.InnerText = " ";
+            xmlSceneSound.AppendChild(xmlSceneSound1);
+
+            XmlElement xmlSceneSound2 = xmlDoc.CreateElement("SoundSize");
+            xmlSceneSound2.InnerText = "200";
+            xmlSceneSound.AppendChild(xmlSceneSound2);
+
+            // Transition Effects
+            XmlElement trEff = xmlDoc.CreateElement("TransitionEffects");
+            trEff.InnerText = " ";
+            sceneElement.AppendChild(trEff);
+
+            // AutoRotating Speed
+            XmlElement ARS = xmlDoc.CreateElement("AutoRotatingSpeed");
+            ARS.InnerText = "0.1";
+            sceneElement.AppendChild(ARS);
+
+            // Pan
+
+            XmlElement PanProp = xmlDoc.CreateElement("Pan");
+            sceneElement.AppendChild(PanProp);
+
+            XmlElement iPanElem = xmlDoc.CreateElement("PanInitial");
+            iPanElem.InnerText = iPan;
+            PanProp.AppendChild(iPanElem);
+
+            XmlElement iPanMin = xmlDoc.CreateElement("PanMin");
+            iPanMin.InnerText = nLimit;
+            PanProp.AppendChild(iPanMin);
+
+            XmlElement iPanMax = xmlDoc.CreateElement("PanMax");
+            iPanMax.InnerText = pLimit;
+            PanProp.AppendChild(iPanMax);
+
+            // TiltProp
+
+            XmlElement TiltProp = xmlDoc.CreateElement("Tilt");
+            sceneElement.AppendChild(TiltProp);
+
+            XmlElement iTiltInit = xmlDoc.CreateElement("TiltInitial");
+            iTiltInit.InnerText = iTilt;
+            TiltProp.AppendChild(iTiltInit);
+
+            XmlElement iTiltMin = xmlDoc.CreateElement("TiltMin");
+            iTiltMin.InnerText = nLimitT;
+
+            TiltProp.AppendChild(iTiltMin);
+
+            XmlElement iTiltMax = xmlDoc.CreateElement("TiltMax");
+            iTiltMax.InnerText = pLimitT;
+            TiltProp.AppendChild(iTiltMax);
+
+            // Fov
+
+            XmlElement FovProp = xmlDoc.CreateElement("Fov");
+            sceneElement.AppendChild(FovProp);
+
+            XmlElement iFovInit = xmlDoc.CreateElement("FovInitial");
+            iFovInit.InnerText = iFov;
+            FovProp.AppendChild(iFovInit);
+
+            XmlElement iFovMin = xmlDoc.CreateElement("FovMin");
+            iFovMin.InnerText = minFov;
+            FovProp.AppendChild(iFovMin);
+
+            XmlElement iFovMax = xmlDoc.CreateElement("FovMax");
+            iFovMax.InnerText = maxFov;
+            FovProp.AppendChild(iFovMax);
+
+            // HotSpot 
+
+            XmlElement hsProp = xmlDoc.CreateElement("HotSpot");
+            sceneElement.AppendChild(hsProp);
+
+            XmlElement hsPresent = xmlDoc.CreateElement("HotSpotPresent");
+            // New scenes start with no hotspots shown, but five hotspot slots already exist below.
+            hsPresent.InnerText = "No";
+            hsProp.AppendChild(hsPresent);
+
+            XmlElement hsNo = xmlDoc.CreateElement("HotSpotNo");
+            hsNo.InnerText = "0";
+            hsProp.AppendChild(hsNo);
+
+            // Builds five slots with HsId 1 to 5. Hotspot reads and writes look these up by that
+            // id.
+            for (int i = 1; i < 6; i++)
+            {
+
+
+                XmlElement hsProp1 = xmlDoc.CreateElement("HotSpotProp");
+                hsProp.AppendChild(hsProp1);
+
+
+
+                // Set the Hotspot id
+                XmlAttribute hsAtt = xmlDoc.CreateAttribute("HsId");
+                hsAtt.Value = i.ToString();
+                hsProp1.SetAttributeNode(hsAtt);
+
+
+                XmlElement hsProp2 = xmlDoc.CreateElement("HsP");
+                hsProp2.InnerText = "No";
+                hsProp1.AppendChild(hsProp2);
+
+
+                XmlElement hsProp3 = xmlDoc.CreateElement("Position");
+                hsProp1.AppendChild(hsProp3);
+                XmlElement hsProp4 = xmlDoc.CreateElement("X");
+                hsProp4.InnerText = " ";
+                hsProp3.AppendChild(hsProp4);
+                XmlElement hsProp5 = xmlDoc.CreateElement("Y");
+                hsProp5.InnerText = " ";
+                hsProp3.AppendChild(hsProp5);
+
+                XmlElement hsProp6 = xmlDoc.CreateElement("HotSpotImage");
+                hsProp1.AppendChild(hsProp6);
+                XmlElement hsProp7 = xmlDoc.CreateElement("ImageName");
+                hsProp7.InnerText = " ";
+                hsProp6.AppendChild(hsProp7);
+                XmlElement hsProp8 = xmlDoc.CreateElement("ImageSize");
+                hsProp8.InnerText = " ";
+                hsProp6.AppendChild(hsProp8);
+
+                XmlElement hsProp9 = xmlDoc.CreateElement("Hint");
+                hsProp1.AppendChild(hsProp9);
+                XmlElement hsProp10 = xmlDoc.CreateElement("HintText");
+                hsProp10.InnerText = " ";
+                hsProp9.AppendChild(hsProp10);
+                XmlElement hsProp11 = xmlDoc.CreateElement("HintBackgroundColor");
+                hsProp11.InnerText = " ";
+                hsProp9.AppendChild(hsProp11);
+
+
+                XmlElement hsProp18 = xmlDoc.CreateElement("HotSpotVisibility");
+                hsProp1.AppendChild(hsProp18);
+                XmlElement hsProp19 = xmlDoc.CreateElement("Visibility");
+                hsProp19.InnerText = " ";
+                hsProp18.AppendChild(hsProp19);
+
+
+                XmlElement hsProp28 = xmlDoc.CreateElement("LinkedSceneId");
+                hsProp1.AppendChild(hsProp28);
+                XmlElement hsProp29 = xmlDoc.CreateElement("Id");
+                hsProp29.InnerText = " ";
+                hsProp28.AppendChild(hsProp29);
+
+
+
+            }
+
+            // Appending to LastChild relies on PVImageData staying last under the root.
+            xmlDoc.DocumentElement.LastChild.AppendChild(sceneElement);
+            // FileMode.Truncate requires the file to already exist and empties it before the
+            // document is saved into the stream.
+            FileStream xmlfileStrm = new FileStream(SFileName, FileMode.Truncate, FileAccess.Write, FileShare.ReadWrite);
+            xmlDoc.Save(xmlfileStrm);
+            xmlfileStrm.Close();
+            xmlDoc = null;
+
+            b = true;
+            return b;
+
+
+
+        }
+
+        /// <summary>
+        /// Empties every PVImageData element, which removes all scenes. The element itself stays,
+        /// so later adds still append into it. Returns false if no PVImageData exists.
+        /// </summary>
+        public bool xml_Delete_Data(string SFileName)
+        {
+            bool b = false;
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load(SFileName);
+            XmlNodeList Node = xmlDoc.SelectNodes("//PVImageData");
+
+            foreach (XmlNode xNode in Node)
+            {
+
+                // RemoveAll also drops any attributes on PVImageData.
+                xNode.RemoveAll();
+                xmlDoc.Save(SFileName);
+                b = true;
+            }
+
+            xmlDoc = null;
+
+            return b;
+
+        }
+
+    }
+}

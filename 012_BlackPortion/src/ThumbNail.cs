@@ -1,0 +1,40 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Windows.Forms;
+using System.IO;
+
+namespace BlackPortion
+{
+	public class ThumbNail
+	{
+		public Image GetThumbNail(string sImage)
+		{
+			FileStream fs=new FileStream(sImage,FileMode.Open);
+			System.Drawing.Image image	= Image.FromStream(fs);
+			
+			// 0x501B is the embedded thumbnail tag; when it is absent, null is returned.
+			if (Array.IndexOf(image.PropertyIdList,(int)0x501B) > -1) 
+			{
+				System.Drawing.Imaging.PropertyItem p =image.GetPropertyItem(0x501B);
+				Byte[] buffer = p.Value;	
+				System.IO.MemoryStream s = new System.IO.MemoryStream(buffer.Length);
+				s.Write(buffer, 0, buffer.Length);
+				// The MemoryStream is closed after decoding, while the returned image may still
+				// depend on it.
+				image =Image.FromStream(s);
+				buffer=null;
+				s.Close();
+				fs.Close();
+				return image;
+			}
+			else 
+			{
+				fs.Close();
+				return null;
+			}			
+		}
+
+		
+	}
+}

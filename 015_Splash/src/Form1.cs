@@ -1,0 +1,148 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Diagnostics;
+using _BELTAZA_Error;
+
+namespace Splash
+{
+	public class Form1 : System.Windows.Forms.Form
+	{
+		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Timer timer1 = new System.Windows.Forms.Timer();
+		private  _BELTAZA_Error.PV_Error pvErr = new PV_Error();
+		private System.ComponentModel.Container components = null;
+		public Form1()
+		{
+			InitializeComponent();
+		}
+
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				if(components != null)
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+
+		/// <summary>
+		/// If images\about.jpg is missing, FromFile throws, the remaining setup is skipped and the
+		/// error goes to pvErr.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			try{
+			this.timer1.Interval = 60000;
+			this.timer1.Tick += new EventHandler(timer1_Tick);
+
+			this.label1 = new System.Windows.Forms.Label();
+			this.SuspendLayout();
+			// 
+			// label1
+			// 
+            this.label1.BackColor = Color.Transparent;
+			this.label1.Location = new System.Drawing.Point(48, 112);
+			this.label1.Name = "label1";
+			this.label1.Size = new System.Drawing.Size(320, 186);
+			this.label1.TabIndex = 0;
+
+			this.label1.Text = "galroTia Version:  1.0 " +
+				    "\nCopyright© 2005-2006 , Northwind Imaging. "+
+					"\n\nSUPPORT POLICY\n---------------------------"+
+					"\n\nAll rights reserved. No portion of this software may be reproduced or retransmitted in any form, or by any means, without prior written permission from Northwind Imaging Pvt. Ltd."+
+					"\n\nFor more information on the galroTia v 1.0  product, visit";
+					
+			LinkLabel link1 = new LinkLabel();
+			link1.BackColor = Color.Transparent;
+			link1.Location = new Point(48, 262);
+			link1.Width = 400;
+			link1.Text = "www.product-site.example";
+			link1.Click += new EventHandler(link1_Click);
+			this.Controls.Add(link1);
+
+			Button b1 = new Button();
+			b1.Location = new Point(345, 312);
+			b1.Text = "Close";
+			b1.Size = new System.Drawing.Size(50,20);
+			b1.FlatStyle = FlatStyle.System;
+				this.Controls.Add(b1);
+			b1.Click += new EventHandler(Form1_Click);
+			this.BackgroundImage =System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\about.jpg");
+
+			// 
+			// Form1
+			//
+			
+
+			#region START : To Make the Form As the main Splash Window
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			this.ShowInTaskbar  = false;
+			
+			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+			#region Adjustment of the Splash Size to match the background image size
+			this.ClientSize = new System.Drawing.Size(418,336);
+			#endregion
+			this.Controls.Add(this.label1);
+			this.FormBorderStyle = FormBorderStyle.None;
+			
+			
+			
+			#region END :To Make the Form As the main Splash Window
+			this.Name = "Form1";
+			this.ResumeLayout(false);
+			#endregion
+			this.Click +=new EventHandler(Form1_Click);
+			#endregion
+
+			this.Load +=new EventHandler(Form1_Load);
+			}
+			catch(Exception e)
+			{
+				pvErr.GetException(e);
+			}
+		}
+
+		[STAThread]
+		static void Main() 
+		{
+			Application.Run(new Form1());
+		}
+
+		private void Form1_Click(object sender, EventArgs e)
+		{
+			this.timer1.Stop();
+			// Disposing the form run by Main closes it and ends the application; the Close button
+			// and window clicks both come here.
+			this.Dispose();
+		}
+
+		private void timer1_Tick(object sender, EventArgs e)
+		{
+		}
+
+		private void Form1_Load(object sender, System.EventArgs e)
+		{
+			this.timer1.Start();			
+		}
+
+		private void link1_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				System.Diagnostics.Process.Start("about:blank");
+				Help.ShowHelp(this, @"http://www.product-site.example");
+			}
+			catch(Exception ex)
+			{
+				pvErr.GetException(ex);
+
+			}			
+		}
+	}
+}
