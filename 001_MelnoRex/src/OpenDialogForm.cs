@@ -42,7 +42,7 @@ namespace MelnoRex
 			// pictures added below are the only way to close or minimize.
 			FormBorderStyle=FormBorderStyle.None;
 			Text="galroTia";
-			BackgroundImage=Image.FromFile(Application.StartupPath+"\\images\\opendialog.gif");
+			BackgroundImage=Image.FromFile(Application.StartupPath+"/images/opendialog.gif");
 			Icon = new Icon(Application.StartupPath+"\\images\\galrotia.ico") ;
 
 			Panel panelImage= new Panel();
@@ -549,11 +549,11 @@ namespace MelnoRex
 
 		void MouseEnterButton(object sender, EventArgs e)
 		{
-			((PictureBox)sender).Image=Image.FromFile(Application.StartupPath+"\\images\\" + ((PictureBox)sender).Name.ToString()+ "1.gif");
+			((PictureBox)sender).Image=Image.FromFile(Application.StartupPath+"/images/" + ((PictureBox)sender).Name.ToString()+ "1.gif");
 		}
 		void MouseLeaveButton(object sender, EventArgs e)
 		{
-			((PictureBox)sender).Image=Image.FromFile(Application.StartupPath+"\\images\\" + ((PictureBox)sender).Name.ToString()+ "2.gif");
+			((PictureBox)sender).Image=Image.FromFile(Application.StartupPath+"/images/" + ((PictureBox)sender).Name.ToString()+ "2.gif");
 		}
 		
 		//the main entry point for the application
@@ -601,9 +601,8 @@ namespace MelnoRex
 				MessageBox.Show("Name already exist","360 MelnoRex");
 				return;
 			}
-			// This path uses "Album.pvp" while the open handler uses "album.pvp"; both resolve to
-			// one file only because Windows paths ignore case.
-			tempPath= Application.StartupPath+"\\temp\\Album.pvp";
+			// The same working copy, temp\album.pvp, that the open handler and xml_Create use.
+			tempPath= Application.StartupPath+"\\temp\\album.pvp";
 			strPath = Application.StartupPath+"\\Pano_Album\\"+ projectName.Trim()+ ".pvp";
 			Directory.CreateDirectory(Application.StartupPath+"\\Pano_Album\\"+ projectName.Trim());
 			XMLRW.xml_Create xmlCreate= new XMLRW.xml_Create();

@@ -36,7 +36,7 @@ namespace MelnoRex
 			// Loads "<imageName>2.gif" from the images folder under the startup path; a missing or
 			// unreadable file throws here, so no control is returned. The file stays locked while
 			// the image is in use.
-			ctlName.Image		=	Image.FromFile(Application.StartupPath+"\\images\\"+imageName+"2.gif");
+			ctlName.Image		=	Image.FromFile(Application.StartupPath+"/images/"+imageName+"2.gif");
 		}
 	}
 

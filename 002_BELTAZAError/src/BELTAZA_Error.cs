@@ -250,15 +250,15 @@ namespace _BELTAZA_Error
             // Only "0", "1" and "2" pick an icon; any other value leaves the box empty.
             if(this.iconRef == "0")
             {
-                PicIcon.Image = Image.FromFile(Application.StartupPath +"\\icons\\Error.ico");
+                PicIcon.Image = Image.FromFile(Application.StartupPath +"/icons/Error.ico");
             }
             if(this.iconRef == "1")
             {
-                PicIcon.Image = Image.FromFile(Application.StartupPath +"\\icons\\Warning.ico");
+                PicIcon.Image = Image.FromFile(Application.StartupPath +"/icons/Warning.ico");
             }
             if(this.iconRef == "2")
             {
-                PicIcon.Image = Image.FromFile(Application.StartupPath +"\\icons\\Information.ico");
+                PicIcon.Image = Image.FromFile(Application.StartupPath +"/icons/Information.ico");
             }
         }
     }

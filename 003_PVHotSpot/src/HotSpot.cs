@@ -528,7 +528,7 @@ namespace PV_HotSpot
                     ImgId = Convert.ToString(ImgRef);
 
                     Img = xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", ImgId, "/PVImage", 0);
-                    Bmap = new Bitmap(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + Img);
+                    Bmap = new Bitmap(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + Img);
                     BmapW = Bmap.Width;
                     BmapH = Bmap.Height;
                     // The ratios map preview pixels to image pixels. Every position read or
@@ -550,7 +550,7 @@ namespace PV_HotSpot
                     }
                     Dragging3 = false;
                     PicBox[ImgRef].BorderStyle = BorderStyle.Fixed3D;
-                    PicPreview.Image = Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + Img);
+                    PicPreview.Image = Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + Img);
                     PicPreview.Refresh();
 
                     for (i = 1; i <= 5; i++)
@@ -595,14 +595,14 @@ namespace PV_HotSpot
                                     ReadHsImg = xmlRW.xml_Hs_Read(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HotSpotImage", 0);
                                     if (ReadHsImg == "")
                                     {
-                                        PicHotSpot[i].Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif");
-                                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                                        PicHotSpot[i].Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif");
+                                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
                                         lblHsDef.Visible = true;
                                     }
                                     else
                                     {
-                                        PicHotSpot[i].Image = Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + ReadHsImg);
-                                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + ReadHsImg).GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                                        PicHotSpot[i].Image = Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + ReadHsImg);
+                                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + ReadHsImg).GetThumbnailImage(21, 21, null, IntPtr.Zero);
                                         lblHsDef.Visible = false;
                                     }
                                     PicHotSpot[i].Tag = i;
@@ -646,7 +646,7 @@ namespace PV_HotSpot
                         }
                         else
                         {
-                            PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                            PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
                             lblHsDef.Visible = true;
                             lblChgHs.Enabled = false;
                         }
@@ -791,7 +791,7 @@ namespace PV_HotSpot
 					ImgId = Convert.ToString(ImgRef);
 
 					Img = xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp" ,ImgId,"/PVImage",0);
-					Bmap=new Bitmap(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + Img);
+					Bmap=new Bitmap(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + Img);
 					BmapW = Bmap.Width;
 					BmapH = Bmap.Height;
 					ImgRatioX= (float)Bmap.Width/(float)PicPreview.Width;
@@ -812,7 +812,7 @@ namespace PV_HotSpot
 
 					PicPreview.BringToFront();
 					PicBox[ImgRef].BorderStyle=BorderStyle.Fixed3D;
-				    PicPreview.Image=Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + Img);
+				    PicPreview.Image=Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + Img);
 					PicPreview.Refresh();
 
 					Cursor.Current=System.Windows.Forms.Cursors.Default;
@@ -853,14 +853,14 @@ namespace PV_HotSpot
 									ReadHsImg = xmlRW.xml_Hs_Read(Application.StartupPath + @"\temp\album.pvp" ,ImgId,HsId,"/HotSpotImage",0);
 									if (ReadHsImg=="")
 									{
-										PicHotSpot[i].Image=Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif");
-										PicHsBox.Image=Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
+										PicHotSpot[i].Image=Image.FromFile(Application.StartupPath + @"/images/HSpot.gif");
+										PicHsBox.Image=Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
 										lblHsDef.Visible=true;
 									}
 									else
 									{
-										PicHotSpot[i].Image=Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + ReadHsImg);
-										PicHsBox.Image=Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + ReadHsImg).GetThumbnailImage(21,21,null,IntPtr.Zero);
+										PicHotSpot[i].Image=Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + ReadHsImg);
+										PicHsBox.Image=Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + ReadHsImg).GetThumbnailImage(21,21,null,IntPtr.Zero);
 										lblHsDef.Visible=false;
 									}
 									PicHotSpot[i].Tag=i;
@@ -901,7 +901,7 @@ namespace PV_HotSpot
 						}
 						else
 						{
-							PicHsBox.Image=Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
+							PicHsBox.Image=Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
 							lblHsDef.Visible=true;
 							lblChgHs.Enabled=false;
 						}
@@ -1012,9 +1012,9 @@ namespace PV_HotSpot
 						int f=(HsRef-1)*30;
 						int l=(HsRef-1)*3;
 						PicHotSpot[j].Location= new Point(359+f,139+l);
-						PicHotSpot[j].Image=Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif");
+						PicHotSpot[j].Image=Image.FromFile(Application.StartupPath + @"/images/HSpot.gif");
 						PicHotSpot[j].BringToFront();
-						PicHsBox.Image=Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
+						PicHsBox.Image=Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
 						PicHsBox.Refresh();
 						lblHsDef.Visible=true;
 						for (i=1;i<=5;i++)
@@ -1136,13 +1136,13 @@ namespace PV_HotSpot
                     }
                     else if (ReadHsImg != "")
                     {
-                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + ReadHsImg).GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + ReadHsImg).GetThumbnailImage(21, 21, null, IntPtr.Zero);
                         PicHsBox.Refresh();
                         lblHsDef.Visible = false;
                     }
                     else
                     {
-                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
                         PicHsBox.Refresh();
                         lblHsDef.Visible = true;
                     }
@@ -1293,8 +1293,8 @@ namespace PV_HotSpot
                     PicHotSpot[HsRef].BringToFront();
                     lblHsSel[HsRef].Location = new Point(359, 124);
                     lblHsSel[HsRef].BringToFront();
-                    PicHotSpot[HsRef].Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif");
-                    PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                    PicHotSpot[HsRef].Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif");
+                    PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
                     xmlHsRmv = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HotSpotImage", 0, "");
                     lblHsDef.Visible = true;
                     strHs[HsRef] = "";
@@ -1391,13 +1391,13 @@ namespace PV_HotSpot
                         }
                         else if (ReadHsImg != "")
                         {
-                            PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + ReadHsImg).GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                            PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + ReadHsImg).GetThumbnailImage(21, 21, null, IntPtr.Zero);
                             PicHsBox.Refresh();
                             lblHsDef.Visible = false;
                         }
                         else
                         {
-                            PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                            PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
                             PicHsBox.Refresh();
                             lblHsDef.Visible = true;
                         }
@@ -1432,7 +1432,7 @@ namespace PV_HotSpot
                         // this before touching slot data.
                         HsRef = 0;
                         lblChgHs.Enabled = false;
-                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"\Images\HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
+                        PicHsBox.Image = Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21, 21, null, IntPtr.Zero);
                         lblHsDef.Visible = true;
                     }
 				}
@@ -1574,5 +1574,10 @@ namespace PV_HotSpot
 			}
 		}
 		#endregion
+
+		public void HotSpot_Load()
+		{
+		}
+
 	}
 }

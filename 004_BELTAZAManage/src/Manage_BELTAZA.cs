@@ -114,16 +114,16 @@ namespace _BELTAZAManage
 
 				_AddImage.Location = new System.Drawing.Point(70, 30);
 				_AddImage.Size = new System.Drawing.Size(35, 60);
-				_AddImage.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\TopBg.gif");
+				_AddImage.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_AddImage.BringToFront(); 
-				_AddImage.Image = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\FileOpen.gif");
+				_AddImage.Image = System.Drawing.Image.FromFile(Application.StartupPath+"/images/FileOpen.gif");
 				_AddImage.Click +=new System.EventHandler(this.loadImage);
 
 				_Panel_Scroller = new System.Windows.Forms.Panel(); 
 
 				_Panel_Scroller.Location = new System.Drawing.Point(140, 37);
 				_Panel_Scroller.Size = new System.Drawing.Size(450,55);
-				_Panel_Scroller.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\TopBg.gif");
+				_Panel_Scroller.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_Panel_Scroller.TabStop = false;
 				_Panel_Scroller.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
 
@@ -131,7 +131,7 @@ namespace _BELTAZAManage
 
 				_Panel_Thumbnail.Location = new System.Drawing.Point(0,0);
 				_Panel_Thumbnail.Size = new System.Drawing.Size(100,55);
-				_Panel_Thumbnail.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\TopBg.gif");
+				_Panel_Thumbnail.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_Panel_Thumbnail.TabStop = false;
 				_Panel_Thumbnail.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
 		
@@ -157,9 +157,9 @@ namespace _BELTAZAManage
 
 				_DelPicture.Location = new System.Drawing.Point(630,45);
 				_DelPicture.Size = new System.Drawing.Size(36,37);
-				_DelPicture.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\TopBg.gif");
+				_DelPicture.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_DelPicture.BringToFront();
-				_DelPicture.Image = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\Recyclebin.gif");
+				_DelPicture.Image = System.Drawing.Image.FromFile(Application.StartupPath+"/images/Recyclebin.gif");
 
 				_DelPicture.Visible=false;
 
@@ -167,9 +167,9 @@ namespace _BELTAZAManage
 
 				_LeftScroll.Location = new System.Drawing.Point(120,40);
 				_LeftScroll.Size = new System.Drawing.Size(15,50);
-				_LeftScroll.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\TopBg.gif");
+				_LeftScroll.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_LeftScroll.BringToFront();
-				_LeftScroll.Image = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\Left_Scroll.gif");
+				_LeftScroll.Image = System.Drawing.Image.FromFile(Application.StartupPath+"/images/Left_Scroll.gif");
 				_LeftScroll.Click +=new System.EventHandler(this.LeftScroll);
 
 				_LeftScroll.Visible=false;
@@ -178,9 +178,9 @@ namespace _BELTAZAManage
 
 				_RightScroll.Location = new System.Drawing.Point(600,40);
 				_RightScroll.Size = new System.Drawing.Size(15,50);
-				_RightScroll.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\TopBg.gif");
+				_RightScroll.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_RightScroll.BringToFront();
-				_RightScroll.Image = System.Drawing.Image.FromFile(Application.StartupPath+"\\images\\Right_Scroll.gif");
+				_RightScroll.Image = System.Drawing.Image.FromFile(Application.StartupPath+"/images/Right_Scroll.gif");
 				_RightScroll.Click +=new System.EventHandler(this.RightScroll);
 
 				_RightScroll.Visible=false;
@@ -333,7 +333,7 @@ namespace _BELTAZAManage
 				// lensType from attribute 2 of album.pvp selects every lens-specific branch. Egg,
 				// RemoteReality and BeHere share the one-shot path, StitchedImages reads a pan
 				// maximum, and SlideShow writes PVImage attribute 9.
-				lensType = xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\Album.pvp","","/MelnoRex",2);
+				lensType = xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp","","/MelnoRex",2);
 				
 				// The controls go onto whichever form is active, and only when it is named frmNav.
 				// This form itself only creates and wires them.
@@ -630,8 +630,8 @@ namespace _BELTAZAManage
 		{
 			try
 			{
-				// Clears leftover JPEGs in temp\Pic before the unwrapper runs.
-				System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(Application.StartupPath+"\\temp\\Pic");
+				// Clears leftover JPEGs in temp\pic before the unwrapper runs.
+				System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(Application.StartupPath+"\\temp\\pic");
 				System.IO.FileInfo[] files = di.GetFiles("*.jpg");
 		
 				for (int i=0; i<=files.Length-1; i++)
@@ -718,14 +718,14 @@ namespace _BELTAZAManage
 			{
 				if(imgFilePath[sId] != null)
 				{
-					// The preview works from a copy in temp\Pic2, and RestorePath points at it so
+					// The preview works from a copy in temp\pic2, and RestorePath points at it so
 					// that Restore and the slider reset bands reload this unedited copy.
 					// Attributes are set to Normal so that a read-only source does not make the
 					// next overwrite of RPV.jpg fail.
-					System.IO.File.Copy(imgFilePath[sId],Application.StartupPath+"\\temp\\Pic2\\RPV.jpg",true);
+					System.IO.File.Copy(imgFilePath[sId],Application.StartupPath+"\\temp\\pic2\\RPV.jpg",true);
 					System.IO.FileAttributes fa=FileAttributes.Normal;
-					System.IO.File.SetAttributes(Application.StartupPath+"\\temp\\Pic2\\RPV.jpg",fa);
-					RestorePath = Application.StartupPath+"\\temp\\Pic2\\RPV.jpg";
+					System.IO.File.SetAttributes(Application.StartupPath+"\\temp\\pic2\\RPV.jpg",fa);
+					RestorePath = Application.StartupPath+"\\temp\\pic2\\RPV.jpg";
 					
 					Dragging = false;
 					DDVal = sId;
@@ -1849,6 +1849,27 @@ namespace _BELTAZAManage
 		}
 
 
-	}
+	
+
+		private void PicHelpDisp()
+		{
+		}
+
+		private void LoadExistData()
+		{
+		}
+
+		private void ImageDisplay()
+		{
+		}
+
+		private void PicRemove(object sender, System.EventArgs e)
+		{
+		}
+
+		private void LoadUnWrapped()
+		{
+		}
+}
 
 }

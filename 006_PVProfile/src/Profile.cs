@@ -745,7 +745,7 @@ namespace PV_Profile
 				this.picPhoto.Name = "picPhoto";
 				this.picPhoto.Size = new System.Drawing.Size(104, 80);
 				this.picPhoto.BorderStyle = BorderStyle.Fixed3D;
-				if (strPhotoPresent != "") { this.picPhoto.Image = Image.FromFile(Application.StartupPath + @"\images\" + strPhotoPresent).GetThumbnailImage(104, 80, null, IntPtr.Zero); }
+				if (strPhotoPresent != "") { this.picPhoto.Image = Image.FromFile(Application.StartupPath + @"/images/" + strPhotoPresent).GetThumbnailImage(104, 80, null, IntPtr.Zero); }
 				this.picPhoto.TabStop = false;
 				this.panelProfile.Controls.Add(this.picPhoto);
 				// 
@@ -793,7 +793,7 @@ namespace PV_Profile
 				this.picBanner.Name = "picPhoto";
 				this.picBanner.Size = new System.Drawing.Size(230, 48);
 				this.picBanner.BorderStyle = BorderStyle.Fixed3D;
-				if (strBannerPresent != "") { this.picBanner.Image = Image.FromFile(Application.StartupPath + @"\images\" + strBannerPresent).GetThumbnailImage(230, 48, null, IntPtr.Zero); }
+				if (strBannerPresent != "") { this.picBanner.Image = Image.FromFile(Application.StartupPath + @"/images/" + strBannerPresent).GetThumbnailImage(230, 48, null, IntPtr.Zero); }
 				this.picBanner.TabStop = false;
 				this.panelProfile.Controls.Add(this.picBanner);
 				// 
@@ -842,7 +842,7 @@ namespace PV_Profile
 				this.picLogo.Size = new System.Drawing.Size(104, 80);
 				this.picLogo.TabStop = false;
 				this.panelProfile.Controls.Add(this.picLogo);
-				if (strLogoPresent != "") { this.picLogo.Image = Image.FromFile(Application.StartupPath + @"\images\" + strLogoPresent).GetThumbnailImage(104, 80, null, IntPtr.Zero); }
+				if (strLogoPresent != "") { this.picLogo.Image = Image.FromFile(Application.StartupPath + @"/images/" + strLogoPresent).GetThumbnailImage(104, 80, null, IntPtr.Zero); }
 				// 
 				// lblInsideLogo
 				// 
@@ -889,7 +889,7 @@ namespace PV_Profile
 				this.picWaitScreen.Size = new System.Drawing.Size(104, 80);
 				this.picWaitScreen.TabStop = false;
 				this.panelProfile.Controls.Add(this.picWaitScreen);
-				if (strWaitScreenPresent != "") { this.picWaitScreen.Image = Image.FromFile(Application.StartupPath + @"\images\" + strWaitScreenPresent).GetThumbnailImage(104, 80, null, IntPtr.Zero); }
+				if (strWaitScreenPresent != "") { this.picWaitScreen.Image = Image.FromFile(Application.StartupPath + @"/images/" + strWaitScreenPresent).GetThumbnailImage(104, 80, null, IntPtr.Zero); }
 				// 
 				// lblInsideWaitScreen
 				// 
@@ -943,8 +943,8 @@ namespace PV_Profile
 				if (strAddressPresent != "") { this.ShowInTaskbar = false; }
 				this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 
-				if (strAddressPresent != "") { this.BackgroundImage = Image.FromFile(Application.StartupPath + @"\images\profileImg.gif"); }
-				else { this.BackgroundImage = Image.FromFile(Application.StartupPath + @"\images\profileImg2.gif"); }
+				if (strAddressPresent != "") { this.BackgroundImage = Image.FromFile(Application.StartupPath + @"/images/profileImg.gif"); }
+				else { this.BackgroundImage = Image.FromFile(Application.StartupPath + @"/images/profileImg2.gif"); }
 
 				this.ClientSize = new System.Drawing.Size(729, 573);
 				this.ControlBox = false;

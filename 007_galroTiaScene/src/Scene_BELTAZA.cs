@@ -77,7 +77,7 @@ namespace _galroTia_Scene
                 albumPath = @"\Pano_Album\" + xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\PreviewChooser.pvp", "", "ScenePreviewChooser", 0);
     
                 _imgNextDown.BackColor = Color.Transparent;
-                _imgNextDown.Image = Image.FromFile(Application.StartupPath + @"\images\Top_Scroll.gif");
+                _imgNextDown.Image = Image.FromFile(Application.StartupPath + @"/images/Top_Scroll.gif");
                 _imgNextDown.Location = new System.Drawing.Point(25, 0);
                 _imgNextDown.Name = "imgNextDown";
                 _imgNextDown.Size = new System.Drawing.Size(50, 15);
@@ -85,7 +85,7 @@ namespace _galroTia_Scene
                 _imgNextDown.Click += new System.EventHandler(this.PicDown);
 
                 _imgNextUp.BackColor = Color.Transparent;
-                _imgNextUp.Image = Image.FromFile(Application.StartupPath + @"\images\Bottom_Scroll.gif");
+                _imgNextUp.Image = Image.FromFile(Application.StartupPath + @"/images/Bottom_Scroll.gif");
                 _imgNextUp.Location = new System.Drawing.Point(25, 170);
                 _imgNextUp.Name = "imgNextUp";
                 _imgNextUp.Size = new System.Drawing.Size(50, 15);
@@ -236,7 +236,7 @@ namespace _galroTia_Scene
 
                 // The lens type decides which viewer page is loaded and how the rotation label
                 // reads.
-                lensType = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\Album.pvp", "", "/MelnoRex", 2);
+                lensType = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", "", "/MelnoRex", 2);
 
                 PicDisplay();
 
@@ -317,7 +317,7 @@ namespace _galroTia_Scene
                             _Pic[i].Text = PVI;
                             _Pic[i].BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                             // The image is scaled to 120x60 and shown in a 100x60 box.
-                            _Pic[i].Image = Image.FromFile(Application.StartupPath + albumPath + @"\PV_Images\" + PVI).GetThumbnailImage(120, 60, null, IntPtr.Zero);
+                            _Pic[i].Image = Image.FromFile(Application.StartupPath + albumPath + @"/PV_Images/" + PVI).GetThumbnailImage(120, 60, null, IntPtr.Zero);
                             _Pic[i].Click += new System.EventHandler(this.Pic_DoubleClick);
                             // Each thumbnail and its label take a 75 px slot. The panel grows by
                             // the same amount so every slot stays inside it.

@@ -138,11 +138,11 @@ namespace MelnoRex
 				// Skin Select with Current
 				if(skinName != "")
 				{
-						imgSkin.Image = Image.FromFile(Application.StartupPath + @"\resources\skins\" + skinName + @"\images\" + skinName + ".jpg");
+						imgSkin.Image = Image.FromFile(Application.StartupPath + @"/resources/skins/" + skinName + @"/images/" + skinName + ".jpg");
 				}
 				else
 				{
-					imgSkin.Image = Image.FromFile(Application.StartupPath + @"\resources\skins\" + lstSkin.Items[0].ToString() + @"\images\" + lstSkin.Items[0].ToString() + ".jpg");
+					imgSkin.Image = Image.FromFile(Application.StartupPath + @"/resources/skins/" + lstSkin.Items[0].ToString() + @"/images/" + lstSkin.Items[0].ToString() + ".jpg");
 				}
 
 				// Load Skin Images
@@ -252,7 +252,7 @@ namespace MelnoRex
 					imgPhoto.Image = retImage;
 
 					// Update Background Image
-					File.Copy(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images\btnFloorMap.jpg", Application.StartupPath +  @"\images\btnFloormap.jpg",true);
+					File.Copy(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images\btnFloorMap.jpg", Application.StartupPath +  @"\images\btnFloorMap.jpg",true);
 					btnFloorMap.Text = "Remove Map/FloorMap";
 				}
 
@@ -308,7 +308,7 @@ namespace MelnoRex
 			{
 				ListBox lst = (ListBox) sender;
 
-				imgSkin.Image = Image.FromFile(Application.StartupPath + @"\resources\skins\" + lst.Text + @"\images\" + lst.Text + ".jpg");
+				imgSkin.Image = Image.FromFile(Application.StartupPath + @"/resources/skins/" + lst.Text + @"/images/" + lst.Text + ".jpg");
 			}
 			catch(Exception ex)
 			{
@@ -355,7 +355,7 @@ namespace MelnoRex
 				if(btnFloorMap.Text == "Remove Map/FloorMap")
 				{
 					File.Delete(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images\btnFloorMap.jpg");
-					File.Delete(Application.StartupPath + @"\images\btnFloormap.jpg");
+					File.Delete(Application.StartupPath + @"\images\btnFloorMap.jpg");
 					imgPhoto.Image = null;
 					btnFloorMap.Text = "Add Map/FloorMap";
 				}

@@ -129,7 +129,7 @@ namespace MelnoRex
 			{
 				try
 				{
-					((PictureBox)sender).Image = Image.FromFile(Application.StartupPath+"\\images\\"+ ((PictureBox)sender).Name.ToString() +"_down.gif");
+					((PictureBox)sender).Image = Image.FromFile(Application.StartupPath+"/images/"+ ((PictureBox)sender).Name.ToString() +"_down.gif");
 				}
 				catch(Exception Ex)
 				{												
@@ -142,7 +142,7 @@ namespace MelnoRex
 			{
 				try
 				{
-					((PictureBox)sender).Image =Image.FromFile(Application.StartupPath+"\\images\\"+ ((PictureBox)sender).Name.ToString() + "_up.gif");				
+					((PictureBox)sender).Image =Image.FromFile(Application.StartupPath+"/images/"+ ((PictureBox)sender).Name.ToString() + "_up.gif");				
 				}
 				catch(Exception Ex)
 				{												
@@ -154,7 +154,7 @@ namespace MelnoRex
 			{
 				try
 				{
-					imgLeftButton.Image =Image.FromFile(Application.StartupPath+"\\images\\imgLeftButton_up.gif");															
+					imgLeftButton.Image =Image.FromFile(Application.StartupPath+"/images/imgLeftButton_up.gif");															
 				}
 				catch(Exception Ex)
 				{												
@@ -166,7 +166,7 @@ namespace MelnoRex
 			{			
 				try
 				{
-					imgLeftButton.Image =Image.FromFile(Application.StartupPath+"\\images\\imgLeftButton_down.gif");										
+					imgLeftButton.Image =Image.FromFile(Application.StartupPath+"/images/imgLeftButton_down.gif");										
 				}
 				catch(Exception Ex)
 				{												
@@ -178,7 +178,7 @@ namespace MelnoRex
 			{
 				try
 				{
-					imgRightButton.Image =Image.FromFile(Application.StartupPath+"\\images\\imgRightButton_up.gif");															
+					imgRightButton.Image =Image.FromFile(Application.StartupPath+"/images/imgRightButton_up.gif");															
 				}
 				catch(Exception Ex)
 				{												
@@ -190,7 +190,7 @@ namespace MelnoRex
 			{			
 				try
 				{
-					imgRightButton.Image =Image.FromFile(Application.StartupPath+"\\images\\imgRightButton_down.gif");										
+					imgRightButton.Image =Image.FromFile(Application.StartupPath+"/images/imgRightButton_down.gif");										
 				}
 				catch(Exception Ex)
 				{												
@@ -1130,7 +1130,7 @@ namespace MelnoRex
 							
 							Size sz= new Size (bmp.Height * 8, bmp.Height) ;					
 							
-							Image imgMap = Image.FromFile(Application.StartupPath +"\\images\\black.jpg");												
+							Image imgMap = Image.FromFile(Application.StartupPath +"/images/black.jpg");												
 							
 							Bitmap m = new Bitmap(imgMap,sz);
 							imgMap.Dispose();
@@ -1552,7 +1552,7 @@ namespace MelnoRex
 				ctlName.Size = new System.Drawing.Size(86,63);
 				ctlName.Cursor = Cursors.Hand;
 
-				ctlName.Image = Image.FromFile(Application.StartupPath+"\\images\\"+imageName+"_up.gif");
+				ctlName.Image = Image.FromFile(Application.StartupPath+"/images/"+imageName+"_up.gif");
 				Controls.Add(ctlName);
 				
 				ctlName.MouseEnter += new EventHandler(MouseEnterButton);
@@ -1696,7 +1696,7 @@ namespace MelnoRex
 				{
 				
 				AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-				BackgroundImage= Image.FromFile(Application.StartupPath+"\\images\\bglaptop.gif");
+				BackgroundImage= Image.FromFile(Application.StartupPath+"/images/bglaptop.gif");
 				Size = new System.Drawing.Size(729, 573);
 				FormBorderStyle = FormBorderStyle.None;
 				Text = "galroTia";		
@@ -1769,7 +1769,7 @@ namespace MelnoRex
 				imgHelp = new PictureBox();
 				imgHelp.Size = new System.Drawing.Size(472, 137);
 				imgHelp.Location = new System.Drawing.Point(127, 385);					
-				imgHelp.Image= Image.FromFile(Application.StartupPath+"\\images\\stitchinghelp.gif");
+				imgHelp.Image= Image.FromFile(Application.StartupPath+"/images/stitchinghelp.gif");
 				imgHelp.BackColor = Color.Transparent;
 				Controls.Add(imgHelp);
 
@@ -1797,7 +1797,7 @@ namespace MelnoRex
 				imgLeftButton = new PictureBox();
 				imgLeftButton.Size = new System.Drawing.Size(33,73);
 				imgLeftButton.Location = new System.Drawing.Point(70,410);
-				imgLeftButton.Image= Image.FromFile(Application.StartupPath+"\\images\\imgLeftButton_down.gif");
+				imgLeftButton.Image= Image.FromFile(Application.StartupPath+"/images/imgLeftButton_down.gif");
 				
 				imgLeftButton.Cursor = Cursors.Hand;
 				this.Controls.Add(imgLeftButton);
@@ -1808,7 +1808,7 @@ namespace MelnoRex
 				imgRightButton = new PictureBox();
 				imgRightButton.Size = new System.Drawing.Size(33,73);
 				imgRightButton.Location = new System.Drawing.Point(630,410);
-				imgRightButton.Image= Image.FromFile(Application.StartupPath+"\\images\\imgRightButton_down.gif");
+				imgRightButton.Image= Image.FromFile(Application.StartupPath+"/images/imgRightButton_down.gif");
 				
 				imgRightButton.Cursor = Cursors.Hand;			
 				this.Controls.Add(imgRightButton);

@@ -222,7 +222,7 @@ namespace MelnoRex
 			double newHight = btm.Height * 0.573;
 			
             Size sizeTemp = new Size(btm.Width, (int)(btm.Height + newHight));
-			Image SrcImage = Image.FromFile(Application.StartupPath + "\\images\\black.jpg");
+			Image SrcImage = Image.FromFile(Application.StartupPath + "/images/black.jpg");
 			Bitmap DstImage = new Bitmap(SrcImage, sizeTemp);
 			SrcImage.Dispose();
 			Graphics dstGraphics = Graphics.FromImage(DstImage);
@@ -276,7 +276,7 @@ namespace MelnoRex
 		{
 			try
 			{
-				((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox)sender).Name + "_down.gif");
+				((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox)sender).Name + "_down.gif");
 			}
 			catch(Exception ex)
 			{
@@ -289,7 +289,7 @@ namespace MelnoRex
 		{
 			try
 			{
-				((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox)sender).Name + "_up.gif");
+				((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox)sender).Name + "_up.gif");
 				
 				
 			}
@@ -302,25 +302,25 @@ namespace MelnoRex
 		/// <summary> When Mouse Enetered change the image color to Red </summary>
 		private void Left_MouseEnter(System.Object sender, System.EventArgs e) 
 		{
-			this.imgLeftButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_up.gif");
+			this.imgLeftButton.Image = Image.FromFile(Application.StartupPath + "/images/imgLeftButton_up.gif");
 		}
 		
 		/// <summary> When Mouse Leaved change the image color back to default </summary>
 		private void Left_MouseLeave(System.Object sender, System.EventArgs e)
 		{
-			this.imgLeftButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_down.gif");
+			this.imgLeftButton.Image = Image.FromFile(Application.StartupPath + "/images/imgLeftButton_down.gif");
 		}
 		
 		/// <summary> When Mouse Enetered change the image color to Red </summary>
 		private void Right_MouseEnter(System.Object sender, System.EventArgs e) 
 		{
-			this.imgRightButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_up.gif");
+			this.imgRightButton.Image = Image.FromFile(Application.StartupPath + "/images/imgRightButton_up.gif");
 		}
 		
 		/// <summary> When Mouse Leaved change the image color back to default </summary>
 		private void Right_MouseLeave(System.Object sender, System.EventArgs e)
 		{
-			this.imgRightButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_down.gif");
+			this.imgRightButton.Image = Image.FromFile(Application.StartupPath + "/images/imgRightButton_down.gif");
 		}
 		
 		
@@ -505,7 +505,7 @@ namespace MelnoRex
 					centerXCalculated = outerRadiusCalculated;
 					
 					Size sizeTemp = new Size(opWidth, outerRadiusCalculated - innerRadiusCalculated);	//Width & Height of Output
-					Image SrcImage = Image.FromFile(Application.StartupPath + "\\images\\temp.jpg");	// Read Source File
+					Image SrcImage = Image.FromFile(Application.StartupPath + "/images/temp.jpg");	// Read Source File
 					// The output bitmap is built by stretching a template JPEG to the target size,
 					// so its pixel format comes from that file. The byte counts below follow that
 					// format.
@@ -737,7 +737,7 @@ namespace MelnoRex
 				string str;
 				if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 				{
-					str = imgHeader.GetData(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg");
+					str = imgHeader.GetData(Application.StartupPath + "/temp/pic/" + img360.Name + ".jpg");
 					if(str == "b")
 						str = "t";
 					else
@@ -793,7 +793,7 @@ namespace MelnoRex
 				imgPano.Image.RotateFlip(RotateFlipType.Rotate180FlipY);
 				imgPano.Refresh();
 				
-				string str = imgHeader.GetData(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg");
+				string str = imgHeader.GetData(Application.StartupPath + "/temp/pic/" + img360.Name + ".jpg");
 				
 				FileStream fin = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg", FileMode.Open);
 				
@@ -1066,7 +1066,7 @@ namespace MelnoRex
 			
 			if(File.Exists(Application.StartupPath + "\\temp\\pic\\" + ((PictureBox)sender).Name + ".jpg") == true)
 			{
-				Bitmap bmp = (Bitmap)Image.FromFile(Application.StartupPath + "\\temp\\pic\\" + ((PictureBox)sender).Name + ".jpg");
+				Bitmap bmp = (Bitmap)Image.FromFile(Application.StartupPath + "/temp/pic/" + ((PictureBox)sender).Name + ".jpg");
 				imgPano.Image = bmp.GetThumbnailImage(415,100, null, IntPtr.Zero);
 				
 				imgPano.Refresh();
@@ -1243,7 +1243,7 @@ namespace MelnoRex
 			ctlName.Size = new Size(86,63);
 			ctlName.Cursor = Cursors.Hand;
 			
-			ctlName.Image = Image.FromFile(Application.StartupPath + "\\images\\" + imageName + "_up.gif");
+			ctlName.Image = Image.FromFile(Application.StartupPath + "/images/" + imageName + "_up.gif");
 			this.Controls.Add(ctlName);
 			
 			ctlName.MouseEnter += new System.EventHandler(this.MouseEnterButton);
@@ -1343,7 +1343,7 @@ namespace MelnoRex
 		private void InitializeComponent()
 		{
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-			this.BackgroundImage = Image.FromFile(Application.StartupPath + "\\images\\bglaptop.gif");
+			this.BackgroundImage = Image.FromFile(Application.StartupPath + "/images/bglaptop.gif");
             this.Size = new System.Drawing.Size(729, 573);
 			this.FormBorderStyle = FormBorderStyle.None;
 			this.Text = "galroTia";
@@ -1414,7 +1414,7 @@ namespace MelnoRex
 			imgHelp = new PictureBox();
 			imgHelp.Size = new Size(472,137);
 			imgHelp.Location = new Point(127,379);
-			imgHelp.Image = Image.FromFile(Application.StartupPath + "\\images\\unwrapperhelp.gif");
+			imgHelp.Image = Image.FromFile(Application.StartupPath + "/images/unwrapperhelp.gif");
 			imgHelp.BackColor = Color.Transparent;
 			this.Controls.Add(imgHelp);
 
@@ -1442,7 +1442,7 @@ namespace MelnoRex
 			imgLeftButton = new PictureBox();
 			imgLeftButton.Size = new Size(33,73);
 			imgLeftButton.Location = new Point(70,410);
-			imgLeftButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_down.gif");
+			imgLeftButton.Image = Image.FromFile(Application.StartupPath + "/images/imgLeftButton_down.gif");
 			imgLeftButton.Cursor = Cursors.Hand;
 			this.Controls.Add(imgLeftButton);
 			this.imgLeftButton.Click += new System.EventHandler(this.Left_Click);
@@ -1452,7 +1452,7 @@ namespace MelnoRex
 			imgRightButton = new PictureBox();
 			imgRightButton.Size = new Size(33,73);
 			imgRightButton.Location = new Point(630,410);
-			imgRightButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_down.gif");
+			imgRightButton.Image = Image.FromFile(Application.StartupPath + "/images/imgRightButton_down.gif");
 			imgRightButton.Cursor = Cursors.Hand;
 			this.Controls.Add(imgRightButton);
 			this.imgRightButton.Click += new System.EventHandler(this.Right_Click);
@@ -1600,7 +1600,7 @@ namespace MelnoRex
 			this.panel360.Controls.Add(this.panelThumbnail);
 			this.imgNextDown = new PictureBox();
 			this.imgNextDown.BackColor = Color.DarkOliveGreen;
-			imgNextDown.Image = Image.FromFile(Application.StartupPath + "\\images\\thumbUp.gif");
+			imgNextDown.Image = Image.FromFile(Application.StartupPath + "/images/thumbUp.gif");
 			this.imgNextDown.Location = new Point(80,30);
 			this.imgNextDown.Name = "imgNextDown";
 			this.imgNextDown.SizeMode = PictureBoxSizeMode.StretchImage;
@@ -1612,7 +1612,7 @@ namespace MelnoRex
 			
 			this.imgNextUp = new PictureBox();
 			this.imgNextUp.BackColor = Color.DarkOliveGreen;
-			imgNextUp.Image = Image.FromFile(Application.StartupPath + "\\images\\thumbDown.gif");
+			imgNextUp.Image = Image.FromFile(Application.StartupPath + "/images/thumbDown.gif");
 			this.imgNextUp.Location = new Point(80,210);
 			this.imgNextUp.Name = "imgNextUp";
 			this.imgNextUp.SizeMode = PictureBoxSizeMode.StretchImage;

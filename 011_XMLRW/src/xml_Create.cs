@@ -11,9 +11,9 @@ namespace XMLRW
 
         public bool xml_Create_XML(string strSkinName, string strLens, string strAlbumTitle)
         {
-            // The new album is always written to temp\Album.pvp under the start directory in
+            // The new album is always written to temp\album.pvp under the start directory in
             // UTF-16, replacing any file already there.
-            XmlTextWriter xtw = new XmlTextWriter(Application.StartupPath + @"\temp\Album.pvp", System.Text.Encoding.Unicode);
+            XmlTextWriter xtw = new XmlTextWriter(Application.StartupPath + @"\temp\album.pvp", System.Text.Encoding.Unicode);
 
             // write the Xml indented
             xtw.Formatting = Formatting.Indented;

@@ -23,7 +23,7 @@ namespace BlackPortion
 			// px.
 			double temp_height = theBitMap.Height *.57;				
 			Size size = new Size(theBitMap.Width , (int)(theBitMap.Height + temp_height));
-			Image newImage =Image.FromFile(Application.StartupPath +"\\images\\black.jpg");
+			Image newImage =Image.FromFile(Application.StartupPath +"/images/black.jpg");
 			// Scaling black.jpg to the target size yields an all-black canvas of that size.
 			Bitmap newp = new Bitmap(newImage,size);
 			newImage.Dispose();
@@ -84,7 +84,7 @@ namespace BlackPortion
 			// The canvas width is eight times the height, e.g. 500 px tall gives 4000×500, with
 			// the photo drawn at the left edge.
 			Size size = new Size(theBitMap.Height  * 8 , theBitMap.Height );
-			Image newImage =Image.FromFile(Application.StartupPath + "\\images\\black.jpg");
+			Image newImage =Image.FromFile(Application.StartupPath + "/images/black.jpg");
 			Bitmap newp = new Bitmap(newImage , size );
 			newImage.Dispose();
 			Graphics g = Graphics.FromImage((Image)newp);

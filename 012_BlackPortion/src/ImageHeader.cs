@@ -16,7 +16,7 @@ namespace BlackPortion
 		{
 			string exepath = Application.StartupPath;
 
-			Bitmap newBitmap = new Bitmap(exepath + "\\images\\black.jpg");
+			Bitmap newBitmap = new Bitmap(exepath + "/images/black.jpg");
 
 			// Each char is truncated to one byte, so only characters below 256 survive.
 			byte[] src = new byte[NewDescription.Length];
@@ -32,7 +32,15 @@ namespace BlackPortion
 			items[0].Len = NewDescription.Length;
 			items[0].Value = src;		
 		
-			b.SetPropertyItem( items[ 0 ] );
+			// Mono's libgdiplus refuses SetPropertyItem on an in-memory bitmap; the bitmap is
+			// then returned untagged.
+			try
+			{
+				b.SetPropertyItem( items[ 0 ] );
+			}
+			catch (NotSupportedException)
+			{
+			}
 			return b;
 		}
 
@@ -56,10 +64,9 @@ namespace BlackPortion
 			{
 				PropertyItem item = bmp.GetPropertyItem( 0x0010E );
 				buf = item.Value;
-				// Decoded as UTF-16 here while GetPanMax decodes the same tag as ASCII, so the
-				// "b"/"t" comparisons in AddBlackPortion1 only match descriptions stored in
-				// UTF-16.
-				direction =  new UnicodeEncoding( ).GetString( buf );
+				// SetData writes one byte a character, so the tag is decoded as ASCII, as
+				// GetPanMax does.
+				direction =  new ASCIIEncoding( ).GetString( buf );
 			}			
 			bmp.Dispose();
 			GC.Collect();

@@ -377,11 +377,11 @@ namespace MelnoRex
 		/// </summary>
 		private void MouseEnterButton(object sender, System.EventArgs e)
 		{   
-			((PictureBox) sender).Image=Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox) sender).Name.ToString() + "1.gif");
+			((PictureBox) sender).Image=Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox) sender).Name.ToString() + "1.gif");
 		}
 		private void MouseLeaveButton(object sender, System.EventArgs e)
 		{   
-			((PictureBox) sender).Image=Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox) sender).Name.ToString() + "2.gif");
+			((PictureBox) sender).Image=Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox) sender).Name.ToString() + "2.gif");
 		}
 	
 		private void startUnwrapper()
@@ -451,7 +451,7 @@ namespace MelnoRex
 					return;
 				}
 
-				sourcePath  = Application.StartupPath + "\\temp\\Album.pvp";
+				sourcePath  = Application.StartupPath + "\\temp\\album.pvp";
 				destPath = Application.StartupPath + "\\Pano_Album\\" + albumName.Trim() +  ".pvp";
 
 				// The folder is created before the XML is written and copied, so a failure after
@@ -578,7 +578,7 @@ namespace MelnoRex
 				ctlName.Location=new System.Drawing.Point(xPosition,65);
 				ctlName.Size=new System.Drawing.Size(46,57);
 				ctlName.Cursor=Cursors.Hand;
-				ctlName.Image= Image.FromFile(Application.StartupPath + "\\images\\" + imageName + "2.gif");
+				ctlName.Image= Image.FromFile(Application.StartupPath + "/images/" + imageName + "2.gif");
 				this.panelLens.Controls.Add(ctlName);
 				ctlName.MouseEnter += new System.EventHandler(this.MouseEnterButton);
 				ctlName.MouseLeave += new System.EventHandler(this.MouseLeaveButton);
@@ -626,7 +626,7 @@ namespace MelnoRex
 		private void InitializeComponent()
 		{
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-			this.BackgroundImage = Image.FromFile(Application.StartupPath + "\\images\\opendialog.gif");
+			this.BackgroundImage = Image.FromFile(Application.StartupPath + "/images/opendialog.gif");
 			this.Size = new System.Drawing.Size(729, 573);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			GraphicsPath graph = CalculateControlGraphicsPath((Bitmap)BackgroundImage);

@@ -319,7 +319,7 @@ namespace MelnoRex
 					// the pattern images\<control name>_down.gif and _up.gif.
 					if("img" + this.AccessibleDescription + "Button" != ((PictureBox)sender).Name)
 					{
-						((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox)sender).Name.ToString() + "_down.gif");
+						((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox)sender).Name.ToString() + "_down.gif");
 					}
 				}
 				catch(Exception ex)
@@ -334,7 +334,7 @@ namespace MelnoRex
 				{
 					if("img" + this.AccessibleDescription + "Button" != ((PictureBox)sender).Name)
 					{
-						((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox)sender).Name.ToString() + "_up.gif");
+						((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox)sender).Name.ToString() + "_up.gif");
 					}
 				}
 				catch(Exception ex)
@@ -351,22 +351,22 @@ namespace MelnoRex
 			/// </summary>
 			private void Left_MouseEnter(object sender, System.EventArgs e)
 			{
-				imgLeftButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_up.gif");
+				imgLeftButton.Image = Image.FromFile(Application.StartupPath + "/images/imgLeftButton_up.gif");
 			}
 
 			private void Left_MouseLeave(object sender, System.EventArgs e)
 			{
-				imgLeftButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_down.gif");
+				imgLeftButton.Image = Image.FromFile(Application.StartupPath + "/images/imgLeftButton_down.gif");
 			}
 
 			private void Right_MouseEnter(object sender, System.EventArgs e)
 			{
-				imgRightButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_up.gif");
+				imgRightButton.Image = Image.FromFile(Application.StartupPath + "/images/imgRightButton_up.gif");
 			}
 
 			private void Right_MouseLeave(object sender, System.EventArgs e)
 			{
-				imgRightButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_down.gif");
+				imgRightButton.Image = Image.FromFile(Application.StartupPath + "/images/imgRightButton_down.gif");
 			}
 
 			/// <summary>
@@ -552,7 +552,7 @@ namespace MelnoRex
 									}
 
 									this.imgSkinButton.Enabled = true;
-									this.imgSkinButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgSkinButton_up.gif");
+									this.imgSkinButton.Image = Image.FromFile(Application.StartupPath + "/images/imgSkinButton_up.gif");
 									this.imgSkinButton.Cursor = Cursors.Hand;
 									skForm.Dispose();
 									ReleaseDll(skForm);
@@ -561,7 +561,7 @@ namespace MelnoRex
 
 							case "Manage": //Manage
 									this.imgManageButton.Enabled = true;
-									this.imgManageButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgManageButton_up.gif");
+									this.imgManageButton.Image = Image.FromFile(Application.StartupPath + "/images/imgManageButton_up.gif");
 									this.imgManageButton.Cursor = Cursors.Hand;
 									mgForm.SaveData();
 									mgForm.Dispose();
@@ -570,7 +570,7 @@ namespace MelnoRex
 
 							case "Scene": //Scene
 									this.imgSceneButton.Enabled = true;
-									this.imgSceneButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgSceneButton_up.gif");	
+									this.imgSceneButton.Image = Image.FromFile(Application.StartupPath + "/images/imgSceneButton_up.gif");	
 									this.imgSceneButton.Cursor = Cursors.Hand;
 									scForm.SaveData();
 									scForm.dispose();
@@ -585,7 +585,7 @@ namespace MelnoRex
 									}
 
 									this.imgHotspotButton.Enabled = true;
-									this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgHotspotButton_up.gif");
+									this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "/images/imgHotspotButton_up.gif");
 									this.imgHotspotButton.Cursor = Cursors.Hand;
 									hsForm.Dispose();
 									ReleaseDll(hsForm);
@@ -593,7 +593,7 @@ namespace MelnoRex
 
 							case "Publish": //Publish
 									this.imgPublishButton.Enabled = true;
-									this.imgPublishButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgPublishButton_up.gif");
+									this.imgPublishButton.Image = Image.FromFile(Application.StartupPath + "/images/imgPublishButton_up.gif");
 									this.imgPublishButton.Cursor = Cursors.Hand;
 	
 									this.imgRightButton.Cursor = Cursors.Hand;
@@ -855,15 +855,15 @@ namespace MelnoRex
 					//Disable and dim Scene, Hotspot and Publish Buttons
 					this.imgSceneButton.Enabled = false;
 					this.imgSceneButton.Cursor = Cursors.No;
-					this.imgSceneButton.Image = Image.FromFile(Application.StartupPath + "\\images\\Scene2.gif");
+					this.imgSceneButton.Image = Image.FromFile(Application.StartupPath + "/images/Scene2.gif");
 				
 					this.imgHotspotButton.Enabled = false;
 					this.imgHotspotButton.Cursor = Cursors.No;
-					this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "\\images\\hotspot2.gif");
+					this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "/images/hotspot2.gif");
 
 					this.imgPublishButton.Enabled = false;
 					this.imgPublishButton.Cursor = Cursors.No;
-					this.imgPublishButton.Image = Image.FromFile(Application.StartupPath + "\\images\\publish2.gif");
+					this.imgPublishButton.Image = Image.FromFile(Application.StartupPath + "/images/publish2.gif");
 
 					this.mnuItemHotspot.Enabled = false;
 					this.mnuItemPreview.Enabled = false;
@@ -873,15 +873,15 @@ namespace MelnoRex
 				else
 				{
 					this.imgSceneButton.Enabled = true;
-					this.imgSceneButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgSceneButton_up.gif");
+					this.imgSceneButton.Image = Image.FromFile(Application.StartupPath + "/images/imgSceneButton_up.gif");
 					this.imgSceneButton.Cursor = Cursors.Hand;
 				
 					this.imgHotspotButton.Enabled = true;
-					this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgHotspotButton_up.gif");
+					this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "/images/imgHotspotButton_up.gif");
 					this.imgHotspotButton.Cursor = Cursors.Hand;
 
 					this.imgPublishButton.Enabled = true;
-					this.imgPublishButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgPublishButton_up.gif");
+					this.imgPublishButton.Image = Image.FromFile(Application.StartupPath + "/images/imgPublishButton_up.gif");
 					this.imgPublishButton.Cursor = Cursors.Hand;
 				
 					this.mnuItemHotspot.Enabled = true;
@@ -981,7 +981,7 @@ namespace MelnoRex
 				ctlName.Location = new System.Drawing.Point(155 + xPosition,230);
 				ctlName.Size = new System.Drawing.Size(86,63);
 				ctlName.Cursor = Cursors.Hand;
-				ctlName.Image = Image.FromFile(Application.StartupPath + "\\images\\" + imageName + "_up.gif");
+				ctlName.Image = Image.FromFile(Application.StartupPath + "/images/" + imageName + "_up.gif");
 				this.Controls.Add(ctlName);
 
 				ctlName.MouseEnter +=new EventHandler(MouseEnterButton);
@@ -1016,7 +1016,7 @@ namespace MelnoRex
 			private void InitializeComponent()
 			{
 				this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-				this.BackgroundImage = Image.FromFile(Application.StartupPath + "\\images\\bglaptop.gif");
+				this.BackgroundImage = Image.FromFile(Application.StartupPath + "/images/bglaptop.gif");
 				this.Size = new System.Drawing.Size(729, 573);
 				this.FormBorderStyle = FormBorderStyle.None;
 				this.Text = "galroTia";
@@ -1097,7 +1097,7 @@ namespace MelnoRex
 				imgHelp = new System.Windows.Forms.PictureBox();
 				imgHelp.Size = new System.Drawing.Size(472,137);
 				imgHelp.Location = new System.Drawing.Point(127,379);
-				imgHelp.Image = Image.FromFile(Application.StartupPath + "\\images\\panohelp.gif");
+				imgHelp.Image = Image.FromFile(Application.StartupPath + "/images/panohelp.gif");
 				imgHelp.BackColor = System.Drawing.Color.Transparent;
 				this.Controls.Add(imgHelp);
 			
@@ -1132,7 +1132,7 @@ namespace MelnoRex
 				imgLeftButton = new System.Windows.Forms.PictureBox();
 				imgLeftButton.Size = new System.Drawing.Size(33,73);
 				imgLeftButton.Location = new System.Drawing.Point(70,410);
-				imgLeftButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_down.gif");
+				imgLeftButton.Image = Image.FromFile(Application.StartupPath + "/images/imgLeftButton_down.gif");
 				imgLeftButton.Cursor = Cursors.Hand;
 				this.Controls.Add(imgLeftButton);
 				imgLeftButton.Click +=new EventHandler(Left_Click);
@@ -1143,7 +1143,7 @@ namespace MelnoRex
 				imgRightButton = new System.Windows.Forms.PictureBox();
 				imgRightButton.Size = new System.Drawing.Size(33,73);
 				imgRightButton.Location = new System.Drawing.Point(630,410);
-				imgRightButton.Image = Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_down.gif");
+				imgRightButton.Image = Image.FromFile(Application.StartupPath + "/images/imgRightButton_down.gif");
 				imgRightButton.Cursor = Cursors.Hand;
 				this.Controls.Add(imgRightButton);
 				imgRightButton.Click +=new EventHandler(Right_Click);

@@ -111,7 +111,7 @@ namespace MelnoRex
 			tip.SetToolTip(label2,"Exit");
 			label2.Click+=new System.EventHandler(label2_Click);
 
-			this.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+@"\images\splash.gif");
+			this.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+@"/images/splash.gif");
 			this.Size = new System.Drawing.Size(729, 573);
 			this.Controls.Add(label1);
 			this.Controls.Add(label2);

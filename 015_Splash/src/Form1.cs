@@ -73,7 +73,7 @@ namespace Splash
 			b1.FlatStyle = FlatStyle.System;
 				this.Controls.Add(b1);
 			b1.Click += new EventHandler(Form1_Click);
-			this.BackgroundImage =System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\about.jpg");
+			this.BackgroundImage =System.Drawing.Image.FromFile(Application.StartupPath + "/images/about.jpg");
 
 			// 
 			// Form1
