@@ -49,7 +49,7 @@ namespace PV_HotSpot
 		private ToolTip toolTip1;
 		private System.ComponentModel.IContainer components;
 		private xml_Update xmlRW;
-		private string HintPattern = "[!$%&*()~^[]{}/?]";
+		private string HintPattern = @"[!$%&*()~^\[\]{}/?]";
 		private Regex ReChkHint;
 		private bool xmlWritePosX;
 		private bool xmlWritePosY;
@@ -392,7 +392,7 @@ namespace PV_HotSpot
 					strHsImg= "myHs" + ImgId + i + RandomNo +"."+ strHsExt.ToLower() ;	
 					// The image is always encoded as JPEG, whatever extension is recorded in the
 					// file name.
-					BmapHs[i].Save(Application.StartupPath + @"\Pano_Album\" + AlbumName + @"\PV_Images\" + strHsImg ,ImageFormat.Jpeg);
+					BmapHs[i].Save(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + strHsImg ,ImageFormat.Jpeg);
 					xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp" ,ImgId,Convert.ToString(i),"/HotSpotImage",0,strHsImg);
 				}
 			}
@@ -1577,6 +1577,279 @@ namespace PV_HotSpot
 
 		public void HotSpot_Load()
 		{
+			try
+			{
+				components = new System.ComponentModel.Container();
+				toolTip1 = new ToolTip(components);
+				xmlRW = new xml_Update();
+				ReChkHint = new Regex(HintPattern);
+
+				// Thumbnails are indexed by scene id, and the hotspot slots run from 1 to 5, so
+				// index 0 of the slot arrays stays empty.
+				PicBox = new PictureBox[100];
+				PicHotSpot = new PictureBox[6];
+				lblHsSel = new Label[6];
+				BmapHs = new Bitmap[6];
+				arrXpos = new string[6];
+				arrYpos = new string[6];
+				arrHint = new string[6];
+				arrVisibility = new string[6];
+				arrLinkedScene = new string[6];
+				arrLinkedSceneName = new string[6];
+				arrLinkedSceneId = new string[6];
+				strHs = new string[6];
+				ChgXPos = new int[6];
+				ChgYPos = new int[6];
+				for (i=1;i<=5;i++)
+				{
+					arrXpos[i]="";
+					arrYpos[i]="";
+					arrHint[i]="";
+					arrVisibility[i]="";
+					arrLinkedScene[i]="";
+					arrLinkedSceneName[i]="";
+					arrLinkedSceneId[i]="";
+					strHs[i]="";
+				}
+				// Half of the 21 px hotspot box, so positions are stored for its centre.
+				ConsHsWCen=10;
+				ConsHsRCen=10;
+
+				AlbumName= xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\PreviewChooser.pvp" ,"","/AlbumName",0);
+				strAttribute= xmlRW.xml_Attribute_List(Application.StartupPath + @"\temp\album.pvp");
+
+				// Thumbnail strip
+				PicLeftScroll= new PictureBox();
+				PicLeftScroll.Location= new Point(86,37);
+				PicLeftScroll.Size= new Size(16,60);
+				PicLeftScroll.Image= Image.FromFile(Application.StartupPath + @"/images/Left_Scroll.gif");
+				PicLeftScroll.Cursor= Cursors.Hand;
+				PicLeftScroll.Click += new EventHandler(this.LeftScroll);
+
+				PicRightScroll= new PictureBox();
+				PicRightScroll.Location= new Point(649,37);
+				PicRightScroll.Size= new Size(16,60);
+				PicRightScroll.Image= Image.FromFile(Application.StartupPath + @"/images/Right_Scroll.gif");
+				PicRightScroll.Cursor= Cursors.Hand;
+				PicRightScroll.Click += new EventHandler(this.RightScroll);
+
+				PanelScroller= new Panel();
+				PanelScroller.Location= new Point(103,37);
+				PanelScroller.Size= new Size(545,60);
+				PanelScroller.BackgroundImage= Image.FromFile(Application.StartupPath + @"/images/TopBg.gif");
+
+				PanelThumbnail= new Panel();
+				PanelThumbnail.Location= new Point(0,0);
+				PanelThumbnail.Size= new Size(100,60);
+				PanelThumbnail.BackgroundImage= Image.FromFile(Application.StartupPath + @"/images/TopBg.gif");
+				PanelScroller.Controls.Add(PanelThumbnail);
+
+				// Preview, the hotspots are placed on it in form coordinates.
+				PicPreview= new PictureBox();
+				PicPreview.Location= new Point(103,100);
+				PicPreview.Size= new Size(545,120);
+				PicPreview.BackColor= Color.LightSteelBlue;
+				PicPreview.SizeMode= PictureBoxSizeMode.StretchImage;
+
+				for (i=1;i<=5;i++)
+				{
+					PicHotSpot[i]= new PictureBox();
+					PicHotSpot[i].Size= new Size(21,21);
+					PicHotSpot[i].SizeMode= PictureBoxSizeMode.StretchImage;
+					PicHotSpot[i].Cursor= Cursors.Hand;
+					PicHotSpot[i].Tag= i;
+					PicHotSpot[i].Visible= false;
+
+					lblHsSel[i]= new Label();
+					lblHsSel[i].Size= new Size(30,13);
+					lblHsSel[i].Font= new Font("Verdana", 7f, FontStyle.Bold);
+					lblHsSel[i].BackColor= Color.Yellow;
+					lblHsSel[i].Text= "HS" + i;
+					lblHsSel[i].Visible= false;
+				}
+
+				// Add, delete and reset
+				grpAddHotSpot= new GroupBox();
+				grpAddHotSpot.Location= new Point(120,365);
+				grpAddHotSpot.Size= new Size(150,140);
+				grpAddHotSpot.BackColor= Color.Transparent;
+				grpAddHotSpot.Font= new Font("Verdana", 7f);
+				grpAddHotSpot.Text= "HotSpot";
+
+				btnHotSpot= new Button();
+				btnHotSpot.Location= new Point(15,25);
+				btnHotSpot.Size= new Size(120,25);
+				btnHotSpot.FlatStyle= FlatStyle.System;
+				btnHotSpot.Text= "Add HotSpot";
+				btnHotSpot.Click += new EventHandler(this.btnHotSpot_Click);
+
+				DelHotSpot= new Button();
+				DelHotSpot.Location= new Point(15,60);
+				DelHotSpot.Size= new Size(120,25);
+				DelHotSpot.FlatStyle= FlatStyle.System;
+				DelHotSpot.Text= "Delete HotSpot";
+				DelHotSpot.Click += new EventHandler(this.DelHotSpot_Click);
+
+				btnHsReset= new Button();
+				btnHsReset.Location= new Point(15,95);
+				btnHsReset.Size= new Size(120,25);
+				btnHsReset.FlatStyle= FlatStyle.System;
+				btnHsReset.Text= "Reset HotSpot";
+				btnHsReset.Click += new EventHandler(this.btnHsReset_Click);
+
+				grpAddHotSpot.Controls.Add(btnHotSpot);
+				grpAddHotSpot.Controls.Add(DelHotSpot);
+				grpAddHotSpot.Controls.Add(btnHsReset);
+
+				// Properties of the selected hotspot, enabled once a hotspot is there.
+				grpHotSpotProp= new GroupBox();
+				grpHotSpotProp.Location= new Point(285,365);
+				grpHotSpotProp.Size= new Size(330,140);
+				grpHotSpotProp.BackColor= Color.Transparent;
+				grpHotSpotProp.Font= new Font("Verdana", 7f);
+				grpHotSpotProp.Text= "HotSpot Properties";
+
+				lblHint= new Label();
+				lblHint.Location= new Point(10,25);
+				lblHint.Size= new Size(80,15);
+				lblHint.Text= "Hint";
+
+				txtHint= new TextBox();
+				txtHint.Location= new Point(100,22);
+				txtHint.Size= new Size(215,18);
+				txtHint.BorderStyle= BorderStyle.FixedSingle;
+				txtHint.Enabled= false;
+
+				lblVisibility= new Label();
+				lblVisibility.Location= new Point(10,52);
+				lblVisibility.Size= new Size(80,15);
+				lblVisibility.Text= "Visibility";
+
+				rdoYes= new RadioButton();
+				rdoYes.Location= new Point(100,48);
+				rdoYes.Size= new Size(50,20);
+				rdoYes.Text= "Yes";
+				rdoYes.Checked= true;
+				rdoYes.Enabled= false;
+
+				rdoNo= new RadioButton();
+				rdoNo.Location= new Point(160,48);
+				rdoNo.Size= new Size(50,20);
+				rdoNo.Text= "No";
+				rdoNo.Enabled= false;
+
+				lblLinkedSceneImage= new Label();
+				lblLinkedSceneImage.Location= new Point(10,79);
+				lblLinkedSceneImage.Size= new Size(90,15);
+				lblLinkedSceneImage.Text= "Linked Scene";
+
+				cmbSceneImage= new ComboBox();
+				cmbSceneImage.Location= new Point(100,76);
+				cmbSceneImage.Size= new Size(215,20);
+				cmbSceneImage.DropDownStyle= ComboBoxStyle.DropDownList;
+				cmbSceneImage.Items.Add("---Select Scene Name---");
+				cmbSceneImage.Enabled= false;
+
+				PicHsBox= new PictureBox();
+				PicHsBox.Location= new Point(100,106);
+				PicHsBox.Size= new Size(21,21);
+				PicHsBox.Image= Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
+
+				lblHsDef= new Label();
+				lblHsDef.Location= new Point(130,110);
+				lblHsDef.Size= new Size(60,15);
+				lblHsDef.Text= "(Default)";
+
+				lblChgHs= new Label();
+				lblChgHs.Location= new Point(200,110);
+				lblChgHs.Size= new Size(110,15);
+				lblChgHs.Font= new Font("Verdana", 7f, FontStyle.Underline);
+				lblChgHs.Cursor= Cursors.Hand;
+				lblChgHs.Text= "Change Icon";
+				lblChgHs.Enabled= false;
+				lblChgHs.Click += new EventHandler(this.lblChgHs_Click);
+				lblChgHs.MouseEnter += new EventHandler(this.lblChgHs_MouseEnter);
+				lblChgHs.MouseLeave += new EventHandler(this.lblChgHs_MouseLeave);
+
+				grpHotSpotProp.Controls.Add(lblHint);
+				grpHotSpotProp.Controls.Add(txtHint);
+				grpHotSpotProp.Controls.Add(lblVisibility);
+				grpHotSpotProp.Controls.Add(rdoYes);
+				grpHotSpotProp.Controls.Add(rdoNo);
+				grpHotSpotProp.Controls.Add(lblLinkedSceneImage);
+				grpHotSpotProp.Controls.Add(cmbSceneImage);
+				grpHotSpotProp.Controls.Add(PicHsBox);
+				grpHotSpotProp.Controls.Add(lblHsDef);
+				grpHotSpotProp.Controls.Add(lblChgHs);
+
+				// One thumbnail a scene, 100 px apart, as the scroll handlers step. The linked
+				// scene list follows the same order, which LinkedSceneImgWriter relies on.
+				int FirstImg=0;
+				NoOfImg=0;
+				if (strAttribute!=null)
+				{
+					strAttributeArray= strAttribute.Split('|');
+					foreach (string Tag in strAttributeArray)
+					{
+						if (Tag.Length!=0)
+						{
+							ImgRef= Convert.ToInt32(Tag);
+							if (FirstImg==0)
+							{
+								FirstImg=ImgRef;
+							}
+							Img= xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp" ,Tag,"/PVImage",0);
+							PicBox[ImgRef]= new PictureBox();
+							PicBox[ImgRef].Location= new Point(NoOfImg*100+5,5);
+							PicBox[ImgRef].Size= new Size(90,50);
+							PicBox[ImgRef].SizeMode= PictureBoxSizeMode.StretchImage;
+							PicBox[ImgRef].BorderStyle= BorderStyle.FixedSingle;
+							PicBox[ImgRef].Cursor= Cursors.Hand;
+							PicBox[ImgRef].Tag= ImgRef;
+							PicBox[ImgRef].Image= Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + Img).GetThumbnailImage(90,50,null,IntPtr.Zero);
+							toolTip1.SetToolTip(this.PicBox[ImgRef],"Click or drag to the preview to choose the scene");
+							PicBox[ImgRef].Click += new EventHandler(this.PicBox_Click);
+							PicBox[ImgRef].MouseDown += new MouseEventHandler(this.PicThumbMouseDown);
+							PanelThumbnail.Controls.Add(PicBox[ImgRef]);
+							cmbSceneImage.Items.Add(xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp" ,Tag,"/PVImage",4));
+							NoOfImg++;
+						}
+					}
+					PanelThumbnail.Width= NoOfImg*100;
+				}
+				cmbSceneImage.SelectedIndex= 0;
+
+				toolTip1.SetToolTip(this.btnHotSpot,"Add a HotSpot, five at most");
+				toolTip1.SetToolTip(this.DelHotSpot,"Delete the selected HotSpot");
+				toolTip1.SetToolTip(this.btnHsReset,"Reset the selected HotSpot");
+
+				if(Form.ActiveForm.Name == "frmNav")
+				{
+					Form.ActiveForm.Controls.Add(PicLeftScroll);
+					Form.ActiveForm.Controls.Add(PanelScroller);
+					Form.ActiveForm.Controls.Add(PicRightScroll);
+					for (i=1;i<=5;i++)
+					{
+						Form.ActiveForm.Controls.Add(PicHotSpot[i]);
+						Form.ActiveForm.Controls.Add(lblHsSel[i]);
+					}
+					Form.ActiveForm.Controls.Add(PicPreview);
+					Form.ActiveForm.Controls.Add(grpAddHotSpot);
+					Form.ActiveForm.Controls.Add(grpHotSpotProp);
+					Form.ActiveForm.AccessibleDescription = "Hotspot";
+				}
+
+				// The first scene is shown as a click on its thumbnail shows it.
+				ImgRef=0;
+				if (FirstImg!=0)
+				{
+					PicBox_Click(PicBox[FirstImg],EventArgs.Empty);
+				}
+			}
+			catch(Exception error)
+			{
+				pvErr.GetException(error);
+			}
 		}
 
 	}
