@@ -1,0 +1,197 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+	public class HotSpotTests
+	{
+		const string Album = "HsAlbum";
+
+		static string Pvp
+		{
+			get { return Path.Combine(Ui.Dir, "temp/album.pvp"); }
+		}
+
+		/// <summary>
+		/// An album of three 2000x440 scenes made as Dialog (new album) and Manage (scenes, PV_Images
+		/// names) make it, then the Navigation window in its Hotspot step.
+		/// </summary>
+		static PV_HotSpot.HotSpot OpenHotspotStep()
+		{
+			Ui.CloseWhenShown<_BELTAZA_Error.frmDisplayErr>();
+			logBefore = File.ReadAllText(Path.Combine(Ui.Dir, "PVErrorLog.txt"));
+			Directory.CreateDirectory(Path.Combine(Ui.Dir, "Pano_Album/" + Album + "/PV_Images"));
+			new XMLRW.xml_Create().xml_Create_XML("Default", "Kaidan", Album);
+			XMLRW.xml_Update xml = new XMLRW.xml_Update();
+			for (int i = 1; i <= 3; i++)
+			{
+				new XMLRW.xml_AddDel().xml_Add_Data(Pvp, i.ToString(), "");
+				xml.xml_Scene_Update(Pvp, i.ToString(), "/PVImage", 0, "BELTAZA_" + i + "_PV.jpg");
+				xml.xml_Scene_Update(Pvp, i.ToString(), "/PVImage", 4, "Scene - " + i);
+				using (Bitmap b = new Bitmap(2000, 440))
+				{
+					b.Save(Path.Combine(Ui.Dir, "Pano_Album/" + Album + "/PV_Images/BELTAZA_" + i + "_PV.jpg"), ImageFormat.Jpeg);
+				}
+			}
+			xml.xml_Scene_Update(Pvp, "", "/MelnoRex", 10, "3");
+			File.Copy(Pvp, Path.Combine(Ui.Dir, "Pano_Album/" + Album + ".pvp"), true);
+			xml.xml_Scene_Update(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "", "/AlbumName", 0, Album);
+
+			MelnoRex.Navigation nav = new MelnoRex.Navigation();
+			nav.lensType = "Kaidan";
+			nav.Show();
+			Ui.Pump(300);
+			Ui.Invoke(nav, "Hotspot_Click", null, EventArgs.Empty);
+			Assert.Equal("Hotspot", nav.AccessibleDescription);
+			return (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
+		}
+
+		static string logBefore;
+
+		static void NoErrorLogged()
+		{
+			Assert.Equal(logBefore, File.ReadAllText(Path.Combine(Ui.Dir, "PVErrorLog.txt")));
+		}
+
+		static string Hs(string scene, int slot, string name, int child)
+		{
+			return new XMLRW.xml_Update().xml_Hs_Read(Pvp, scene, slot.ToString(), name, child);
+		}
+
+		static string Scene(string scene, int child)
+		{
+			return new XMLRW.xml_Update().xml_Scene_Read(Pvp, scene, "/HotSpot", child);
+		}
+
+		static void Click(PV_HotSpot.HotSpot hs, string handler)
+		{
+			Ui.Invoke(hs, handler, null, EventArgs.Empty);
+		}
+
+		[Fact]
+		public void AddedHotspotIsSavedAndShownAgainFromTheAlbum()
+		{
+			Ui.Run(() =>
+			{
+				PV_HotSpot.HotSpot hs = OpenHotspotStep();
+				PictureBox[] thumbs = (PictureBox[])Ui.Get(hs, "PicBox");
+				Assert.Equal(new[] { 1, 2, 3 }, thumbs.Where(p => p != null).Select(p => (int)p.Tag));
+				Assert.Equal("1", Ui.Get(hs, "ImgId"));
+
+				Ui.Invoke(hs, "PicBox_Click", thumbs[2], EventArgs.Empty);
+				Click(hs, "btnHotSpot_Click");
+				((TextBox)Ui.Get(hs, "txtHint")).Text = "Door";
+				((RadioButton)Ui.Get(hs, "rdoNo")).Checked = true;
+				((ComboBox)Ui.Get(hs, "cmbSceneImage")).SelectedIndex = 3;
+				Form nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
+				Ui.Invoke(nav, "Save_Click", null, EventArgs.Empty);
+
+				Assert.Equal("Yes", Scene("2", 0));
+				Assert.Equal("1", Scene("2", 1));
+				Assert.Equal("Yes", Hs("2", 1, "/HsP", 0));
+				// The default spot (359,139) is the centre (266,49) of the 545x120 preview, in image pixels.
+				Assert.Equal(266 * 2000 / 545f, float.Parse(Hs("2", 1, "/Position", 0)), 2);
+				Assert.Equal(49 * 440 / 120f, float.Parse(Hs("2", 1, "/Position", 1)), 2);
+				Assert.Equal("Door", Hs("2", 1, "/Hint", 0));
+				Assert.Equal("No", Hs("2", 1, "/HotSpotVisibility", 0));
+				Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0));
+				Assert.Equal("No", Scene("1", 0));
+				Assert.Equal(File.ReadAllText(Pvp), File.ReadAllText(Path.Combine(Ui.Dir, "Pano_Album/" + Album + ".pvp")));
+
+				// Back in the step, choosing the scene shows the hotspot as stored.
+				Ui.Invoke(nav, "DisableButton", "Skin");
+				Ui.Invoke(nav, "DisableButton", "Hotspot");
+				hs = (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
+				Ui.Invoke(hs, "PicBox_Click", ((PictureBox[])Ui.Get(hs, "PicBox"))[2], EventArgs.Empty);
+				PictureBox spot = ((PictureBox[])Ui.Get(hs, "PicHotSpot"))[1];
+				Assert.True(spot.Visible);
+				Assert.Equal(new Point(359, 139), spot.Location);
+				Assert.Equal("Door", ((TextBox)Ui.Get(hs, "txtHint")).Text);
+				Assert.True(((RadioButton)Ui.Get(hs, "rdoNo")).Checked);
+				Assert.Equal("Scene - 3", ((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text);
+				NoErrorLogged();
+			});
+		}
+
+		[Fact]
+		public void SceneTakesFiveHotspotsAtMost()
+		{
+			Ui.Run(() =>
+			{
+				PV_HotSpot.HotSpot hs = OpenHotspotStep();
+				for (int i = 0; i < 6; i++)
+				{
+					Click(hs, "btnHotSpot_Click");
+				}
+				Assert.Equal(new[] { "Sorry you can not enter more than Five HotSpots !" }, Ui.Messages);
+				Assert.Equal("5", Scene("1", 1));
+				Assert.True(((PictureBox[])Ui.Get(hs, "PicHotSpot")).Skip(1).All(p => p.Visible));
+				NoErrorLogged();
+			});
+		}
+
+		[Fact]
+		public void HintWithAListedCharacterOrOver30CharactersIsRefused()
+		{
+			Ui.Run(() =>
+			{
+				PV_HotSpot.HotSpot hs = OpenHotspotStep();
+				Click(hs, "btnHotSpot_Click");
+				TextBox hint = (TextBox)Ui.Get(hs, "txtHint");
+				foreach (char c in "!$%&*()~^[]{}/?")
+				{
+					hint.Text = "a" + c + "b";
+					Assert.False(hs.SaveData(), hint.Text);
+				}
+				hint.Text = new string('a', 31);
+				Assert.False(hs.SaveData());
+				// A refused hint also keeps the user from adding another hotspot.
+				Click(hs, "btnHotSpot_Click");
+				Assert.Equal("1", Scene("1", 1));
+				Assert.Equal(17, Ui.Messages.Count(m => m.StartsWith("Please enter valid characters for Hint,")));
+
+				hint.Text = "Door 1, hall-2.";
+				Assert.True(hs.SaveData());
+				Assert.Equal("Door 1, hall-2.", Hs("1", 1, "/Hint", 0));
+				NoErrorLogged();
+			});
+		}
+
+		[Fact]
+		public void DeleteClearsTheSlotAndTheLastOneClearsTheScene()
+		{
+			Ui.Run(() =>
+			{
+				PV_HotSpot.HotSpot hs = OpenHotspotStep();
+				Click(hs, "btnHotSpot_Click");
+				Click(hs, "btnHotSpot_Click");
+				((TextBox)Ui.Get(hs, "txtHint")).Text = "Two";
+				Assert.True(hs.SaveData());
+				PictureBox[] spots = (PictureBox[])Ui.Get(hs, "PicHotSpot");
+
+				Click(hs, "DelHotSpot_Click");
+				Assert.False(spots[2].Visible);
+				Assert.Equal("No", Hs("1", 2, "/HsP", 0));
+				Assert.Equal("", Hs("1", 2, "/Hint", 0));
+				Assert.Equal("", Hs("1", 2, "/Position", 0));
+				Assert.Equal("1", Scene("1", 1));
+				Assert.Equal("Yes", Scene("1", 0));
+				Assert.Equal(1, Ui.Get(hs, "HsRef"));
+
+				Click(hs, "DelHotSpot_Click");
+				Assert.False(spots[1].Visible);
+				Assert.Equal("No", Hs("1", 1, "/HsP", 0));
+				Assert.Equal("0", Scene("1", 1));
+				Assert.Equal("No", Scene("1", 0));
+				Assert.False(((TextBox)Ui.Get(hs, "txtHint")).Enabled);
+				Assert.Equal(0, Ui.Get(hs, "HsRef"));
+				NoErrorLogged();
+			});
+		}
+	}
+}
