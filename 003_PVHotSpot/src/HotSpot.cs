@@ -1623,14 +1623,12 @@ namespace PV_HotSpot
 				PicLeftScroll.Location= new Point(86,37);
 				PicLeftScroll.Size= new Size(16,60);
 				PicLeftScroll.Image= Image.FromFile(Application.StartupPath + @"/images/Left_Scroll.gif");
-				PicLeftScroll.Cursor= Cursors.Hand;
 				PicLeftScroll.Click += new EventHandler(this.LeftScroll);
 
 				PicRightScroll= new PictureBox();
 				PicRightScroll.Location= new Point(649,37);
 				PicRightScroll.Size= new Size(16,60);
 				PicRightScroll.Image= Image.FromFile(Application.StartupPath + @"/images/Right_Scroll.gif");
-				PicRightScroll.Cursor= Cursors.Hand;
 				PicRightScroll.Click += new EventHandler(this.RightScroll);
 
 				PanelScroller= new Panel();
@@ -1656,7 +1654,6 @@ namespace PV_HotSpot
 					PicHotSpot[i]= new PictureBox();
 					PicHotSpot[i].Size= new Size(21,21);
 					PicHotSpot[i].SizeMode= PictureBoxSizeMode.StretchImage;
-					PicHotSpot[i].Cursor= Cursors.Hand;
 					PicHotSpot[i].Tag= i;
 					PicHotSpot[i].Visible= false;
 
@@ -1818,10 +1815,6 @@ namespace PV_HotSpot
 					PanelThumbnail.Width= NoOfImg*100;
 				}
 				cmbSceneImage.SelectedIndex= 0;
-
-				toolTip1.SetToolTip(this.btnHotSpot,"Add a HotSpot, five at most");
-				toolTip1.SetToolTip(this.DelHotSpot,"Delete the selected HotSpot");
-				toolTip1.SetToolTip(this.btnHsReset,"Reset the selected HotSpot");
 
 				if(Form.ActiveForm.Name == "frmNav")
 				{
