@@ -32,7 +32,12 @@ namespace AxSHDocVw
 			{
 				page = File.ReadAllText(url);
 			}
-			document = new mshtml.HTMLDocument(page);
+			// Internet Explorer loads a page later, so until the next page is loaded its Document
+			// stays that of the page before about:blank.
+			if (url != "about:blank")
+			{
+				document = new mshtml.HTMLDocument(page);
+			}
 			Text = url;
 		}
 

@@ -12,9 +12,9 @@ namespace _galroTia_Scene
 {
     public class Scene_BELTAZA : System.Windows.Forms.Form
     {
-        private _BELTAZA_Error.PV_Error pvErr;
-        private XMLRW.xml_Update xml_RW;
-        private XMLRW.xml_AddDel xmlAD;
+        private _BELTAZA_Error.PV_Error pvErr = new _BELTAZA_Error.PV_Error();
+        private XMLRW.xml_Update xml_RW = new XMLRW.xml_Update();
+        private XMLRW.xml_AddDel xmlAD = new XMLRW.xml_AddDel();
         private XMLRW.PV_Help PVHelp;
 
         private System.Windows.Forms.ToolTip _TT;
@@ -65,6 +65,29 @@ namespace _galroTia_Scene
         {
             try
             {
+                _TT = new System.Windows.Forms.ToolTip();
+                TT = new System.Windows.Forms.ToolTip();
+                _imgNextDown = new System.Windows.Forms.PictureBox();
+                _imgNextUp = new System.Windows.Forms.PictureBox();
+                _panelThumbNail = new System.Windows.Forms.Panel();
+                _PanelSceneTop = new System.Windows.Forms.Panel();
+                _PanelSceneBottom = new System.Windows.Forms.Panel();
+                _Panel_Thumb_Container = new System.Windows.Forms.Panel();
+                _Panel1 = new System.Windows.Forms.Panel();
+                _lblSoundName = new System.Windows.Forms.Label();
+                _lblRotation = new System.Windows.Forms.Label();
+                _lblSceneDescription = new System.Windows.Forms.Label();
+                _lblSceneName = new System.Windows.Forms.Label();
+                _txtSceneDescription = new System.Windows.Forms.TextBox();
+                _txtSceneName = new System.Windows.Forms.TextBox();
+                _trackRotation = new System.Windows.Forms.TrackBar();
+                _BrowserSceneView = new AxSHDocVw.AxWebBrowser();
+                _btnNext = new System.Windows.Forms.Button();
+                _btnPrevious = new System.Windows.Forms.Button();
+                _btnSound = new System.Windows.Forms.Button();
+                _btnRemoveSound = new System.Windows.Forms.Button();
+                _btnScenePreview = new System.Windows.Forms.Button();
+                _btnStopPreview = new System.Windows.Forms.Button();
 
                 // Album values are parsed and written with Convert and ToString, so the thread
                 // culture is fixed to en-US. Without it, a comma-decimal locale would misread
@@ -74,7 +97,7 @@ namespace _galroTia_Scene
 
                 // The album folder name comes from the chooser file and is resolved against the
                 // startup path.
-                albumPath = @"\Pano_Album\" + xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\PreviewChooser.pvp", "", "ScenePreviewChooser", 0);
+                albumPath = @"/Pano_Album/" + xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\PreviewChooser.pvp", "", "ScenePreviewChooser", 0);
     
                 _imgNextDown.BackColor = Color.Transparent;
                 _imgNextDown.Image = Image.FromFile(Application.StartupPath + @"/images/Top_Scroll.gif");
@@ -182,6 +205,9 @@ namespace _galroTia_Scene
                 _trackRotation.Location = new System.Drawing.Point(368, 40);
                 _trackRotation.Name = "trackRotation";
                 _trackRotation.Size = new System.Drawing.Size(128, 30);
+                // Tenths of the stored speed or slide time: 0.1 to 2.0.
+                _trackRotation.Minimum = 1;
+                _trackRotation.Maximum = 20;
 
                 // Scene name....
                 _txtSceneName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
@@ -268,6 +294,9 @@ namespace _galroTia_Scene
                 // Capacity is fixed at 100 scenes, and scene numbers index these arrays directly.
                 sceneRef = new string[100];
                 _Pic = new PictureBox[100];
+                // Each name label sits just under its 60 px high thumbnail.
+                MynewPos = new Point(0, 0);
+                LMynewPos = new Point(0, 62);
 
                 _panelThumbNail.Location = new System.Drawing.Point(0, 0);
                 _panelThumbNail.Size = new System.Drawing.Size(110, 600);
@@ -456,6 +485,7 @@ namespace _galroTia_Scene
 
                 _txtSceneName.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 4);
                 _txtSceneDescription.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 5);
+                _txtSceneDescription.Text = _txtSceneDescription.Text.Replace("~", "\n");
 
                 _lblSoundName.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/Sound", 0);
                 float rotation = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 9));
