@@ -295,7 +295,6 @@ namespace _galroTia_Scene
                 sceneRef = new string[100];
                 _Pic = new PictureBox[100];
                 // Each name label sits just under its 60 px high thumbnail.
-                MynewPos = new Point(0, 0);
                 LMynewPos = new Point(0, 62);
 
                 _panelThumbNail.Location = new System.Drawing.Point(0, 0);
