@@ -386,13 +386,13 @@ namespace MelnoRex
 							string imgType = ((Button) sender).Name;						
 
 							// Add Folders to Directory
-							string thumbsFolder = Application.StartupPath + @"\Pano_Album\" + Form.ActiveForm.AccessibleName + @"\PV_Images";
+							string thumbsFolder = Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images";
 
 							// Creates PV_Images on first use so the save below has somewhere to
 							// write.
 							if(!Directory.Exists(thumbsFolder))
 							{
-								Directory.CreateDirectory(Application.StartupPath + @"\Pano_Album\" + Form.ActiveForm.AccessibleName + @"\PV_Images");
+								Directory.CreateDirectory(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images");
 							}
 
 							// Load Selected Image
@@ -421,7 +421,7 @@ namespace MelnoRex
 							}
 
 							// FileMode.Create replaces any earlier image of the same type.
-							FileStream fsLargeImage = new FileStream(Application.StartupPath + @"\Pano_Album\" + Form.ActiveForm.AccessibleName + @"\PV_Images\" + imgType + ".jpg", FileMode.Create);
+							FileStream fsLargeImage = new FileStream(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images\" + imgType + ".jpg", FileMode.Create);
 							SaveJPEG(bmp,fsLargeImage);
 							fsLargeImage.Close();
 
@@ -429,7 +429,7 @@ namespace MelnoRex
 							if(imgType == "btnFloorMap") 
 							{
 								// Update Background Image
-								File.Copy(Application.StartupPath + @"\Pano_Album\" + Form.ActiveForm.AccessibleName + @"\PV_Images\" + imgType + ".jpg", Application.StartupPath +  @"\images\" + imgType + ".jpg",true);
+								File.Copy(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images\" + imgType + ".jpg", Application.StartupPath +  @"\images\" + imgType + ".jpg",true);
 								btnFloorMap.Text = "Remove Map/FloorMap";
 							}
 
