@@ -503,7 +503,7 @@ namespace MelnoRex
 				else
 				{   
 					optNewAlbum_Click(null,null);
-					optNewAlbum.Enabled=true;
+					optNewAlbum.Checked=true;
 				}
 			}
 			catch(Exception err)

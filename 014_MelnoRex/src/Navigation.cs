@@ -217,6 +217,13 @@ namespace MelnoRex
 						}
 					}
 				
+					// The floor-map button image under images is removed on exit, after the save
+					// decision.
+					if(File.Exists(Application.StartupPath + "\\images\\btnFloorMap.jpg"))
+					{
+						File.Delete(Application.StartupPath + "\\images\\btnFloorMap.jpg");
+					}
+
 					// The window is disposed before Application.Exit, because every Closing event
 					// is cancelled in Navigation_Closing.
 					this.Dispose();
@@ -631,21 +638,33 @@ namespace MelnoRex
 						switch(buttonName)
 						{
 							case "Skin":
+								this.imgSkinButton.Enabled = false;
+								this.imgSkinButton.Cursor = Cursors.No;
+								this.imgSkinButton.Image = Image.FromFile(Application.StartupPath + "/images/skin.gif");
 								skForm = new SkinChooser();
 								skForm.SkinChooser_Load();
 								lblTitle.Text = "Select the Skin";
 								break;
 							case "Manage":
+								this.imgManageButton.Enabled = false;
+								this.imgManageButton.Cursor = Cursors.No;
+								this.imgManageButton.Image = Image.FromFile(Application.StartupPath + "/images/Manage.gif");
 								mgForm = new _BELTAZAManage.Manage_BELTAZA();
 								mgForm.frm360PVManage_Load();
 								lblTitle.Text = "Manage Tour";
 								break;
 							case "Scene":
+								this.imgSceneButton.Enabled = false;
+								this.imgSceneButton.Cursor = Cursors.No;
+								this.imgSceneButton.Image = Image.FromFile(Application.StartupPath + "/images/Scene.gif");
 								scForm = new _galroTia_Scene.Scene_BELTAZA();      
 								scForm.frm360PVScene_Load();
 								lblTitle.Text = "Modify Scene";
 								break;
 							case "Hotspot":
+								this.imgHotspotButton.Enabled = false;
+								this.imgHotspotButton.Cursor = Cursors.No;
+								this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "/images/Hotspot.gif");
 								hsForm = new PV_HotSpot.HotSpot();
 								hsForm.HotSpot_Load();
 								lblTitle.Text = "Add HotSpot";
@@ -657,6 +676,9 @@ namespace MelnoRex
 								lblTitle.Text = "Preview Virtual Tour";
 								break;
 							case "Publish":
+								this.imgPublishButton.Enabled = false;
+								this.imgPublishButton.Cursor = Cursors.No;
+								this.imgPublishButton.Image = Image.FromFile(Application.StartupPath + "/images/Publish.gif");
 								lblTitle.Text = "Publish Virtual Tour"; 
 								pbForm = new Publish_details.Publish();      
 								pbForm.formPublishLoad();
@@ -1175,6 +1197,12 @@ namespace MelnoRex
 				imgPublishButton = new System.Windows.Forms.PictureBox();
 				CreateButton(imgPublishButton,"imgPublishButton",340);
 				imgPublishButton.Click +=new EventHandler(Publish_Click);
+
+				TT.SetToolTip(imgSkinButton, "Select the Skin");
+				TT.SetToolTip(imgManageButton, "Manage Tour");
+				TT.SetToolTip(imgSceneButton, "Manage Scene");
+				TT.SetToolTip(imgHotspotButton, "Add Hotspot");
+				TT.SetToolTip(imgPublishButton, "Publish Virtual Tour");
 
 
 				//Creating ContextMenu
