@@ -1568,6 +1568,14 @@ namespace PV_Profile
 				// "close:<left>,<top>", for example "close:160,45". It must be set while the form
 				// still exists.
 				Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
+				// An existing profile is open from Navigation's File > Profile, whose Closing handler
+				// refuses Application.Exit (under Mono only after the hidden splash is closed), so
+				// Cancel closes this window there. On the first run it ends the program.
+				if (strAddressPresent != "")
+				{
+					this.Dispose();
+					return;
+				}
 				Application.Exit();
 			}
 			catch (Exception excep)
@@ -1634,7 +1642,13 @@ namespace PV_Profile
 		{
 			try
 			{
-				Application.Exit();
+				// On the first run the program ends, without the prompt, whose message loop would
+				// take the quit message under Mono. From File > Profile the prompt closes it.
+				if (strAddressPresent == "")
+				{
+					Application.Exit();
+					return;
+				}
 				DialogResult MyRes = MessageBox.Show("Your Profile has not been saved, Do you want to save it now?", "galroTia", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 				if (MyRes == DialogResult.Yes)
 				{

@@ -74,6 +74,13 @@ namespace MelnoRex
 				pForm.posX = this.Left;
 				pForm.posY = this.Top;
 				pForm.ShowDialog();
+				// Cancel and the close picture end the program with Application.Exit, which also
+				// disposes this splash. Under Mono the modal loop takes the quit message and the
+				// splash's loop never gets one, so the program ends here, without the workspace.
+				if (this.IsDisposed)
+				{
+					Environment.Exit(0);
+				}
 				Dialog dialog1 = new Dialog();
 				dialog1.Show();
 			}
