@@ -1686,6 +1686,9 @@ namespace PV_Profile
 			{
 				if (disposing)
 				{
+					// Done and the close picture dispose this modal window. Under Mono, disposing it
+					// without closing leaves the window that opened it disabled, so it closes first.
+					this.Close();
 					lblAddress.Dispose();
 					lblcity.Dispose();
 					lblCompany.Dispose();

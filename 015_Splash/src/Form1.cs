@@ -118,7 +118,9 @@ namespace Splash
 		{
 			this.timer1.Stop();
 			// Disposing the form run by Main closes it and ends the application; the Close button
-			// and window clicks both come here.
+			// and window clicks both come here. Opened with ShowDialog, it closes first: under Mono
+			// disposing it alone leaves the window that opened it disabled.
+			this.Close();
 			this.Dispose();
 		}
 
