@@ -1752,8 +1752,15 @@ namespace PV_Profile
 
 		private void lblActivationLink_Click(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process.Start("about:blank");
-			Help.ShowHelp(this, "http://www.panotour.example//hosting//activationcode.htm");
+			try
+			{
+				System.Diagnostics.Process.Start("about:blank");
+				Help.ShowHelp(this, "http://www.panotour.example//hosting//activationcode.htm");
+			}
+			catch (Exception excep)
+			{
+				pvErr.GetException(excep);
+			}
 		}
 
 	}//Class
