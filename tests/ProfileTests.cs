@@ -1,0 +1,142 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+	public class ProfileTests
+	{
+		static string ProfilePath
+		{
+			get { return Path.Combine(Ui.Dir, "resources/pvp/profile.pvp"); }
+		}
+
+		/// <summary> Runs a step on the window after the handler that saw it returns, so the message boxes it opens are answered. </summary>
+		static void Later(Control c, Action step)
+		{
+			c.BeginInvoke(step);
+		}
+
+		/// <summary> A profile that exists (an address is stored), written into the test output folder only; Ui.Reset puts the shipped one back. </summary>
+		static void StoreProfile()
+		{
+			File.WriteAllText(ProfilePath, File.ReadAllText(ProfilePath).Replace("<Address></Address>", "<Address>12 Test Road</Address>"));
+		}
+
+		/// <summary> Opens Navigation as the Dialog does for a new album. </summary>
+		static MelnoRex.Navigation OpenNavigation()
+		{
+			MelnoRex.Dialog dialog = new MelnoRex.Dialog();
+			dialog.Show();
+			dialog.lensType = "Egg";
+			((TextBox)Ui.Get(dialog, "txtAlbumName")).Text = "ProfileTest";
+			Ui.Invoke(dialog, "startAlbum");
+			Ui.Pump(200);
+			return Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
+		}
+
+		[Fact]
+		public void FirstRunRefusesEmptyAndWrongCodeAndKeepsDialogClosed()
+		{
+			Ui.Run(() =>
+			{
+				string shipped = File.ReadAllText(ProfilePath);
+				bool stillOpen = false;
+				bool dialogOpen = true;
+				Ui.WhenShown<PV_Profile.Profile>(p => Later(p, () =>
+				{
+					Ui.Invoke(p, "btnDone_Click", null, EventArgs.Empty);
+					((TextBox)Ui.Get(p, "txtActivationCode")).Text = "WRONG-1234";
+					Ui.Invoke(p, "btnDone_Click", null, EventArgs.Empty);
+					stillOpen = !p.IsDisposed && p.Visible;
+					dialogOpen = Application.OpenForms.OfType<MelnoRex.Dialog>().Any();
+					p.Close();
+				}));
+				MelnoRex.PanoStart start = new MelnoRex.PanoStart();
+				start.Show();
+				Ui.Invoke(start, "label1_Click", null, EventArgs.Empty);
+				Assert.Equal(new[] { "Please enter your Activation Code !", "Invalid Activation Code !" }, Ui.Messages);
+				Assert.True(stillOpen);
+				Assert.False(dialogOpen);
+				Assert.Equal(shipped, File.ReadAllText(ProfilePath));
+			});
+		}
+
+		[Fact]
+		public void FileProfileShowsStoredProfileAndEachWayOutGivesNavigationBack()
+		{
+			Ui.Run(() =>
+			{
+				StoreProfile();
+				MelnoRex.Navigation nav = OpenNavigation();
+				foreach (string way in new[] { "btnDone_Click", "btnCancel_Click", "picExit_Click" })
+				{
+					PV_Profile.Profile shown = null;
+					string address = null;
+					Ui.Answer = DialogResult.No;
+					Ui.WhenShown<PV_Profile.Profile>(p => Later(p, () =>
+					{
+						shown = p;
+						address = ((TextBox)Ui.Get(p, "txtAddress")).Text;
+						Ui.Invoke(p, way, null, EventArgs.Empty);
+					}));
+					Ui.Invoke(nav, "Profile_Click", null, EventArgs.Empty);
+					Ui.Pump(100);
+					Assert.Equal("12 Test Road", address);
+					Assert.True(shown.IsDisposed, way + " left the Profile open");
+					Assert.False(nav.IsDisposed, way + " closed Navigation");
+					Assert.True(nav.Enabled, way + " left Navigation disabled");
+				}
+			});
+		}
+
+		[Fact]
+		public void AboutFromNavigationClosesAndGivesNavigationBack()
+		{
+			Ui.Run(() =>
+			{
+				MelnoRex.Navigation nav = OpenNavigation();
+				Splash.Form1 about = null;
+				Ui.WhenShown<Splash.Form1>(f => Later(f, () =>
+				{
+					about = f;
+					Ui.Invoke(f, "Form1_Click", null, EventArgs.Empty);
+				}));
+				Ui.Invoke(nav, "mnuItemAboutPV_Click", null, EventArgs.Empty);
+				Ui.Pump(100);
+				Assert.NotNull(about);
+				Assert.True(about.IsDisposed);
+				Assert.True(nav.Enabled);
+			});
+		}
+
+		[Fact]
+		public void GetExceptionLogsAndShowsTheTableNameButNoDialogForReferenceToNull()
+		{
+			Ui.Run(() =>
+			{
+				string log = Path.Combine(Ui.Dir, "PVErrorLog.txt");
+				_BELTAZA_Error.PV_Error pvErr = new _BELTAZA_Error.PV_Error();
+				pvErr.GetException(new NullReferenceException());
+				Assert.Contains("  -  Reference to Null  -  System.NullReferenceException", File.ReadAllText(log));
+				Assert.Empty(Ui.Seen.OfType<_BELTAZA_Error.frmDisplayErr>());
+
+				string text = null;
+				Image icon = null;
+				Ui.WhenShown<_BELTAZA_Error.frmDisplayErr>(f =>
+				{
+					text = ((TextBox)Ui.Get(f, "txtUser")).Text;
+					icon = ((PictureBox)Ui.Get(f, "PicIcon")).Image;
+					f.Close();
+				});
+				pvErr.GetException(new FileNotFoundException("gone.jpg"));
+				Assert.Equal("File not found", text);
+				Assert.NotNull(icon);
+				Assert.Contains("  -  File not found  -  System.IO.FileNotFoundException", File.ReadAllText(log));
+			});
+		}
+	}
+}
