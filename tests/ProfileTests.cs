@@ -20,10 +20,12 @@ namespace Tests
 			c.BeginInvoke(step);
 		}
 
-		/// <summary> A profile that exists (an address is stored), written into the test output folder only; Ui.Reset puts the shipped one back. </summary>
-		static void StoreProfile()
+		/// <summary> A profile that exists (an address is stored), written into the test output folder only; returns the shipped one, to put back. </summary>
+		static string StoreProfile()
 		{
-			File.WriteAllText(ProfilePath, File.ReadAllText(ProfilePath).Replace("<Address></Address>", "<Address>12 Test Road</Address>"));
+			string shipped = File.ReadAllText(ProfilePath);
+			File.WriteAllText(ProfilePath, shipped.Replace("<Address></Address>", "<Address>12 Test Road</Address>"));
+			return shipped;
 		}
 
 		/// <summary> Opens Navigation as the Dialog does for a new album. </summary>
@@ -70,25 +72,32 @@ namespace Tests
 		{
 			Ui.Run(() =>
 			{
-				StoreProfile();
-				MelnoRex.Navigation nav = OpenNavigation();
-				foreach (string way in new[] { "btnDone_Click", "btnCancel_Click", "picExit_Click" })
+				string shipped = StoreProfile();
+				try
 				{
-					PV_Profile.Profile shown = null;
-					string address = null;
-					Ui.Answer = DialogResult.No;
-					Ui.WhenShown<PV_Profile.Profile>(p => Later(p, () =>
+					MelnoRex.Navigation nav = OpenNavigation();
+					foreach (string way in new[] { "btnDone_Click", "btnCancel_Click", "picExit_Click" })
 					{
-						shown = p;
-						address = ((TextBox)Ui.Get(p, "txtAddress")).Text;
-						Ui.Invoke(p, way, null, EventArgs.Empty);
-					}));
-					Ui.Invoke(nav, "Profile_Click", null, EventArgs.Empty);
-					Ui.Pump(100);
-					Assert.Equal("12 Test Road", address);
-					Assert.True(shown.IsDisposed, way + " left the Profile open");
-					Assert.False(nav.IsDisposed, way + " closed Navigation");
-					Assert.True(nav.Enabled, way + " left Navigation disabled");
+						PV_Profile.Profile shown = null;
+						string address = null;
+						Ui.Answer = DialogResult.No;
+						Ui.WhenShown<PV_Profile.Profile>(p => Later(p, () =>
+						{
+							shown = p;
+							address = ((TextBox)Ui.Get(p, "txtAddress")).Text;
+							Ui.Invoke(p, way, null, EventArgs.Empty);
+						}));
+						Ui.Invoke(nav, "Profile_Click", null, EventArgs.Empty);
+						Ui.Pump(100);
+						Assert.Equal("12 Test Road", address);
+						Assert.True(shown.IsDisposed, way + " left the Profile open");
+						Assert.False(nav.IsDisposed, way + " closed Navigation");
+						Assert.True(nav.Enabled, way + " left Navigation disabled");
+					}
+				}
+				finally
+				{
+					File.WriteAllText(ProfilePath, shipped);
 				}
 			});
 		}
