@@ -1568,6 +1568,14 @@ namespace PV_Profile
 				// "close:<left>,<top>", for example "close:160,45". It must be set while the form
 				// still exists.
 				Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
+				// An existing profile is open from Navigation's File > Profile, whose Closing handler
+				// refuses Application.Exit (under Mono only after the hidden splash is closed), so
+				// Cancel closes this window there. On the first run it ends the program.
+				if (strAddressPresent != "")
+				{
+					this.Dispose();
+					return;
+				}
 				Application.Exit();
 			}
 			catch (Exception excep)
@@ -1634,7 +1642,13 @@ namespace PV_Profile
 		{
 			try
 			{
-				Application.Exit();
+				// On the first run the program ends, without the prompt, whose message loop would
+				// take the quit message under Mono. From File > Profile the prompt closes it.
+				if (strAddressPresent == "")
+				{
+					Application.Exit();
+					return;
+				}
 				DialogResult MyRes = MessageBox.Show("Your Profile has not been saved, Do you want to save it now?", "galroTia", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 				if (MyRes == DialogResult.Yes)
 				{
@@ -1672,6 +1686,9 @@ namespace PV_Profile
 			{
 				if (disposing)
 				{
+					// Done and the close picture dispose this modal window. Under Mono, disposing it
+					// without closing leaves the window that opened it disabled, so it closes first.
+					this.Close();
 					lblAddress.Dispose();
 					lblcity.Dispose();
 					lblCompany.Dispose();
@@ -1735,8 +1752,15 @@ namespace PV_Profile
 
 		private void lblActivationLink_Click(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process.Start("about:blank");
-			Help.ShowHelp(this, "http://www.panotour.example//hosting//activationcode.htm");
+			try
+			{
+				System.Diagnostics.Process.Start("about:blank");
+				Help.ShowHelp(this, "http://www.panotour.example//hosting//activationcode.htm");
+			}
+			catch (Exception excep)
+			{
+				pvErr.GetException(excep);
+			}
 		}
 
 	}//Class
