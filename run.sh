@@ -17,4 +17,4 @@ if [ -z "$DISPLAY" ]; then
 	echo "galroTia runs on display $DISPLAY"
 fi
 cd bin/Debug
-MONO_IOMAP=all mono galroTia.exe "$@"
+MONO_IOMAP=all MONO_MWF_SCALING=disable mono galroTia.exe "$@"

@@ -167,7 +167,8 @@ namespace Tests
 			string[] files = { @"resources/pvp/profile.pvp", @"temp/PreviewChooser.pvp", "PVErrorLog.txt", "preview/s.htm" };
 			if (shipped == null)
 			{
-				shipped = files.ToDictionary(f => f, f => File.ReadAllBytes(Path.Combine(Dir, f)));
+				string install = Path.Combine(Dir, "../../../install");
+				shipped = files.ToDictionary(f => f, f => File.ReadAllBytes(Path.Combine(install, f)));
 			}
 			foreach (KeyValuePair<string, byte[]> f in shipped)
 			{

@@ -14,7 +14,7 @@ WM=$!
 sleep 1
 cd bin/Debug
 set +e
-MONO_IOMAP=all timeout 1800 mono xunit.console.exe Tests.dll -noshadow -parallel none -xml results.xml "$@"
+MONO_IOMAP=all MONO_MWF_SCALING=disable timeout 1800 mono xunit.console.exe Tests.dll -noshadow -parallel none -xml results.xml "$@"
 rc=$?
 set -e
 python3 - <<'PY'
