@@ -103,7 +103,7 @@ namespace _BELTAZAManage
 				_TrackContrast = new System.Windows.Forms.TrackBar();
 				_TrackSaturation = new System.Windows.Forms.TrackBar();
 
-				albumPath="\\Pano_Album\\"+xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\PreviewChooser.pvp","","ScenePreviewChooser",0);
+				albumPath="/Pano_Album/"+xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\PreviewChooser.pvp","","ScenePreviewChooser",0);
 
 				// Slots are indexed from 1 by i, so index 0 stays empty.
 				_Pic = new System.Windows.Forms.PictureBox[100];
@@ -331,7 +331,7 @@ namespace _BELTAZAManage
 				_btnUnWrapper.Click +=new System.EventHandler(this.UnWrapper);
 
 				// lensType from attribute 2 of album.pvp selects every lens-specific branch. Egg,
-				// RemoteReality and BeHere share the one-shot path, StitchedImages reads a pan
+				// RemoteReality and TotalView share the one-shot path, StitchedImages reads a pan
 				// maximum, and SlideShow writes PVImage attribute 9.
 				lensType = xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp","","/MelnoRex",2);
 				
@@ -351,9 +351,9 @@ namespace _BELTAZAManage
 					Form.ActiveForm.Controls.Add(_btnAddImage);
 					Form.ActiveForm.Controls.Add(_btnRemoveImage);
 					Form.ActiveForm.Controls.Add(_btnFilpVertical);
-					// One-shot lens types (Egg, RemoteReality, BeHere) never get the top-to-bottom
+					// One-shot lens types (Egg, RemoteReality, TotalView) never get the top-to-bottom
 					// flip button on the form.
-					if (lensType != "Egg" && lensType != "RemoteReality" && lensType != "BeHere")
+					if (lensType != "Egg" && lensType != "RemoteReality" && lensType != "TotalView")
 					{
 						Form.ActiveForm.Controls.Add(_btnFilpHorizontal);
 					}
@@ -395,7 +395,7 @@ namespace _BELTAZAManage
 		{
 			try
 			{
-				AddImage();
+				AddImage(null);
 			}
 			catch(Exception e1)
 			{
@@ -403,7 +403,7 @@ namespace _BELTAZAManage
 			}
 		}
 
-		private void AddImage()
+		private void AddImage(string[] picFiles)
 		{
 			string sRet = null;
 			string upDown = null;
@@ -425,11 +425,14 @@ namespace _BELTAZAManage
 
 			string warning="Warning: Image not Unwrapped using galroTia, Result may vary";
 
-			if (openPicDlg.ShowDialog() == DialogResult.OK) 
+			// LoadUnWrapped passes the unwrapped files in picFiles; otherwise they are picked here.
+			if (picFiles != null || openPicDlg.ShowDialog() == DialogResult.OK) 
 			{
+				if (picFiles == null)
+					picFiles = openPicDlg.FileNames;
 				// The total after adding must stay at ten or below. With 8 images, picking 3 files
 				// gives 3 - 1 + 8 = 10 > 9 and is refused, while 2 files give 9 and are accepted.
-				if(openPicDlg.FileNames.Length-1+noImgs>9 || noImgs >=10)
+				if(picFiles.Length-1+noImgs>9 || noImgs >=10)
 				{
 					MessageBox.Show(this,"Can't Add more than 10 images","galroTia",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					openPicDlg.Reset();
@@ -439,8 +442,11 @@ namespace _BELTAZAManage
 				if (noImgs<11)
 				{
 					ImgCount=noImgs;
-					for (int j=0;j<=openPicDlg.FileNames.Length-1;j++)
+					for (int j=0;j<=picFiles.Length-1;j++)
 					{
+						// Under Mono the Navigation form is active again only once the messages
+						// left by the closed file dialog or warning have been processed.
+						Application.DoEvents();
 						Form.ActiveForm.MinimumSize = new System.Drawing.Size(100,200);
 						
 						// i is the slot number for the new image and only grows until SaveData
@@ -473,12 +479,12 @@ namespace _BELTAZAManage
 						_Pic[i].BorderStyle = BorderStyle.FixedSingle;
 
 
-						fs = new System.IO.FileStream(openPicDlg.FileNames[j], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
+						fs = new System.IO.FileStream(picFiles[j], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 						_Pic[i].Image =  System.Drawing.Image.FromStream(fs).GetThumbnailImage(120,65,null,IntPtr.Zero);
 
 						_Pic[i].SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-						_Pic[i].Name = openPicDlg.FileNames.ToString();
-						imgFilePath[i] = openPicDlg.FileNames[j];
+						_Pic[i].Name = picFiles.ToString();
+						imgFilePath[i] = picFiles[j];
 						_Pic[i].BringToFront(); 
 
 						_Pic[i].DoubleClick +=new System.EventHandler(this.PicDoubleClick);
@@ -489,9 +495,9 @@ namespace _BELTAZAManage
 
 						MynewPos.X+=90;
 
-						if (lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+						if (lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 						{
-							sRet = imgHead.GetData(openPicDlg.FileNames[j]);	
+							sRet = imgHead.GetData(picFiles[j]);	
 							// Only "b" and "t" headers count as unwrapped one-shot images. Any
 							// other value shows a warning, but the image is still added.
 							if(sRet != "b" && sRet != "t")
@@ -501,7 +507,7 @@ namespace _BELTAZAManage
 						}
 						if(lensType == "StitchedImages")
 						{
-							sRet = imgHead.GetPanMax(openPicDlg.FileNames[j]);
+							sRet = imgHead.GetPanMax(picFiles[j]);
 							string headVal = sRet.Substring(0,1);
 							// A leading n, t, b or f means there is no pan maximum; anything else
 							// is the maximum itself. An f header is accepted without the warning.
@@ -521,7 +527,7 @@ namespace _BELTAZAManage
 						}
 						_Pic_Preview.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
 
-						if (lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+						if (lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 						{
 							sRet = imgHead.GetData(imgFilePath[i]);	
 							// "t" selects a tilt range of -80 to 20 and "b" one of -20 to 80.
@@ -583,6 +589,7 @@ namespace _BELTAZAManage
 						xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",i.ToString(),"/Tilt",2,DefaultTiltUp);//up
 					}
 
+					Application.DoEvents();
 					ImageDisplay();
 					noImgs = ImgCount;
 					// Written back so that the next AddImage reads the new count and enforces the
@@ -840,6 +847,12 @@ namespace _BELTAZAManage
 		{
 			try
 			{
+				// The press captures the mouse, so the bin never sees MouseEnter: a drop on it
+				// removes the dragged image here.
+				if (Dragging == true && _DelPicture.RectangleToScreen(_DelPicture.ClientRectangle).Contains(System.Windows.Forms.Cursor.Position))
+				{
+					PicRemove(_DelPicture, e);
+				}
 				System.Windows.Forms.Cursor.Current = Cursors.Default;
 				Dragging = false;
 				this.Capture = false;
@@ -1416,6 +1429,16 @@ namespace _BELTAZAManage
 			string eggType=null;
 			string eggPosition=null;
 			noImgs=0;
+			// Each slot is first copied to temp\pic2 and read from there: after a move, slots
+			// point at each other's BELTAZA_N_PV.jpg, which the loop below overwrites.
+			for (int j=1;j<=i;j++)
+			{
+				if (imgFilePath[j] != null)
+				{
+					System.IO.File.Copy(imgFilePath[j],Application.StartupPath+"/temp/pic2/Save_"+j+".jpg",true);
+					imgFilePath[j] = Application.StartupPath+"/temp/pic2/Save_"+j+".jpg";
+				}
+			}
 			// Null slots are skipped, so noImgs ends as the count of filled slots. Each file keeps
 			// its slot number in its name, for example BELTAZA_3_PV.jpg.
 			for (int j=1;j<=i;j++)
@@ -1423,7 +1446,7 @@ namespace _BELTAZAManage
 				if (imgFilePath[j] != null)
 				{
 					noImgs++;
-					if (lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+					if (lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
 						eggType = imgHead.GetData(imgFilePath[j]);	
 
@@ -1574,7 +1597,7 @@ namespace _BELTAZAManage
 			try
 			{
 				Compress cTj = new Compress();
-				System.IO.DirectoryInfo fi = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"\\PV_Images");
+				System.IO.DirectoryInfo fi = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"/PV_Images");
 				if (fi.Exists == false)
 				{
 					fi.Create();
@@ -1590,8 +1613,8 @@ namespace _BELTAZAManage
 					string sBox = "R";
 					string sBox1 = null;
 					string sBoxPht = null;
-					sBoxPht = fi+"\\BELTAZA_"+sId+"_PV.jpg";
-					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+					sBoxPht = fi+"/BELTAZA_"+sId+"_PV.jpg";
+					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
 						sBox = imgHead.GetData(imgFilePath[sId]);
 					}
@@ -1608,7 +1631,7 @@ namespace _BELTAZAManage
 					_Pic[sId].Image = System.Drawing.Image.FromStream(fs).GetThumbnailImage(120,65,null,IntPtr.Zero);
 					fs.Flush();
 					fs.Close();
-					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
 						if(sBox == "b" || sBox == "t")
 						{
@@ -1632,7 +1655,7 @@ namespace _BELTAZAManage
 					System.IO.FileAttributes fa=FileAttributes.Normal;
 					System.IO.File.SetAttributes(sBoxPht,fa);
 
-					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
 						if(imgHead.GetData(imgFilePath[sId]) == "b" || imgHead.GetData(imgFilePath[sId]) == "t")
 						{
@@ -1665,7 +1688,7 @@ namespace _BELTAZAManage
 
 						WaterMark timj=new WaterMark();
 						hedData = timj.AddWaterMark(img);
-						if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+						if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 						{
 							if(sBox == "b" || sBox == "t")
 							{
@@ -1768,7 +1791,7 @@ namespace _BELTAZAManage
 					_Pic[DDVal].Image = null;
 					_Pic_Preview.Image = null;
 					string g  = imgHead.GetData(imgFilePath[DDVal]);
-					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "BeHere")
+					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
 						if(g == "b" || g=="t")
 						{
@@ -1780,7 +1803,7 @@ namespace _BELTAZAManage
 				
 				cTj.SaveImage(img,Application.StartupPath+"\\temp\\pic2\\tempPic.jpg");
 				
-				imgFilePath[DDVal]=Application.StartupPath+"\\temp\\pic2\\tempPic.jpg";
+				imgFilePath[DDVal]=Application.StartupPath+"/temp/pic2/tempPic.jpg";
 				img = null;
 				SaveData();				
 				}
@@ -1853,22 +1876,194 @@ namespace _BELTAZAManage
 
 		private void PicHelpDisp()
 		{
+			// The empty album shows only the two ways to bring images in.
+			_btnOpenImages.Text="Open your 360 Images";
+			_btnOpenImages.Visible=true;
+			_btnUnWrapper.Visible=true;
 		}
 
 		private void LoadExistData()
 		{
+			try
+			{
+				// Rebuilds the strip from the scenes of temp\album.pvp. Each scene id is its slot,
+				// its file the saved PV_Images copy, and a saved logo comes back at its position.
+				firstImg = 0;
+				string att = xml_RW.xml_Attribute_List(Application.StartupPath+"\\temp\\album.pvp");
+				if (att != null)
+				{
+					foreach (string attribute in att.Split('|'))
+					{
+						if (attribute.Length != 0)
+						{
+							int sId = Convert.ToInt32(attribute);
+							if (sId > i)
+							{
+								i = sId;
+							}
+							if (firstImg == 0)
+							{
+								firstImg = sId;
+							}
+							imgFilePath[sId] = Application.StartupPath+albumPath+"/PV_Images/"+xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/PVImage",0).Trim();
+
+							_Pic[sId] = new System.Windows.Forms.PictureBox();
+							_PicLogo[sId] = new System.Windows.Forms.PictureBox();
+							_Pic[sId].Size = new System.Drawing.Size(75,50);	
+							_Pic[sId].Tag = sId;
+							_Pic[sId].BorderStyle = BorderStyle.FixedSingle;
+							_Pic[sId].SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+							_Pic[sId].Name = imgFilePath[sId];
+							_Pic[sId].DoubleClick +=new System.EventHandler(this.PicDoubleClick);
+							_Pic[sId].MouseDown +=new System.Windows.Forms.MouseEventHandler(this.PicMouseDown);
+							_Pic[sId].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+
+							string logo = xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AdditionalImage",0).Trim();
+							imgFilePathLogo[sId] = null;
+							if (logo.Length != 0)
+							{
+								imgFilePathLogo[sId] = Application.StartupPath+albumPath+"/PV_Images/"+logo;
+								_PicLogo[sId].Size = new System.Drawing.Size(45,45);
+								_PicLogo[sId].SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+								_PicLogo[sId].Name = "Logo_"+sId;
+
+								fs = new System.IO.FileStream(imgFilePathLogo[sId], System.IO.FileMode.Open, System.IO.FileAccess.Read,FileShare.ReadWrite);
+								_PicLogo[sId].Image = System.Drawing.Image.FromStream(fs);
+								fs.Flush();
+								fs.Close();
+
+								// SaveData stored the offset plus 30 in image pixels; it is scaled
+								// back to the preview.
+								fs = new System.IO.FileStream(imgFilePath[sId], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
+								float convPosX = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AddImagePosition",0))*((float)_Pic_Preview.Width/(float)System.Drawing.Image.FromStream(fs).Width);
+								float convPosY = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AddImagePosition",1))*((float)_Pic_Preview.Height/(float)System.Drawing.Image.FromStream(fs).Height);
+								fs.Flush();
+								fs.Close();
+								_PicLogo[sId].Location = new System.Drawing.Point((int)Math.Round(convPosX)-30+_Pic_Preview.Left,(int)Math.Round(convPosY)-30+_Pic_Preview.Top);
+
+								_Pic_Preview.Controls.Add(_PicLogo[sId]);
+								_PicLogo[sId].MouseDown +=new System.Windows.Forms.MouseEventHandler(this.picMD);
+								_PicLogo[sId].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.Picture_SetPos);
+								_PicLogo[sId].Visible=false;
+							}
+						}
+					}
+				}
+
+				if (firstImg != 0)
+				{
+					ImageDisplay();
+					PicDoubleClick_N(firstImg);
+				}
+			}
+			catch(Exception e)
+			{
+				pvErr.GetException(e);
+			}
 		}
 
 		private void ImageDisplay()
 		{
+			try
+			{
+				// Lays the filled slots out again from the left, 90 px apart, each thumbnail read
+				// from the file its slot points at, so moves and deletes show at once.
+				MynewPos = new System.Drawing.Point(0,0);
+				_Panel_Thumbnail.Width = 100;
+				for (int k=1;k<=i;k++)
+				{
+					if (imgFilePath[k] != null)
+					{
+						fs = new System.IO.FileStream(imgFilePath[k], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
+						_Pic[k].Image = System.Drawing.Image.FromStream(fs).GetThumbnailImage(120,65,null,IntPtr.Zero);
+						fs.Flush();
+						fs.Close();
+
+						_Pic[k].Location = MynewPos;
+						_Panel_Thumbnail.Controls.Add(_Pic[k]);
+						_Pic[k].BringToFront(); 
+						_Panel_Thumbnail.Width+=100;
+						MynewPos.X+=90;
+					}
+				}
+			}
+			catch(Exception e)
+			{
+				pvErr.GetException(e);
+			}
 		}
 
 		private void PicRemove(object sender, System.EventArgs e)
 		{
+			try
+			{
+				// Attached to the bin's MouseEnter on every drag move, so it acts only once, for
+				// a drag still under way.
+				if (Dragging == true)
+				{
+					Dragging = false;
+					System.Windows.Forms.Cursor.Current = Cursors.Default;
+
+					xml_RW.xml_Attribute_Delete(Application.StartupPath+"\\temp\\album.pvp",DDVal);
+					_Pic[DDVal].Dispose();
+					_PicLogo[DDVal].Dispose();
+					imgFilePath[DDVal] = null;
+					imgFilePathLogo[DDVal] = null;
+					PosX[DDVal] = null;
+					PosY[DDVal] = null;
+					_Pic_Preview.Image = null;
+
+					noImgs = Convert.ToInt32(xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp","","/MelnoRex",10))-1;
+					xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp", "", "/MelnoRex", 10, noImgs.ToString());
+					isSaved = false;
+
+					ImageDisplay();
+					if (noImgs <= 0)
+					{
+						Form.ActiveForm.MinimumSize = new System.Drawing.Size(100,100);
+						HideControls();
+						_DelPicture.Visible=false;
+						_LeftScroll.Visible=false;
+						_RightScroll.Visible=false;
+						PicHelpDisp();
+					}
+					else
+					{
+						for (int k=1;k<=i;k++)
+						{
+							if (imgFilePath[k] != null)
+							{
+								PicDoubleClick_N(k);
+								break;
+							}
+						}
+					}
+				}
+			}
+			catch(Exception e1)
+			{
+				pvErr.GetException(e1);
+			}
 		}
 
 		private void LoadUnWrapped()
 		{
+			try
+			{
+				// The Unwrapper wrote its results into temp\pic; they join the album as picked
+				// files do, and are saved at once, since the next unwrap empties temp\pic.
+				string[] files = System.IO.Directory.GetFiles(Application.StartupPath+"/temp/pic","*.jpg");
+				if (files.Length > 0)
+				{
+					Array.Sort(files);
+					AddImage(files);
+					SaveData();
+				}
+			}
+			catch(Exception e)
+			{
+				pvErr.GetException(e);
+			}
 		}
 }
 
