@@ -157,11 +157,12 @@ namespace Tests
 				Ui.Invoke(m, "UnWrapper", null, EventArgs.Empty);
 				Assert.Equal(new[] { "1", "2", "3" }, Scenes());
 				Assert.True(nav.Enabled);
+				Assert.Equal(3, Strip(m).Length);
+				m.SaveData();
 				for (int n = 1; n <= 3; n++)
 				{
 					Assert.True(Near(Colours[n - 1], Centre(PV(n))));
 				}
-				Assert.Equal(3, Strip(m).Length);
 			});
 		}
 

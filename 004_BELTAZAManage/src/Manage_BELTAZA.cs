@@ -2054,13 +2054,12 @@ namespace _BELTAZAManage
 			try
 			{
 				// The Unwrapper wrote its results into temp\pic; they join the album as picked
-				// files do, and are saved at once, since the next unwrap empties temp\pic.
+				// files do.
 				string[] files = System.IO.Directory.GetFiles(Application.StartupPath+"/temp/pic","*.jpg");
 				if (files.Length > 0)
 				{
 					Array.Sort(files);
 					AddImage(files);
-					SaveData();
 				}
 			}
 			catch(Exception e)
