@@ -501,7 +501,7 @@ namespace MelnoRex
 					// Crops horizontally so that the left edge of the ring sits at x = 0. After
 					// the crop the centre lies outerRadius pixels from the left, which the next
 					// line relies on.
-					imgAdjust = imgAdjust.Clone(new Rectangle(centerXCalculated - outerRadiusCalculated, 0 , centerXCalculated + outerRadiusCalculated , imgAdjust.Height),imgAdjust.PixelFormat);
+					imgAdjust = imgAdjust.Clone(new Rectangle(centerXCalculated - outerRadiusCalculated, 0 , 2 * outerRadiusCalculated , imgAdjust.Height),imgAdjust.PixelFormat);
 					centerXCalculated = outerRadiusCalculated;
 					
 					Size sizeTemp = new Size(opWidth, outerRadiusCalculated - innerRadiusCalculated);	//Width & Height of Output
@@ -531,10 +531,8 @@ namespace MelnoRex
 					BitmapData iBitData = new BitmapData();
 					BitmapData oBitData = new BitmapData();
 					
-					// The locked rectangle is one pixel short of the full width and height, while
-					// the loops index up to the full output size.
-					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width -1, imgGenerated.Height -1),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
-					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width -1, imgAdjust.Height -1),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
+					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width, imgGenerated.Height),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
+					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width, imgAdjust.Height),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
 					
 					bool status = false;
 					if(lensType == "Egg")	//Especifically for Egg 
@@ -566,10 +564,9 @@ namespace MelnoRex
 							
 							byte* row = (byte*)iBitData.Scan0 + ( jPos * iBitData.Stride );
 							
-							// Compares the x value against Height and the y value against Width.
-							// Samples that fall outside these bounds are painted with fixed bytes
-							// instead of being read from the source.
-							if (radialIPXPos > 0 && radialIPXPos < imgAdjust.Height && radialOpYPos > 0 && radialOpYPos < imgAdjust.Width)
+							// Samples that fall outside the cropped source are painted with fixed
+							// bytes instead of being read from the source.
+							if (radialIPXPos > 0 && radialIPXPos < imgAdjust.Width && radialOpYPos > 0 && radialOpYPos < imgAdjust.Height)
 							{
 								if(status == true) // Especifically for Egg 
 								{
@@ -673,6 +670,7 @@ namespace MelnoRex
 					// The fresh unwrap counts as flipped. Preview inverts this flag again for
 					// RemoteReality and TotalView.
 					isFlip = true;
+					panelThumbnail.Controls[Convert.ToInt32(img360.Name)].Tag = isFlip;
 
 					panelPano.BorderStyle = BorderStyle.FixedSingle;
 					timer1.Stop();
@@ -724,6 +722,7 @@ namespace MelnoRex
 				
 				imgFlipButton.Enabled = false;
 				isFlip = !isFlip;
+				panelThumbnail.Controls[Convert.ToInt32(img360.Name)].Tag = isFlip;
 				imgPano.Image.RotateFlip(RotateFlipType.Rotate180FlipX);
 				imgPano.Refresh();
 				
@@ -1060,7 +1059,7 @@ namespace MelnoRex
 		{
 			img360.Name = ((PictureBox)sender).Name;
 			ShowDonut(((PictureBox)sender).AccessibleName);
-			isFlip = false;
+			isFlip = ((PictureBox)sender).Tag != null && (bool)((PictureBox)sender).Tag;
 			imgPano.Image = null;
 			
 			
