@@ -195,6 +195,7 @@ namespace MelnoRex
 				// prefix "close:". isExitClicked keeps Form_Closed from ending the whole
 				// application.
 				Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
+				this.Close();
 				this.Dispose();
 			}
 			catch(Exception ex)
@@ -331,6 +332,7 @@ namespace MelnoRex
 			{
 				isExitClicked = true;
 				Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
+				this.Close();
 				this.Dispose();
 			}
 			if(step == 1)
