@@ -692,9 +692,10 @@ namespace MelnoRex
 				panelProgressBar.Visible = false;
 				lblFooter.Visible = true;
 				string strErrorMessage = ex.Message;
-				// GDI+ reports an oversized ring as "Out of memory.", so that exact message is
-				// turned into a hint to adjust the radius instead of being logged as an error.
-				if(strErrorMessage == "Out of memory.")
+				// GDI+ reports an oversized ring as "Out of memory." (libgdiplus as an
+				// ArgumentException), so that is turned into a hint to adjust the radius instead
+				// of being logged as an error.
+				if(strErrorMessage == "Out of memory." || ex is ArgumentException)
 				{
 					MessageBox.Show("Unable to unwrap ..\nAdjust the Radius and try Again.", "galroTia", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
