@@ -533,8 +533,10 @@ namespace MelnoRex
 					BitmapData iBitData = new BitmapData();
 					BitmapData oBitData = new BitmapData();
 					
-					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width, imgGenerated.Height),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
-					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width, imgAdjust.Height),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
+					// The locked rectangle is one pixel short of the full width and height, while
+					// the loops index up to the full output size.
+					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width -1, imgGenerated.Height -1),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
+					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width -1, imgAdjust.Height -1),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
 					
 					bool status = false;
 					if(lensType == "Egg")	//Especifically for Egg 
