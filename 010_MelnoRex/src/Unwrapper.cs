@@ -195,6 +195,7 @@ namespace MelnoRex
 				// prefix "close:". isExitClicked keeps Form_Closed from ending the whole
 				// application.
 				Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
+				this.Close();
 				this.Dispose();
 			}
 			catch(Exception ex)
@@ -331,6 +332,7 @@ namespace MelnoRex
 			{
 				isExitClicked = true;
 				Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
+				this.Close();
 				this.Dispose();
 			}
 			if(step == 1)
@@ -501,7 +503,7 @@ namespace MelnoRex
 					// Crops horizontally so that the left edge of the ring sits at x = 0. After
 					// the crop the centre lies outerRadius pixels from the left, which the next
 					// line relies on.
-					imgAdjust = imgAdjust.Clone(new Rectangle(centerXCalculated - outerRadiusCalculated, 0 , centerXCalculated + outerRadiusCalculated , imgAdjust.Height),imgAdjust.PixelFormat);
+					imgAdjust = imgAdjust.Clone(new Rectangle(centerXCalculated - outerRadiusCalculated, 0 , 2 * outerRadiusCalculated , imgAdjust.Height),imgAdjust.PixelFormat);
 					centerXCalculated = outerRadiusCalculated;
 					
 					Size sizeTemp = new Size(opWidth, outerRadiusCalculated - innerRadiusCalculated);	//Width & Height of Output
@@ -566,10 +568,9 @@ namespace MelnoRex
 							
 							byte* row = (byte*)iBitData.Scan0 + ( jPos * iBitData.Stride );
 							
-							// Compares the x value against Height and the y value against Width.
-							// Samples that fall outside these bounds are painted with fixed bytes
-							// instead of being read from the source.
-							if (radialIPXPos > 0 && radialIPXPos < imgAdjust.Height && radialOpYPos > 0 && radialOpYPos < imgAdjust.Width)
+							// Samples that fall outside the cropped source are painted with fixed
+							// bytes instead of being read from the source.
+							if (radialIPXPos > 0 && radialIPXPos < imgAdjust.Width && radialOpYPos > 0 && radialOpYPos < imgAdjust.Height)
 							{
 								if(status == true) // Especifically for Egg 
 								{
@@ -673,6 +674,7 @@ namespace MelnoRex
 					// The fresh unwrap counts as flipped. Preview inverts this flag again for
 					// RemoteReality and TotalView.
 					isFlip = true;
+					panelThumbnail.Controls[Convert.ToInt32(img360.Name)].Tag = isFlip;
 
 					panelPano.BorderStyle = BorderStyle.FixedSingle;
 					timer1.Stop();
@@ -692,9 +694,10 @@ namespace MelnoRex
 				panelProgressBar.Visible = false;
 				lblFooter.Visible = true;
 				string strErrorMessage = ex.Message;
-				// GDI+ reports an oversized ring as "Out of memory.", so that exact message is
-				// turned into a hint to adjust the radius instead of being logged as an error.
-				if(strErrorMessage == "Out of memory.")
+				// GDI+ reports an oversized ring as "Out of memory." (libgdiplus as an
+				// ArgumentException), so that is turned into a hint to adjust the radius instead
+				// of being logged as an error.
+				if(strErrorMessage == "Out of memory." || ex is ArgumentException)
 				{
 					MessageBox.Show("Unable to unwrap ..\nAdjust the Radius and try Again.", "galroTia", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -724,6 +727,7 @@ namespace MelnoRex
 				
 				imgFlipButton.Enabled = false;
 				isFlip = !isFlip;
+				panelThumbnail.Controls[Convert.ToInt32(img360.Name)].Tag = isFlip;
 				imgPano.Image.RotateFlip(RotateFlipType.Rotate180FlipX);
 				imgPano.Refresh();
 				
@@ -1060,7 +1064,7 @@ namespace MelnoRex
 		{
 			img360.Name = ((PictureBox)sender).Name;
 			ShowDonut(((PictureBox)sender).AccessibleName);
-			isFlip = false;
+			isFlip = ((PictureBox)sender).Tag != null && (bool)((PictureBox)sender).Tag;
 			imgPano.Image = null;
 			
 			
