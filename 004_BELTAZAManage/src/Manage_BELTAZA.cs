@@ -624,9 +624,6 @@ namespace _BELTAZAManage
 				u.posX=Form.ActiveForm.Left;
 				u.posY=Form.ActiveForm.Top;
 				u.ShowDialog();
-				// The Unwrapper disposes itself on exit, and under Mono that leaves the Navigation
-				// window disabled by the modal loop.
-				_AddImage.FindForm().Enabled = true;
 
 				LoadUnWrapped();
 			}
