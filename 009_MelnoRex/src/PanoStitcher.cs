@@ -513,12 +513,12 @@ namespace MelnoRex
 						g.DrawImage(((PictureBox)Array[i]).Image,left,-panoHeight,y.Width,y.Height);
 						break;
 					}
-					// The 32bppArgb clone gives an alpha byte at offset 3 of each 4-byte pixel.
+					// The 32bppArgb copy gives an alpha byte at offset 3 of each 4-byte pixel.
 					// The blend loop writes that byte.
-					y = ((Bitmap)((PictureBox)Array[i]).Image).Clone(new RectangleF(0,0,((PictureBox)Array[i]).Width,((PictureBox)Array[i]).Height),System.Drawing.Imaging.PixelFormat.Format32bppArgb);				
+					y = new Bitmap(((Bitmap)((PictureBox)Array[i]).Image).Clone(new RectangleF(0,0,((PictureBox)Array[i]).Width,((PictureBox)Array[i]).Height),System.Drawing.Imaging.PixelFormat.Format32bppArgb));				
 					// Only the first panoWidth columns are locked. The overlap never extends past
 					// them, because the loop stops at right.
-					pixelData = y.LockBits(new Rectangle(0,0,panoWidth,y.Height-1),ImageLockMode.ReadWrite,y.PixelFormat);
+					pixelData = y.LockBits(new Rectangle(0,0,panoWidth,y.Height),ImageLockMode.ReadWrite,y.PixelFormat);
 					
 					for(int j=0; j< y.Height; j++)
 					{
@@ -1264,8 +1264,8 @@ namespace MelnoRex
 					matches=0;
 					bestMatches=0;
 					bestX=0;
-					cloneRect = new Rectangle(0, 0, image2.Width - 1, image2.Height - 1);									
-					pixelData = image2.LockBits(cloneRect, ImageLockMode.ReadWrite, image2.PixelFormat);					
+					cloneRect = new Rectangle(0, 0, image2.Width, image2.Height);									
+					pixelData = image2.LockBits(cloneRect, ImageLockMode.ReadWrite, image1.PixelFormat);					
 															
 					// Searches image2 from its right edge leftwards to one third of its width. At
 					// each column it slides the probe vertically, starting at a fifth of the
