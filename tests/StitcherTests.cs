@@ -201,7 +201,7 @@ namespace Tests
 				Assert.Equal("n", page);
 				// The Dialog comes back on the stitcher's "close:x,y".
 				Ui.Pump(300);
-				Assert.True(dialog.Visible);
+				Assert.True(dialog.Visible && dialog.Enabled);
 			});
 		}
 

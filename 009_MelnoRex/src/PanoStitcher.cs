@@ -1083,7 +1083,7 @@ namespace MelnoRex
 				// The close message carries the window position in SafeTopLevelCaptionFormat as
 				// "close:left,top".
 				Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
-				this.Dispose();
+				this.Close();
 				}
 				catch(Exception Ex)
 				{												
