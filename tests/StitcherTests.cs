@@ -19,6 +19,7 @@ namespace Tests
 		const int Lift = 20;
 		static readonly int[] Offsets = { 0, 480, 960 };
 		static Bitmap wide;
+		static string reply;
 
 		/// <summary> 1600x300 of fine random detail (a 4-pixel grid, interpolated), the same each run. </summary>
 		static Bitmap Wide()
@@ -112,6 +113,7 @@ namespace Tests
 		/// </summary>
 		static Dialog Stitcher(bool full, Action<PanoStitcher> act)
 		{
+			reply = null;
 			Exception failure = null;
 			// Acts from the stitcher's own message loop, not inside the harness's timer tick, which
 			// must go on ticking to answer the message boxes.
@@ -120,12 +122,15 @@ namespace Tests
 				try { act(s); }
 				catch (Exception e) { failure = e; }
 				Ui.Invoke(s, "Exit_Click", null, EventArgs.Empty);
+				reply = Application.SafeTopLevelCaptionFormat;
 			}));
 			Dialog dialog = new Dialog();
 			dialog.Show();
 			Ui.Invoke(dialog, "lblStitching_Click", null, EventArgs.Empty);
 			((RadioButton)Ui.Get(dialog, full ? "optFullPanorama" : "optHalfPanorama")).Checked = true;
 			Ui.Invoke(dialog, "btnStitching_Click", null, EventArgs.Empty);
+			// The Dialog's timer stops, so a later test's reply is not taken by this Dialog.
+			((Timer)Ui.Get(dialog, "timer1")).Stop();
 			if (failure != null)
 			{
 				throw failure;
@@ -199,9 +204,9 @@ namespace Tests
 					}
 				}
 				Assert.Equal("n", page);
-				// The Dialog comes back on the stitcher's "close:x,y".
-				Ui.Pump(300);
-				Assert.True(dialog.Visible && dialog.Enabled);
+				// Exit replies "close:x,y" to the Dialog and leaves it enabled.
+				Assert.StartsWith("close:", reply);
+				Assert.True(dialog.Enabled);
 			});
 		}
 
@@ -254,6 +259,30 @@ namespace Tests
 					Assert.Equal(new Size(2400, 300), i.Size);
 				}
 				Assert.Contains("<param name=panmax value=57>", File.ReadAllText(Path.Combine(Ui.Dir, "preview/s.htm")));
+			});
+		}
+
+		[Fact]
+		public void SaturationOfOnePhotoLeavesTheNextSelectedOneUnchanged()
+		{
+			Ui.Run(() =>
+			{
+				Color before = Color.Empty, after = Color.Empty, adjusted = Color.Empty;
+				Stitcher(true, s =>
+				{
+					OpenPhotos(s);
+					before = ((Bitmap)Boxes(s)[0].Image).GetPixel(100, 100);
+					Ui.Invoke(s, "imgAdjustButton_Click", null, EventArgs.Empty);
+					((ComboBox)Ui.Get(s, "lstAdjust")).SelectedIndex = 1;
+					((TrackBar)Ui.Get(s, "TrackSaturation")).Value = 300;
+					adjusted = ((Bitmap)Boxes(s)[1].Image).GetPixel(100, 100);
+					// Choosing p1 puts the sliders back to their centres.
+					((ComboBox)Ui.Get(s, "lstAdjust")).SelectedIndex = 0;
+					after = ((Bitmap)Boxes(s)[0].Image).GetPixel(100, 100);
+				});
+				Color p2 = Wide().GetPixel(580, 100);
+				Assert.True(adjusted.GetSaturation() > p2.GetSaturation());
+				Assert.Equal(before.ToArgb(), after.ToArgb());
 			});
 		}
 	}

@@ -1482,9 +1482,9 @@ namespace MelnoRex
 						}
 					}
 
-					// Maps the slider range -1028..1028 onto about -100..100. For example,
-					// 1028*25/256 is 100.39.
-					bmp = BCS.Saturation(bmp,(float)(((TrackBar)sender).Value * 25/256d));						
+					// Maps the slider range -1028..1028 onto a factor of about 0..2, 1 at the
+					// centre. For example, 1+1028*25/25600 is 2.0039.
+					bmp = BCS.Saturation(bmp,(float)(1 + ((TrackBar)sender).Value * 25/25600d));						
 					
 					((PictureBox)Array[i]).Image =(Image)bmp;				
 					((PictureBox)Array[i]).Refresh();
