@@ -192,7 +192,8 @@ namespace Tests
 				Assert.Contains("Auto Align Completed.", Ui.Messages);
 				Assert.InRange(pano.Width, 1580, 1600);
 				Assert.Equal(300, pano.Height);
-				// Left of the overlap p1 alone, in its middle half of each, right of it p2 alone.
+				// Before the overlap (480..640) p1 alone: no lift; in its middle p1 and p2 blended:
+				// half the lift; after it p2 alone: the whole lift.
 				Assert.InRange(Lighter(pano, Wide(), 400), -4, 4);
 				Assert.InRange(Lighter(pano, Wide(), 545), Lift / 2 - 5, Lift / 2 + 5);
 				Assert.InRange(Lighter(pano, Wide(), 700), Lift - 4, Lift + 4);
