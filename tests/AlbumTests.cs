@@ -9,16 +9,6 @@ namespace Tests
 	/// <summary> The Dialog (new, open, delete album) and the Navigation window around the steps. </summary>
 	public class AlbumTests
 	{
-		static string AlbumFile
-		{
-			get { return Path.Combine(Ui.Dir, "temp/album.pvp"); }
-		}
-
-		static string Read(string file, string node, int child)
-		{
-			return new XMLRW.xml_Update().xml_Scene_Read(file, "", node, child);
-		}
-
 		static MelnoRex.Dialog ShowDialog(string action)
 		{
 			MelnoRex.Dialog d = new MelnoRex.Dialog();
@@ -77,10 +67,10 @@ namespace Tests
 					string copy = Path.Combine(Ui.Dir, "Pano_Album/Tour_" + i + ".pvp");
 					Assert.NotNull(nav);
 					Assert.True(Directory.Exists(Path.Combine(Ui.Dir, "Pano_Album/Tour_" + i)));
-					Assert.Equal(File.ReadAllBytes(AlbumFile), File.ReadAllBytes(copy));
-					Assert.Equal(lens, Read(AlbumFile, "/MelnoRex", 2));
-					Assert.Equal("Default", Read(AlbumFile, "/MelnoRex", 3));
-					Assert.Equal("Tour_" + i, Read(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "/ScenePreviewChooser", 0));
+					Assert.Equal(File.ReadAllBytes(Ui.AlbumFile), File.ReadAllBytes(copy));
+					Assert.Equal(lens, Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 2));
+					Assert.Equal("Default", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 3));
+					Assert.Equal("Tour_" + i, Ui.Read(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "", "/ScenePreviewChooser", 0));
 					Assert.Equal("Album Name : Tour_" + i, ((Label)Ui.Get(nav, "lblAlbumName")).Text);
 					Assert.Equal(i < lenses.Length ? subtitles[i] : "PanoShow", ((Label)Ui.Get(nav, "lblSubTitle")).Text);
 					nav.Dispose();
@@ -102,7 +92,7 @@ namespace Tests
 					Assert.Single(Ui.Messages);
 				}
 				Assert.Equal(new[] { "Taken", "Taken.pvp" }, Directory.GetFileSystemEntries(Path.Combine(Ui.Dir, "Pano_Album")).Select(Path.GetFileName).OrderBy(n => n));
-				Assert.Equal("Egg", Read(AlbumFile, "/MelnoRex", 2));
+				Assert.Equal("Egg", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 2));
 			});
 		}
 
@@ -130,8 +120,8 @@ namespace Tests
 				MelnoRex.Navigation nav = Nav();
 				Assert.True(d.IsDisposed);
 				Assert.Equal("TotalView", nav.lensType);
-				Assert.Equal(File.ReadAllBytes(Path.Combine(Ui.Dir, "Pano_Album/Kept.pvp")), File.ReadAllBytes(AlbumFile));
-				Assert.Equal("Kept", Read(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "/ScenePreviewChooser", 0));
+				Assert.Equal(File.ReadAllBytes(Path.Combine(Ui.Dir, "Pano_Album/Kept.pvp")), File.ReadAllBytes(Ui.AlbumFile));
+				Assert.Equal("Kept", Ui.Read(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "", "/ScenePreviewChooser", 0));
 
 				// File > New comes back to the Dialog with New Album checked.
 				Ui.Invoke(nav, "New_Click", null, EventArgs.Empty);
@@ -192,7 +182,7 @@ namespace Tests
 				MelnoRex.Navigation nav = NewAlbum("Saved", "imgEgg");
 
 				// Changed: Cancel keeps the window, No leaves the copy as it was.
-				new XMLRW.xml_Update().xml_Scene_Update(AlbumFile, "", "/MelnoRex", 4, "Changed");
+				new XMLRW.xml_Update().xml_Scene_Update(Ui.AlbumFile, "", "/MelnoRex", 4, "Changed");
 				Ui.Answer = DialogResult.Cancel;
 				Ui.Invoke(nav, "Exit_Click", null, EventArgs.Empty);
 				Assert.Equal(new[] { "Do you want to save the changes ?" }, Ui.Messages);
@@ -200,16 +190,16 @@ namespace Tests
 				Ui.Answer = DialogResult.No;
 				Ui.Invoke(nav, "Open_Click", null, EventArgs.Empty);
 				Assert.True(nav.IsDisposed);
-				Assert.Equal("Saved", Read(saved, "/MelnoRex", 4));
+				Assert.Equal("Saved", Ui.Read(saved, "", "/MelnoRex", 4));
 				MelnoRex.Dialog back = Application.OpenForms.OfType<MelnoRex.Dialog>().Single(f => !f.IsDisposed);
 				Assert.Equal("open", back.startAction);
 				back.Dispose();
 
 				// Save copies it; then nothing differs and Exit asks nothing.
 				nav = NewAlbum("Other", "imgEgg");
-				new XMLRW.xml_Update().xml_Scene_Update(AlbumFile, "", "/MelnoRex", 4, "Changed");
+				new XMLRW.xml_Update().xml_Scene_Update(Ui.AlbumFile, "", "/MelnoRex", 4, "Changed");
 				Ui.Invoke(nav, "Save_Click", null, EventArgs.Empty);
-				Assert.Equal("Changed", Read(Path.Combine(Ui.Dir, "Pano_Album/Other.pvp"), "/MelnoRex", 4));
+				Assert.Equal("Changed", Ui.Read(Path.Combine(Ui.Dir, "Pano_Album/Other.pvp"), "", "/MelnoRex", 4));
 				Ui.Messages.Clear();
 				File.WriteAllText(floorMap, "");
 				Ui.Invoke(nav, "Exit_Click", null, EventArgs.Empty);
@@ -219,10 +209,10 @@ namespace Tests
 
 				// Changed, Yes: Exit saves before it ends.
 				nav = NewAlbum("Third", "imgEgg");
-				new XMLRW.xml_Update().xml_Scene_Update(AlbumFile, "", "/MelnoRex", 4, "Yes");
+				new XMLRW.xml_Update().xml_Scene_Update(Ui.AlbumFile, "", "/MelnoRex", 4, "Yes");
 				Ui.Answer = DialogResult.Yes;
 				Ui.Invoke(nav, "Exit_Click", null, EventArgs.Empty);
-				Assert.Equal("Yes", Read(Path.Combine(Ui.Dir, "Pano_Album/Third.pvp"), "/MelnoRex", 4));
+				Assert.Equal("Yes", Ui.Read(Path.Combine(Ui.Dir, "Pano_Album/Third.pvp"), "", "/MelnoRex", 4));
 				Assert.True(nav.IsDisposed);
 			});
 		}

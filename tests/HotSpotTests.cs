@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -12,11 +11,6 @@ namespace Tests
 	{
 		const string Album = "HsAlbum";
 
-		static string Pvp
-		{
-			get { return Path.Combine(Ui.Dir, "temp/album.pvp"); }
-		}
-
 		/// <summary>
 		/// An album of three 2000x440 scenes made as Dialog (new album) and Manage (scenes, PV_Images
 		/// names) make it, then the Navigation window in its Hotspot step.
@@ -24,23 +18,8 @@ namespace Tests
 		static PV_HotSpot.HotSpot OpenHotspotStep()
 		{
 			Ui.CloseWhenShown<_BELTAZA_Error.frmDisplayErr>();
-			logBefore = File.ReadAllText(Path.Combine(Ui.Dir, "PVErrorLog.txt"));
-			Directory.CreateDirectory(Path.Combine(Ui.Dir, "Pano_Album/" + Album + "/PV_Images"));
-			new XMLRW.xml_Create().xml_Create_XML("Default", "Kaidan", Album);
-			XMLRW.xml_Update xml = new XMLRW.xml_Update();
-			for (int i = 1; i <= 3; i++)
-			{
-				new XMLRW.xml_AddDel().xml_Add_Data(Pvp, i.ToString(), "");
-				xml.xml_Scene_Update(Pvp, i.ToString(), "/PVImage", 0, "BELTAZA_" + i + "_PV.jpg");
-				xml.xml_Scene_Update(Pvp, i.ToString(), "/PVImage", 4, "Scene - " + i);
-				using (Bitmap b = new Bitmap(2000, 440))
-				{
-					b.Save(Path.Combine(Ui.Dir, "Pano_Album/" + Album + "/PV_Images/BELTAZA_" + i + "_PV.jpg"), ImageFormat.Jpeg);
-				}
-			}
-			xml.xml_Scene_Update(Pvp, "", "/MelnoRex", 10, "3");
-			File.Copy(Pvp, Path.Combine(Ui.Dir, "Pano_Album/" + Album + ".pvp"), true);
-			xml.xml_Scene_Update(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "", "/AlbumName", 0, Album);
+			Ui.MakeAlbum(Album, "Kaidan", 3, 2000, 440, "");
+			new XMLRW.xml_Update().xml_Scene_Update(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "", "/AlbumName", 0, Album);
 
 			MelnoRex.Navigation nav = new MelnoRex.Navigation();
 			nav.lensType = "Kaidan";
@@ -51,21 +30,9 @@ namespace Tests
 			return (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
 		}
 
-		static string logBefore;
-
-		static void NoErrorLogged()
-		{
-			Assert.Equal(logBefore, File.ReadAllText(Path.Combine(Ui.Dir, "PVErrorLog.txt")));
-		}
-
 		static string Hs(string scene, int slot, string name, int child)
 		{
-			return new XMLRW.xml_Update().xml_Hs_Read(Pvp, scene, slot.ToString(), name, child);
-		}
-
-		static string Scene(string scene, int child)
-		{
-			return new XMLRW.xml_Update().xml_Scene_Read(Pvp, scene, "/HotSpot", child);
+			return new XMLRW.xml_Update().xml_Hs_Read(Ui.AlbumFile, scene, slot.ToString(), name, child);
 		}
 
 		static void Click(PV_HotSpot.HotSpot hs, string handler)
@@ -91,8 +58,8 @@ namespace Tests
 				Form nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
 				Ui.Invoke(nav, "Save_Click", null, EventArgs.Empty);
 
-				Assert.Equal("Yes", Scene("2", 0));
-				Assert.Equal("1", Scene("2", 1));
+				Assert.Equal("Yes", Ui.Read(Ui.AlbumFile, "2", "/HotSpot", 0));
+				Assert.Equal("1", Ui.Read(Ui.AlbumFile, "2", "/HotSpot", 1));
 				Assert.Equal("Yes", Hs("2", 1, "/HsP", 0));
 				// The default spot (359,139) is the centre (266,49) of the 545x120 preview, in image pixels.
 				Assert.Equal(266 * 2000 / 545f, float.Parse(Hs("2", 1, "/Position", 0)), 2);
@@ -100,8 +67,8 @@ namespace Tests
 				Assert.Equal("Door", Hs("2", 1, "/Hint", 0));
 				Assert.Equal("No", Hs("2", 1, "/HotSpotVisibility", 0));
 				Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0));
-				Assert.Equal("No", Scene("1", 0));
-				Assert.Equal(File.ReadAllText(Pvp), File.ReadAllText(Path.Combine(Ui.Dir, "Pano_Album/" + Album + ".pvp")));
+				Assert.Equal("No", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 0));
+				Assert.Equal(File.ReadAllText(Ui.AlbumFile), File.ReadAllText(Path.Combine(Ui.Dir, "Pano_Album/" + Album + ".pvp")));
 
 				// Back in the step, choosing the scene shows the hotspot as stored.
 				Ui.Invoke(nav, "DisableButton", "Skin");
@@ -114,7 +81,7 @@ namespace Tests
 				Assert.Equal("Door", ((TextBox)Ui.Get(hs, "txtHint")).Text);
 				Assert.True(((RadioButton)Ui.Get(hs, "rdoNo")).Checked);
 				Assert.Equal("Scene - 3", ((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text);
-				NoErrorLogged();
+				Ui.NoErrorLogged();
 			});
 		}
 
@@ -129,9 +96,9 @@ namespace Tests
 					Click(hs, "btnHotSpot_Click");
 				}
 				Assert.Equal(new[] { "Sorry you can not enter more than Five HotSpots !" }, Ui.Messages);
-				Assert.Equal("5", Scene("1", 1));
+				Assert.Equal("5", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 1));
 				Assert.True(((PictureBox[])Ui.Get(hs, "PicHotSpot")).Skip(1).All(p => p.Visible));
-				NoErrorLogged();
+				Ui.NoErrorLogged();
 			});
 		}
 
@@ -152,13 +119,13 @@ namespace Tests
 				Assert.False(hs.SaveData());
 				// A refused hint also keeps the user from adding another hotspot.
 				Click(hs, "btnHotSpot_Click");
-				Assert.Equal("1", Scene("1", 1));
+				Assert.Equal("1", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 1));
 				Assert.Equal(17, Ui.Messages.Count(m => m.StartsWith("Please enter valid characters for Hint,")));
 
 				hint.Text = "Door 1, hall-2.";
 				Assert.True(hs.SaveData());
 				Assert.Equal("Door 1, hall-2.", Hs("1", 1, "/Hint", 0));
-				NoErrorLogged();
+				Ui.NoErrorLogged();
 			});
 		}
 
@@ -179,18 +146,18 @@ namespace Tests
 				Assert.Equal("No", Hs("1", 2, "/HsP", 0));
 				Assert.Equal("", Hs("1", 2, "/Hint", 0));
 				Assert.Equal("", Hs("1", 2, "/Position", 0));
-				Assert.Equal("1", Scene("1", 1));
-				Assert.Equal("Yes", Scene("1", 0));
+				Assert.Equal("1", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 1));
+				Assert.Equal("Yes", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 0));
 				Assert.Equal(1, Ui.Get(hs, "HsRef"));
 
 				Click(hs, "DelHotSpot_Click");
 				Assert.False(spots[1].Visible);
 				Assert.Equal("No", Hs("1", 1, "/HsP", 0));
-				Assert.Equal("0", Scene("1", 1));
-				Assert.Equal("No", Scene("1", 0));
+				Assert.Equal("0", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 1));
+				Assert.Equal("No", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 0));
 				Assert.False(((TextBox)Ui.Get(hs, "txtHint")).Enabled);
 				Assert.Equal(0, Ui.Get(hs, "HsRef"));
-				NoErrorLogged();
+				Ui.NoErrorLogged();
 			});
 		}
 	}

@@ -13,22 +13,10 @@ namespace Tests
 	{
 		static readonly Color[] Colours = { Color.Red, Color.Blue, Color.Lime };
 
-		static string AlbumFile
-		{
-			get { return Path.Combine(Ui.Dir, "temp/album.pvp"); }
-		}
-
 		/// <summary> A new album made by the Dialog, then Navigation's Manage step. </summary>
 		static Manage_BELTAZA NewAlbum(string lens, out MelnoRex.Navigation nav)
 		{
-			MelnoRex.Dialog d = new MelnoRex.Dialog();
-			d.Show();
-			Ui.Pump(200);
-			((TextBox)Ui.Get(d, "txtAlbumName")).Text = "Tour";
-			d.lensType = lens;
-			Ui.Invoke(d, "startAlbum");
-			Ui.Pump(400);
-			nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
+			nav = Ui.NewAlbum("Tour", lens);
 			return Enter(nav);
 		}
 
@@ -62,12 +50,7 @@ namespace Tests
 
 		static string[] Scenes()
 		{
-			return (new XMLRW.xml_Update().xml_Attribute_List(AlbumFile) ?? "").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
-		}
-
-		static string Read(string id, string name, int child)
-		{
-			return new XMLRW.xml_Update().xml_Scene_Read(AlbumFile, id, name, child);
+			return (new XMLRW.xml_Update().xml_Attribute_List(Ui.AlbumFile) ?? "").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		static Color Centre(string file)
@@ -109,7 +92,7 @@ namespace Tests
 				Assert.True(((Button)Ui.Get(m, "_btnOpenImages")).Visible);
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("add"), Colours));
 				Assert.Equal(new[] { "1", "2", "3" }, Scenes());
-				Assert.Equal("3", Read("", "/MelnoRex", 10));
+				Assert.Equal("3", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 10));
 				Assert.Equal(3, Strip(m).Length);
 				Assert.Equal(200, nav.MinimumSize.Height);
 
@@ -124,7 +107,7 @@ namespace Tests
 				string[] paths = (string[])Ui.Get(m, "imgFilePath");
 				for (int n = 1; n <= 3; n++)
 				{
-					Assert.Equal("BELTAZA_" + n + "_PV.jpg", Read(n.ToString(), "/PVImage", 0));
+					Assert.Equal("BELTAZA_" + n + "_PV.jpg", Ui.Read(Ui.AlbumFile, n.ToString(), "/PVImage", 0));
 					Assert.Equal(Path.GetFullPath(PV(n)), Path.GetFullPath(paths[n]));
 					Assert.True(Near(Colours[n - 1], Centre(PV(n))));
 				}
@@ -186,7 +169,7 @@ namespace Tests
 
 				drop(2);
 				Assert.Equal(new[] { "1", "3" }, Scenes());
-				Assert.Equal("2", Read("", "/MelnoRex", 10));
+				Assert.Equal("2", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 10));
 				Assert.Equal(new object[] { 1, 3 }, Strip(m).Select(p => p.Tag).ToArray());
 				Assert.Null(((string[])Ui.Get(m, "imgFilePath"))[2]);
 
@@ -200,7 +183,7 @@ namespace Tests
 				drop(1);
 				drop(3);
 				Assert.Empty(Scenes());
-				Assert.Equal("0", Read("", "/MelnoRex", 10));
+				Assert.Equal("0", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 10));
 				Assert.Empty(Strip(m));
 				Assert.Equal(100, nav.MinimumSize.Height);
 				Assert.True(((Button)Ui.Get(m, "_btnOpenImages")).Visible);
@@ -245,7 +228,7 @@ namespace Tests
 				Manage_BELTAZA m = NewAlbum("TotalView", out nav);
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("lens"), Color.Red));
 				Assert.Contains("Warning: Image not Unwrapped using galroTia, Result may vary", Ui.Messages);
-				Assert.Equal("114", Read("1", "/PVImage", 1));
+				Assert.Equal("114", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
 				Assert.DoesNotContain((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
 				m.SaveData();
 				Assert.True(File.Exists(Path.Combine(Ui.Dir, "Pano_Album/Tour/PT_Images/BELTAZA_1_PV.jpg")));
@@ -256,7 +239,7 @@ namespace Tests
 				Manage_BELTAZA m = NewAlbum("Kaidan", out nav);
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("lens"), Color.Red));
 				Assert.Empty(Ui.Messages);
-				Assert.Equal("0", Read("1", "/PVImage", 1));
+				Assert.Equal("0", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
 				Assert.Contains((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
 			});
 		}

@@ -28,18 +28,6 @@ namespace Tests
 			return shipped;
 		}
 
-		/// <summary> Opens Navigation as the Dialog does for a new album. </summary>
-		static MelnoRex.Navigation OpenNavigation()
-		{
-			MelnoRex.Dialog dialog = new MelnoRex.Dialog();
-			dialog.Show();
-			dialog.lensType = "Egg";
-			((TextBox)Ui.Get(dialog, "txtAlbumName")).Text = "ProfileTest";
-			Ui.Invoke(dialog, "startAlbum");
-			Ui.Pump(200);
-			return Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
-		}
-
 		[Fact]
 		public void FirstRunRefusesEmptyAndWrongCodeAndKeepsDialogClosed()
 		{
@@ -75,7 +63,7 @@ namespace Tests
 				string shipped = StoreProfile();
 				try
 				{
-					MelnoRex.Navigation nav = OpenNavigation();
+					MelnoRex.Navigation nav = Ui.NewAlbum("ProfileTest", "Egg");
 					foreach (string way in new[] { "btnDone_Click", "btnCancel_Click", "picExit_Click" })
 					{
 						PV_Profile.Profile shown = null;
@@ -107,7 +95,7 @@ namespace Tests
 		{
 			Ui.Run(() =>
 			{
-				MelnoRex.Navigation nav = OpenNavigation();
+				MelnoRex.Navigation nav = Ui.NewAlbum("ProfileTest", "Egg");
 				Splash.Form1 about = null;
 				Ui.WhenShown<Splash.Form1>(f => Later(f, () =>
 				{
@@ -127,10 +115,9 @@ namespace Tests
 		{
 			Ui.Run(() =>
 			{
-				string log = Path.Combine(Ui.Dir, "PVErrorLog.txt");
 				_BELTAZA_Error.PV_Error pvErr = new _BELTAZA_Error.PV_Error();
 				pvErr.GetException(new NullReferenceException());
-				Assert.Contains("  -  Reference to Null  -  System.NullReferenceException", File.ReadAllText(log));
+				Assert.Contains("  -  Reference to Null  -  System.NullReferenceException", Ui.ErrorLog);
 				Assert.Empty(Ui.Seen.OfType<_BELTAZA_Error.frmDisplayErr>());
 
 				string text = null;
@@ -144,7 +131,7 @@ namespace Tests
 				pvErr.GetException(new FileNotFoundException("gone.jpg"));
 				Assert.Equal("File not found", text);
 				Assert.NotNull(icon);
-				Assert.Contains("  -  File not found  -  System.IO.FileNotFoundException", File.ReadAllText(log));
+				Assert.Contains("  -  File not found  -  System.IO.FileNotFoundException", Ui.ErrorLog);
 			});
 		}
 	}

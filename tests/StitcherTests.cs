@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using MelnoRex;
 using Xunit;
@@ -76,37 +75,6 @@ namespace Tests
 			return dir;
 		}
 
-		static object Field(object target, Type type, string name)
-		{
-			return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-		}
-
-		/// <summary>
-		/// When the stitcher's file dialog (its field OFD or SFD) shows, types each text into the
-		/// dialog's own File name box and presses its Open/Save button.
-		/// </summary>
-		static void AnswerFileDialog(PanoStitcher s, string field, params string[] texts)
-		{
-			Timer t = new Timer();
-			t.Interval = 100;
-			t.Tick += delegate
-			{
-				FileDialog d = (FileDialog)Ui.Get(s, field);
-				Form f = d == null ? null : (Form)Field(d, typeof(CommonDialog), "form");
-				if (f == null || !f.Visible)
-				{
-					return;
-				}
-				t.Stop();
-				foreach (string text in texts)
-				{
-					((ComboBox)Field(d, typeof(FileDialog), "fileNameComboBox")).Text = text;
-					((Button)Field(d, typeof(FileDialog), "openSaveButton")).PerformClick();
-				}
-			};
-			t.Start();
-		}
-
 		/// <summary>
 		/// Opens the Stitcher from the Dialog's Stitching tab (full or half), runs act on it,
 		/// then leaves by its Exit. Returns the Dialog.
@@ -142,7 +110,7 @@ namespace Tests
 		static void AnswerOpenWithPhotos(PanoStitcher s)
 		{
 			string dir = Photos();
-			AnswerFileDialog(s, "OFD", string.Join(" ", new[] { 1, 2, 3 }.Select(i => "\"" + dir + "/p" + i + ".jpg\"")));
+			Ui.AnswerFileDialog(string.Join(" ", new[] { 1, 2, 3 }.Select(i => "\"" + dir + "/p" + i + ".jpg\"")));
 		}
 
 		static void OpenPhotos(PanoStitcher s)
@@ -185,7 +153,7 @@ namespace Tests
 					Ui.Invoke(s, "imgAlignButton_Click", null, EventArgs.Empty);
 					Ui.Invoke(s, "imgStitchButton_Click", null, EventArgs.Empty);
 					pano = new Bitmap((Image)((PictureBox)Ui.Get(s, "imgPano")).Image);
-					AnswerFileDialog(s, "SFD", saved);
+					Ui.AnswerFileDialog(saved);
 					Ui.Invoke(s, "Save_Click", null, EventArgs.Empty);
 					Ui.Invoke(s, "Preview_Click", null, EventArgs.Empty);
 				});

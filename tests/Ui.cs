@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Xunit;
 
 namespace Tests
 {
@@ -149,14 +152,157 @@ namespace Tests
 			}
 		}
 
+		/// <summary> A field, private ones of base classes too, by name. </summary>
+		static FieldInfo Field(object target, string field)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+				if (f != null)
+				{
+					return f;
+				}
+			}
+			throw new MissingFieldException(target.GetType().FullName, field);
+		}
+
 		public static object Get(object target, string field)
 		{
-			return target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+			return Field(target, field).GetValue(target);
+		}
+
+		public static T Get<T>(object target, string field)
+		{
+			return (T)Get(target, field);
 		}
 
 		public static void Set(object target, string field, object value)
 		{
-			target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+			Field(target, field).SetValue(target, value);
+		}
+
+		/// <summary>
+		/// Answers the next file or folder dialog (Mono's own DialogForm) as a user does: types text
+		/// into its File name box (several names quoted) and presses Open or Save, or, in a folder
+		/// dialog, picks text as the folder. Returns the timer that waits for the dialog, for a
+		/// caller to stop should none come.
+		/// </summary>
+		public static System.Windows.Forms.Timer AnswerFileDialog(string text)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+				if (form == null)
+				{
+					return;
+				}
+				timer.Stop();
+				object dialog = Get(form, "owner");
+				if (dialog is FolderBrowserDialog)
+				{
+					((FolderBrowserDialog)dialog).SelectedPath = text;
+					form.DialogResult = DialogResult.OK;
+					return;
+				}
+				Get<ComboBox>(dialog, "fileNameComboBox").Text = text;
+				Get<Button>(dialog, "openSaveButton").PerformClick();
+			};
+			timer.Start();
+			return timer;
+		}
+
+		/// <summary> The working copy of the open album. </summary>
+		public static string AlbumFile
+		{
+			get { return Path.Combine(Dir, "temp/album.pvp"); }
+		}
+
+		/// <summary> A value of an xml file of the program (a path in Dir, or a full one), as XMLRW reads it. </summary>
+		public static string Read(string file, string id, string node, int child)
+		{
+			return new XMLRW.xml_Update().xml_Scene_Read(Path.Combine(Dir, file), id, node, child);
+		}
+
+		static string logAtStart;
+
+		/// <summary> The text of the program's error log. </summary>
+		public static string ErrorLog
+		{
+			get { return File.ReadAllText(Path.Combine(Dir, "PVErrorLog.txt")); }
+		}
+
+		/// <summary> Nothing was written to the error log since the test began. </summary>
+		public static void NoErrorLogged()
+		{
+			Assert.Equal(logAtStart, ErrorLog);
+		}
+
+		/// <summary>
+		/// Writes an album as the Dialog and Manage's SaveData leave it: temp/album.pvp with a scene
+		/// per image (BELTAZA_n_PV.jpg at the given position, named "Scene - n"), the images
+		/// (width x height, a colour each) in Pano_Album/name/PV_Images and PT_Images, and the copy
+		/// Pano_Album/name.pvp.
+		/// </summary>
+		public static void MakeAlbum(string name, string lens, int scenes, int width, int height, string position)
+		{
+			string album = Path.Combine(Dir, "Pano_Album", name);
+			Directory.CreateDirectory(Path.Combine(album, "PV_Images"));
+			Directory.CreateDirectory(Path.Combine(album, "PT_Images"));
+			new XMLRW.xml_Create().xml_Create_XML("Default", lens, name);
+			XMLRW.xml_Update xml = new XMLRW.xml_Update();
+			for (int n = 1; n <= scenes; n++)
+			{
+				new XMLRW.xml_AddDel().xml_Add_Data(AlbumFile, n.ToString(), position);
+				xml.xml_Scene_Update(AlbumFile, n.ToString(), "/PVImage", 0, "BELTAZA_" + n + "_PV.jpg");
+				xml.xml_Scene_Update(AlbumFile, n.ToString(), "/PVImage", 4, "Scene - " + n);
+				using (Bitmap b = new Bitmap(width, height))
+				{
+					using (Graphics g = Graphics.FromImage(b))
+					{
+						g.Clear(Color.FromArgb(80 * n % 256, 100, 200));
+					}
+					b.Save(Path.Combine(album, "PV_Images", "BELTAZA_" + n + "_PV.jpg"), ImageFormat.Jpeg);
+					b.Save(Path.Combine(album, "PT_Images", "BELTAZA_" + n + "_PV.jpg"), ImageFormat.Jpeg);
+				}
+			}
+			xml.xml_Scene_Update(AlbumFile, "", "/MelnoRex", 10, scenes.ToString());
+			File.Copy(AlbumFile, album + ".pvp", true);
+		}
+
+		/// <summary>
+		/// Opens the album from the Dialog's list (the open Dialog, else a new one), as a user does,
+		/// and waits until the Navigation window it opens is the active one (the steps build onto
+		/// the active form).
+		/// </summary>
+		public static MelnoRex.Navigation OpenAlbum(string name)
+		{
+			MelnoRex.Dialog dialog = Application.OpenForms.OfType<MelnoRex.Dialog>().FirstOrDefault() ?? new MelnoRex.Dialog();
+			dialog.Show();
+			Invoke(dialog, "optOpenAlbum_Click", null, EventArgs.Empty);
+			Get<ListBox>(dialog, "lstFiles").Text = name;
+			Invoke(dialog, "btnOpen_Click", null, EventArgs.Empty);
+			MelnoRex.Navigation nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
+			for (int i = 0; i < 100 && Form.ActiveForm != nav; i++)
+			{
+				Pump(50);
+			}
+			Assert.Same(nav, Form.ActiveForm);
+			return nav;
+		}
+
+		/// <summary> Makes a new album in the Dialog (name typed, lens set) and returns the Navigation window it opens. </summary>
+		public static MelnoRex.Navigation NewAlbum(string name, string lens)
+		{
+			MelnoRex.Dialog dialog = new MelnoRex.Dialog();
+			dialog.Show();
+			Pump(200);
+			Get<TextBox>(dialog, "txtAlbumName").Text = name;
+			dialog.lensType = lens;
+			Invoke(dialog, "startAlbum");
+			Pump(400);
+			return Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
 		}
 
 		static Dictionary<string, byte[]> shipped;
@@ -174,6 +320,7 @@ namespace Tests
 			{
 				File.WriteAllBytes(Path.Combine(Dir, f.Key), f.Value);
 			}
+			logAtStart = ErrorLog;
 			foreach (string d in new[] { "Pano_Album", "temp/pic", "temp/pic2", "temp/pic3" })
 			{
 				string path = Path.Combine(Dir, d);

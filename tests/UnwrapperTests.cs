@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -55,48 +54,6 @@ namespace Tests
 			return Color.FromArgb(rgb[s][0], rgb[s][1], rgb[s][2]);
 		}
 
-		static object Field(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-				if (f != null)
-				{
-					return f.GetValue(o);
-				}
-			}
-			throw new MissingFieldException(name);
-		}
-
-		/// <summary>
-		/// Answers the next file or folder dialog the program opens as a user would: types the
-		/// file names (quoted, for several) and presses Open or Save, or picks the folder.
-		/// </summary>
-		static void AnswerFileDialog(string names)
-		{
-			Timer t = new Timer();
-			t.Interval = 100;
-			t.Tick += delegate
-			{
-				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "DialogForm" && x.Visible);
-				if (f == null)
-				{
-					return;
-				}
-				t.Dispose();
-				object dialog = Field(f, "owner");
-				if (dialog is FolderBrowserDialog)
-				{
-					((FolderBrowserDialog)dialog).SelectedPath = names;
-					f.DialogResult = DialogResult.OK;
-					return;
-				}
-				((ComboBox)Field(dialog, "fileNameComboBox")).Text = names;
-				typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty });
-			};
-			t.Start();
-		}
-
 		/// <summary>
 		/// Runs act on the Unwrapper when it is shown, from a timer of its own (the harness's is
 		/// busy in its handler till that returns, and must answer the message boxes); on a
@@ -130,7 +87,7 @@ namespace Tests
 
 		static void Open(MelnoRex.Unwrapper u, params string[] files)
 		{
-			AnswerFileDialog(string.Join(" ", files.Select(f => "\"" + f + "\"")));
+			Ui.AnswerFileDialog(string.Join(" ", files.Select(f => "\"" + f + "\"")));
 			Ui.Invoke(u, "imgOpenButton_Click", null, EventArgs.Empty);
 		}
 
@@ -260,11 +217,11 @@ namespace Tests
 				Click(u, "imgUnwrapButton_Click");
 				Click(u, "Right_Click");
 				Click(u, "imgUnwrapButton_Click");
-				AnswerFileDialog(Path.Combine(Work, "saved.jpg"));
+				Ui.AnswerFileDialog(Path.Combine(Work, "saved.jpg"));
 				Click(u, "Save_Click");
 				for (int i = 0; i < 2; i++)
 				{
-					AnswerFileDialog(Work);
+					Ui.AnswerFileDialog(Work);
 					Click(u, "SaveAll_Click");
 				}
 				Click(u, "imgExitButton_Click");
@@ -300,7 +257,7 @@ namespace Tests
 					thumbnails = ((Panel)Ui.Get(u, "panelThumbnail")).Controls.Count;
 					Click(u, "imgUnwrapButton_Click");
 					Ui.Answer = DialogResult.Yes;
-					AnswerFileDialog(Work);
+					Ui.AnswerFileDialog(Work);
 					Click(u, "imgExitButton_Click");
 				});
 				Ui.Invoke(dialog, "LensType_Click", Find(dialog, c => c.AccessibleName == "Kaidan"), EventArgs.Empty);
