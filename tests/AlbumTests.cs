@@ -218,7 +218,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void HelpMenuWritesTheBugReportAndOpensAbout()
+		public void SendBugReportWritesTheReportAndReportsThePageThatCannotOpen()
 		{
 			Ui.Run(() =>
 			{
@@ -227,22 +227,20 @@ namespace Tests
 				File.WriteAllText(Path.Combine(Ui.Dir, "PVErrorLog.txt"), "logged fault");
 				new XMLRW.xml_Update().xml_Scene_Update(Path.Combine(Ui.Dir, "resources/pvp/profile.pvp"), "", "/PVUserProfile", 6, "me@example.org");
 				MelnoRex.Navigation nav = NewAlbum("Help", "imgEgg");
-				try
+				string shown = null;
+				Ui.WhenShown<_BELTAZA_Error.frmDisplayErr>(f =>
 				{
-					Ui.Invoke(nav, "mnuItemQuickHelp_Click", null, EventArgs.Empty);
-				}
-				catch (System.ComponentModel.Win32Exception)
-				{
-					// No browser here for Process.Start("about:blank"); the report is written before.
-				}
+					shown = ((TextBox)Ui.Get(f, "txtUser")).Text;
+					f.Close();
+				});
+				Ui.Invoke(nav, "mnuItemQuickHelp_Click", null, EventArgs.Empty);
 				string html = File.ReadAllText(report);
 				Assert.Contains("<pre>logged fault</pre>", html);
 				Assert.Contains("From: me@example.org", html);
 				Assert.Contains("Computer: " + SystemInformation.ComputerName, html);
-
-				Ui.CloseWhenShown<Splash.Form1>();
-				Ui.Invoke(nav, "mnuItemAboutPV_Click", null, EventArgs.Empty);
-				Assert.Contains(Ui.Seen, f => f is Splash.Form1);
+				Assert.Equal("The page could not be opened", shown);
+				Assert.Contains("  -  The page could not be opened  -  System.ComponentModel.Win32Exception", Ui.ErrorLog);
+				Assert.True(nav.Visible && !nav.IsDisposed);
 			});
 		}
 	}

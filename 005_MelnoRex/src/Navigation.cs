@@ -657,9 +657,9 @@ namespace MelnoRex
 
 				// The floor-map button image under images is removed on exit, after the save
 				// decision.
-				if (File.Exists(Application.StartupPath + "\\images\\btnFloorMap.jpg"))
+				if (File.Exists(Application.StartupPath + "\\images\\btnfloormap.jpg"))
 				{
-					File.Delete(Application.StartupPath + "\\images\\btnFloorMap.jpg");
+					File.Delete(Application.StartupPath + "\\images\\btnfloormap.jpg");
 				}
 
 				this.Dispose();

@@ -1321,32 +1321,39 @@ namespace MelnoRex
         /// <summary>
         /// Fills the [body], [fromemail] and [computername] placeholders of the template with the
         /// error log, profile value 6 and the machine name, then opens the resulting page. Replace
-        /// fills every occurrence, and a missing log or template throws FileNotFoundException out
-        /// of this handler.
+        /// fills every occurrence; a missing log or template, or a page that cannot be opened, is
+        /// reported through pvErr.
         /// </summary>
         private void mnuItemQuickHelp_Click(object sender, System.EventArgs e)
         {
-            StreamReader sr = new StreamReader(Application.StartupPath +"\\PVErrorLog.txt");
-            string errContent = sr.ReadToEnd();
-            sr.Close();
+            try
+            {
+                StreamReader sr = new StreamReader(Application.StartupPath +"\\PVErrorLog.txt");
+                string errContent = sr.ReadToEnd();
+                sr.Close();
 
-            string emailAddress = xmlRead.xml_Scene_Read(Application.StartupPath + "\\resources\\pvp\\profile.pvp","","/PVUserProfile",6);
-            string computerName = SystemInformation.ComputerName;
+                string emailAddress = xmlRead.xml_Scene_Read(Application.StartupPath + "\\resources\\pvp\\profile.pvp","","/PVUserProfile",6);
+                string computerName = SystemInformation.ComputerName;
 
-            sr = new StreamReader(Application.StartupPath + "\\bugreport-temp.rss");
-            string strContent = sr.ReadToEnd();
-            sr.Close();
+                sr = new StreamReader(Application.StartupPath + "\\bugreport-temp.rss");
+                string strContent = sr.ReadToEnd();
+                sr.Close();
             
-            strContent = strContent.Replace("[body]",errContent);
-            strContent = strContent.Replace("[fromemail]",emailAddress);
-            strContent = strContent.Replace("[computername]",computerName);
+                strContent = strContent.Replace("[body]",errContent);
+                strContent = strContent.Replace("[fromemail]",emailAddress);
+                strContent = strContent.Replace("[computername]",computerName);
 
-            StreamWriter sw = new StreamWriter(Application.StartupPath + "\\bugreport.htm");
-            sw.Write(strContent);
-            sw.Close();
+                StreamWriter sw = new StreamWriter(Application.StartupPath + "\\bugreport.htm");
+                sw.Write(strContent);
+                sw.Close();
 
-            System.Diagnostics.Process.Start("about:blank");
-            Help.ShowHelp(this, Application.StartupPath + "\\bugreport.htm");
+                System.Diagnostics.Process.Start("about:blank");
+                Help.ShowHelp(this, Application.StartupPath + "\\bugreport.htm");
+            }
+            catch(Exception ex)
+            {
+                pvErr.GetException(ex);
+            }
         }
 
         private void Navigation_Closing(object sender, CancelEventArgs e)
