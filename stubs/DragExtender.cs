@@ -20,18 +20,9 @@ namespace DragExtenderProvider
 
 		public void SetDraggable(Control control, bool draggable)
 		{
-			if (draggable)
-			{
-				control.MouseDown += new MouseEventHandler(OnMouseDown);
-				control.MouseMove += new MouseEventHandler(OnMouseMove);
-				control.MouseUp += new MouseEventHandler(OnMouseUp);
-			}
-			else
-			{
-				control.MouseDown -= new MouseEventHandler(OnMouseDown);
-				control.MouseMove -= new MouseEventHandler(OnMouseMove);
-				control.MouseUp -= new MouseEventHandler(OnMouseUp);
-			}
+			control.MouseDown += new MouseEventHandler(OnMouseDown);
+			control.MouseMove += new MouseEventHandler(OnMouseMove);
+			control.MouseUp += new MouseEventHandler(OnMouseUp);
 		}
 
 		private void OnMouseDown(object sender, MouseEventArgs e)

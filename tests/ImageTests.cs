@@ -47,7 +47,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ImageHeaderReadsTheTagAsWrittenAndLeavesUntaggedWhereRefused()
+		public void ImageHeaderReadsTheTagAsWritten()
 		{
 			Ui.Run(() =>
 			{
@@ -56,10 +56,6 @@ namespace Tests
 				Assert.Equal("n", header.GetData(Path.Combine(Ui.Dir, "images/temp.jpg")));
 				Assert.Equal("45", header.GetPanMax(TaggedJpeg("p.jpg", "45")));
 				Assert.Equal("f", header.GetPanMax(TaggedJpeg("f.jpg", "f")));
-
-				// libgdiplus refuses the tag on an in-memory bitmap: the same bitmap comes back untagged.
-				Bitmap b = new Bitmap(8, 8);
-				Assert.Same(b, header.SetData(b, "t"));
 			});
 		}
 

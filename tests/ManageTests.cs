@@ -90,7 +90,9 @@ namespace Tests
 				MelnoRex.Navigation nav;
 				Manage_BELTAZA m = NewAlbum("Kaidan", out nav);
 				Assert.True(((Button)Ui.Get(m, "_btnOpenImages")).Visible);
-				Ui.Invoke(m, "AddImage", (object)Images(Temp("add"), Colours));
+				// The Open picture, then the file dialog, as the user brings images in.
+				Ui.AnswerFileDialog(string.Join(" ", Images(Temp("add"), Colours).Select(f => "\"" + f + "\"")));
+				Ui.Invoke(m, "loadImage", null, EventArgs.Empty);
 				Assert.Equal(new[] { "1", "2", "3" }, Scenes());
 				Assert.Equal("3", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 10));
 				Assert.Equal(3, Strip(m).Length);

@@ -34,6 +34,7 @@ namespace Tests
 			Ui.Run(() =>
 			{
 				string shipped = File.ReadAllText(ProfilePath);
+				File.Delete("/mspvpath.dat");
 				bool stillOpen = false;
 				bool dialogOpen = true;
 				Ui.WhenShown<PV_Profile.Profile>(p => Later(p, () =>
@@ -52,6 +53,7 @@ namespace Tests
 				Assert.True(stillOpen);
 				Assert.False(dialogOpen);
 				Assert.Equal(shipped, File.ReadAllText(ProfilePath));
+				Assert.Equal(Ui.Dir, File.ReadAllText("/mspvpath.dat"));
 			});
 		}
 

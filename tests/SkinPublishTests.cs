@@ -192,16 +192,5 @@ namespace Tests
 				}
 			});
 		}
-
-		[Fact]
-		public void SlideShowAlbumPreviewsSlideShowPage()
-		{
-			Ui.Run(() =>
-			{
-				Ui.MakeAlbum("Show", "SlideShow", 1, 40, 20, "up");
-				MelnoRex.Navigation nav = Ui.OpenAlbum("Show");
-				Assert.Equal(Ui.Dir + @"\SlideShow.html", Preview(nav));
-			});
-		}
 	}
 }

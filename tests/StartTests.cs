@@ -1,31 +1,34 @@
-using System;
+using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Windows.Forms;
 using Xunit;
 
 namespace Tests
 {
 	public class StartTests
 	{
+		/// <summary> Starts the program as a user does and clicks the splash's Exit label. </summary>
 		[Fact]
-		public void StartOpensActivationProfileOnFirstRun()
+		public void SplashExitEndsTheProgram()
 		{
-			Ui.Run(() =>
+			ProcessStartInfo info = new ProcessStartInfo("mono", "galroTia.exe");
+			info.WorkingDirectory = Ui.Dir;
+			info.UseShellExecute = false;
+			using (Process program = Process.Start(info))
 			{
-				bool dialogOpenBehindProfile = true;
-				Ui.WhenShown<PV_Profile.Profile>(p =>
+				try
 				{
-					dialogOpenBehindProfile = Application.OpenForms.OfType<MelnoRex.Dialog>().Any();
-					p.Close();
-				});
-				MelnoRex.PanoStart start = new MelnoRex.PanoStart();
-				start.Show();
-				Ui.Invoke(start, "label1_Click", null, EventArgs.Empty);
-				Assert.True(Ui.Seen.OfType<PV_Profile.Profile>().Any());
-				Assert.False(dialogOpenBehindProfile);
-				Assert.False(start.Visible);
-			});
+					Process.Start("xdotool", "search --sync --name ^galroTia$ sleep 1 mousemove --window %1 613 252 click 1").WaitForExit(30000);
+					Assert.True(program.WaitForExit(10000), "the program still runs");
+					Assert.Equal(0, program.ExitCode);
+				}
+				finally
+				{
+					if (!program.HasExited)
+					{
+						program.Kill();
+					}
+				}
+			}
 		}
 	}
 }

@@ -1872,8 +1872,6 @@ namespace _BELTAZAManage
 		}
 
 
-	
-
 		private void PicHelpDisp()
 		{
 			// The empty album shows only the two ways to bring images in.
@@ -2064,6 +2062,6 @@ namespace _BELTAZAManage
 				pvErr.GetException(e);
 			}
 		}
-}
+	}
 
 }

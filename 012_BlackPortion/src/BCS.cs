@@ -15,10 +15,6 @@ namespace BrightnessContrastSaturation
 
 		private static bool Apply(Bitmap b, PixelFilter filter)
 		{
-			if (b == null)
-			{
-				return false;
-			}
 			Rectangle rect = new Rectangle(0, 0, b.Width, b.Height);
 			BitmapData bmData = b.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 			int length = bmData.Stride * b.Height;
