@@ -13,26 +13,39 @@ namespace Tests
 
 		/// <summary>
 		/// An album of three 2000x440 scenes made as Dialog (new album) and Manage (scenes, PV_Images
-		/// names) make it, then the Navigation window in its Hotspot step.
+		/// names) make it, then the Navigation window in its Hotspot step; with deleted, that scene
+		/// is first dropped on the bin in the Manage step.
 		/// </summary>
-		static PV_HotSpot.HotSpot OpenHotspotStep()
+		static PV_HotSpot.HotSpot OpenHotspotStep(string lens = "Kaidan", int deleted = 0)
 		{
 			Ui.CloseWhenShown<_BELTAZA_Error.frmDisplayErr>();
-			Ui.MakeAlbum(Album, "Kaidan", 3, 2000, 440, "");
+			Ui.MakeAlbum(Album, lens, 3, 2000, 440, "");
 			new XMLRW.xml_Update().xml_Scene_Update(Path.Combine(Ui.Dir, "temp/PreviewChooser.pvp"), "", "/AlbumName", 0, Album);
 
 			MelnoRex.Navigation nav = new MelnoRex.Navigation();
-			nav.lensType = "Kaidan";
+			nav.lensType = lens;
 			nav.Show();
 			Ui.Pump(300);
+			if (deleted != 0)
+			{
+				Ui.Invoke(nav, "Manage_Click", null, EventArgs.Empty);
+				ManageTests.Drop((_BELTAZAManage.Manage_BELTAZA)Ui.Get(nav, "mgForm"), deleted);
+			}
 			Ui.Invoke(nav, "Hotspot_Click", null, EventArgs.Empty);
 			Assert.Equal("Hotspot", nav.AccessibleDescription);
 			return (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
 		}
 
-		static string Hs(string scene, int slot, string name, int child)
+		static string Hs(string scene, int slot, string name, int child, string file = null)
 		{
-			return new XMLRW.xml_Update().xml_Hs_Read(Ui.AlbumFile, scene, slot.ToString(), name, child);
+			return new XMLRW.xml_Update().xml_Hs_Read(file ?? Ui.AlbumFile, scene, slot.ToString(), name, child);
+		}
+
+		/// <summary> Navigation's Save; returns the album file it writes. </summary>
+		static string Save()
+		{
+			Ui.Invoke(Application.OpenForms.OfType<MelnoRex.Navigation>().Single(), "Save_Click", null, EventArgs.Empty);
+			return Path.Combine(Ui.Dir, "Pano_Album/" + Album + ".pvp");
 		}
 
 		static void Click(PV_HotSpot.HotSpot hs, string handler)
@@ -55,8 +68,7 @@ namespace Tests
 				((TextBox)Ui.Get(hs, "txtHint")).Text = "Door";
 				((RadioButton)Ui.Get(hs, "rdoNo")).Checked = true;
 				((ComboBox)Ui.Get(hs, "cmbSceneImage")).SelectedIndex = 3;
-				Form nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
-				Ui.Invoke(nav, "Save_Click", null, EventArgs.Empty);
+				string saved = Save();
 
 				Assert.Equal("Yes", Ui.Read(Ui.AlbumFile, "2", "/HotSpot", 0));
 				Assert.Equal("1", Ui.Read(Ui.AlbumFile, "2", "/HotSpot", 1));
@@ -68,9 +80,10 @@ namespace Tests
 				Assert.Equal("No", Hs("2", 1, "/HotSpotVisibility", 0));
 				Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0));
 				Assert.Equal("No", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 0));
-				Assert.Equal(File.ReadAllText(Ui.AlbumFile), File.ReadAllText(Path.Combine(Ui.Dir, "Pano_Album/" + Album + ".pvp")));
+				Assert.Equal(File.ReadAllText(Ui.AlbumFile), File.ReadAllText(saved));
 
 				// Back in the step, choosing the scene shows the hotspot as stored.
+				Form nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
 				Ui.Invoke(nav, "DisableButton", "Skin");
 				Ui.Invoke(nav, "DisableButton", "Hotspot");
 				hs = (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
@@ -86,18 +99,67 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SceneTakesFiveHotspotsAtMost()
+		public void AddSavesTheHotspotBeingEditedAndASceneTakesFiveAtMost()
 		{
 			Ui.Run(() =>
 			{
 				PV_HotSpot.HotSpot hs = OpenHotspotStep();
-				for (int i = 0; i < 6; i++)
+				TextBox hint = (TextBox)Ui.Get(hs, "txtHint");
+				PictureBox[] spots = (PictureBox[])Ui.Get(hs, "PicHotSpot");
+				foreach (string h in new[] { "Go to garden", "", "Info desk" })
+				{
+					Click(hs, "btnHotSpot_Click");
+					hint.Text = h;
+				}
+				// HS1 clicked and edited, then Add: the edit goes to HS1, not to HS3 before the new slot.
+				Ui.Invoke(hs, "picMD", spots[1], new MouseEventArgs(MouseButtons.None, 1, 5, 5, 0));
+				hint.Text = "Go to garden now";
+				for (int i = 0; i < 3; i++)
 				{
 					Click(hs, "btnHotSpot_Click");
 				}
 				Assert.Equal(new[] { "Sorry you can not enter more than Five HotSpots !" }, Ui.Messages);
 				Assert.Equal("5", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 1));
-				Assert.True(((PictureBox[])Ui.Get(hs, "PicHotSpot")).Skip(1).All(p => p.Visible));
+				Assert.True(spots.Skip(1).All(p => p.Visible));
+				string saved = Save();
+				Assert.Equal("Go to garden now", Hs("1", 1, "/Hint", 0, saved));
+				Assert.Equal("Info desk", Hs("1", 3, "/Hint", 0, saved));
+				Ui.NoErrorLogged();
+			});
+		}
+
+		[Fact]
+		public void LinkToASceneIsKeptWhenSceneIdsNoLongerStartAtOne()
+		{
+			Ui.Run(() =>
+			{
+				PV_HotSpot.HotSpot hs = OpenHotspotStep("StitchedImages", 1);
+				Assert.Equal("2", Ui.Get(hs, "ImgId"));
+				Click(hs, "btnHotSpot_Click");
+				((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text = "Scene - 3";
+				// HS2 added: when scene 2 loads again, HS2, not HS1, is the one in the editor.
+				Click(hs, "btnHotSpot_Click");
+				Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0, Save()));
+
+				// Away to scene 3 and back to scene 2 by a click, then by a drag: both loads keep HS1's link.
+				PictureBox[] thumbs = (PictureBox[])Ui.Get(hs, "PicBox");
+				MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+				foreach (bool drag in new[] { false, true })
+				{
+					Ui.Invoke(hs, "PicBox_Click", thumbs[3], EventArgs.Empty);
+					if (drag)
+					{
+						Ui.Invoke(hs, "PicThumbMouseDown", thumbs[2], left);
+						Ui.Invoke(hs, "PicThumbMouseMove", thumbs[2], left);
+						Ui.Invoke(hs, "PicPreviewMouseUp", null, EventArgs.Empty);
+					}
+					else
+					{
+						Ui.Invoke(hs, "PicBox_Click", thumbs[2], EventArgs.Empty);
+					}
+					Assert.Equal("2", Ui.Get(hs, "ImgId"));
+					Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0, Save()));
+				}
 				Ui.NoErrorLogged();
 			});
 		}

@@ -82,6 +82,17 @@ namespace Tests
 			return Path.Combine(Path.GetTempPath(), "galrotia-manage-" + name);
 		}
 
+		/// <summary> Drags scene n's thumbnail onto the bin, as a user deletes it. </summary>
+		internal static void Drop(Manage_BELTAZA m, int n)
+		{
+			PictureBox bin = (PictureBox)Ui.Get(m, "_DelPicture");
+			PictureBox pic = ((PictureBox[])Ui.Get(m, "_Pic"))[n];
+			Ui.Invoke(m, "PicMouseDown", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+			Cursor.Position = bin.PointToScreen(new Point(bin.Width / 2, bin.Height / 2));
+			Ui.Pump(100);
+			Ui.Invoke(m, "PicMouseLeft", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+		}
+
 		[Fact]
 		public void AddedImagesAreSavedAndTheStripIsRebuiltFromTheAlbum()
 		{
@@ -157,17 +168,7 @@ namespace Tests
 				MelnoRex.Navigation nav;
 				Manage_BELTAZA m = NewAlbum("Kaidan", out nav);
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("del"), Colours));
-				PictureBox bin = (PictureBox)Ui.Get(m, "_DelPicture");
-				Action<int> drop = n =>
-				{
-					PictureBox pic = ((PictureBox[])Ui.Get(m, "_Pic"))[n];
-					Ui.Invoke(m, "PicMouseDown", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
-					Cursor.Position = bin.PointToScreen(new Point(bin.Width / 2, bin.Height / 2));
-					Ui.Pump(100);
-					Ui.Invoke(m, "PicMouseLeft", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
-				};
-
-				drop(2);
+				Drop(m, 2);
 				Assert.Equal(new[] { "1", "3" }, Scenes());
 				Assert.Equal("2", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 10));
 				Assert.Equal(new object[] { 1, 3 }, Strip(m).Select(p => p.Tag).ToArray());
@@ -180,8 +181,8 @@ namespace Tests
 				Ui.Invoke(m, "PicMouseLeft", first, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 				Assert.Equal(2, Scenes().Length);
 
-				drop(1);
-				drop(3);
+				Drop(m, 1);
+				Drop(m, 3);
 				Assert.Empty(Scenes());
 				Assert.Equal("0", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 10));
 				Assert.Empty(Strip(m));

@@ -585,6 +585,8 @@ namespace PV_HotSpot
                                     if (arrLinkedScene[i] != "")
                                     {
                                         arrLinkedSceneName[i] = xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", arrLinkedScene[i], "/PVImage", 4);
+                                        // The stored scene id back to its combo position, as LinkedSceneImgWriter reads it.
+                                        arrLinkedScene[i] = Convert.ToString(Array.IndexOf(strAttributeArray, arrLinkedScene[i]) + 1);
                                     }
                                     // 103 and 100 are the preview's offset on the form. ConsHsRCen
                                     // is subtracted so the hotspot's centre, not its top-left
@@ -847,6 +849,7 @@ namespace PV_HotSpot
 									if (arrLinkedScene[i]!="")
 									{
 										arrLinkedSceneName[i]= xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp" ,arrLinkedScene[i],"/PVImage",4);
+										arrLinkedScene[i]= Convert.ToString(Array.IndexOf(strAttributeArray,arrLinkedScene[i]) + 1);
 									}
 									PicHotSpot[i].Location = new Point(103 + ChgXPos[i] - ConsHsRCen ,100 + ChgYPos[i] - ConsHsRCen);
 									lblHsSel[i].Location = new Point(103 + ChgXPos[i] - ConsHsRCen ,100 + ChgYPos[i] - 15 - ConsHsRCen);
@@ -961,12 +964,11 @@ namespace PV_HotSpot
                                 break;
                             }
 					    }
-						HsRef=j;
-						// Before switching to the new slot, the editor values are saved to slot
-						// j-1. That slot is not necessarily the hotspot that was being edited.
+						// Before switching to the new slot, the editor values are saved to the
+						// hotspot being edited (HsRef).
 						if (j>1)
 						{
-							i=j - 1;
+							i=HsRef;
 							arrHint[i]=txtHint.Text.Trim();
 							xmlWriteHint= xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp" ,ImgId,Convert.ToString(i),"/Hint",0,arrHint[i]);
 							if(rdoYes.Checked==true)
@@ -1005,6 +1007,7 @@ namespace PV_HotSpot
 							}
 							xmlWriteLinkedSceneImg= xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp" ,ImgId,Convert.ToString(i),"/LinkedSceneId",0,arrLinkedSceneId[i]);
 						}
+						HsRef=j;
 						PicHotSpot[j].Tag=j;
 						// Each newly added hotspot is staggered 30 px right and 3 px down by slot
 						// number, so the new ones do not stack exactly on top of each other. For
