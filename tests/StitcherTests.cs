@@ -11,16 +11,19 @@ namespace Tests
 {
 	/// <summary>
 	/// The Stitcher, opened from the Dialog's Stitching tab, on three JPEG photos cut from one wide
-	/// picture: 640x300 each, 480 apart (overlaps of 160), the middle one lighter by Lift.
+	/// picture: 600x400 each, 400 apart (overlaps of 200), the middle one lighter by Lift.
 	/// </summary>
 	public class StitcherTests
 	{
 		const int Lift = 20;
-		static readonly int[] Offsets = { 0, 480, 960 };
+		static readonly int[] Offsets = { 0, 400, 800 };
 		static Bitmap wide;
 		static string reply;
 
-		/// <summary> 1600x300 of fine random detail (a 4-pixel grid, interpolated), the same each run. </summary>
+		/// <summary>
+		/// 1400x400 of fine random detail (a 2-pixel grid, interpolated) in one tint, which JPEG's
+		/// coarser colour keeps; the same each run.
+		/// </summary>
 		static Bitmap Wide()
 		{
 			if (wide != null)
@@ -28,23 +31,18 @@ namespace Tests
 				return wide;
 			}
 			Random rnd = new Random(11);
-			int[,,] grid = new int[401, 76, 3];
-			for (int gx = 0; gx <= 400; gx++)
-				for (int gy = 0; gy <= 75; gy++)
-					for (int c = 0; c < 3; c++)
-						grid[gx, gy, c] = rnd.Next(20, 220);
-			wide = new Bitmap(1600, 300, PixelFormat.Format24bppRgb);
-			for (int x = 0; x < 1600; x++)
-				for (int y = 0; y < 300; y++)
+			int[,] grid = new int[701, 201];
+			for (int gx = 0; gx <= 700; gx++)
+				for (int gy = 0; gy <= 200; gy++)
+					grid[gx, gy] = rnd.Next(20, 200);
+			wide = new Bitmap(1400, 400, PixelFormat.Format24bppRgb);
+			for (int x = 0; x < 1400; x++)
+				for (int y = 0; y < 400; y++)
 				{
-					int[] v = new int[3];
-					for (int c = 0; c < 3; c++)
-					{
-						double fx = (x % 4) / 4.0, fy = (y % 4) / 4.0;
-						int gx = x / 4, gy = y / 4;
-						v[c] = (int)((grid[gx, gy, c] * (1 - fx) + grid[gx + 1, gy, c] * fx) * (1 - fy) + (grid[gx, gy + 1, c] * (1 - fx) + grid[gx + 1, gy + 1, c] * fx) * fy);
-					}
-					wide.SetPixel(x, y, Color.FromArgb(v[0], v[1], v[2]));
+					double fx = (x % 2) / 2.0, fy = (y % 2) / 2.0;
+					int gx = x / 2, gy = y / 2;
+					int v = (int)((grid[gx, gy] * (1 - fx) + grid[gx + 1, gy] * fx) * (1 - fy) + (grid[gx, gy + 1] * (1 - fx) + grid[gx + 1, gy + 1] * fx) * fy);
+					wide.SetPixel(x, y, Color.FromArgb(v + 30, v + 15, v));
 				}
 			return wide;
 		}
@@ -58,7 +56,7 @@ namespace Tests
 			q.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, 92L);
 			for (int i = 0; i < 3; i++)
 			{
-				using (Bitmap b = Wide().Clone(new Rectangle(Offsets[i], 0, 640, 300), PixelFormat.Format24bppRgb))
+				using (Bitmap b = Wide().Clone(new Rectangle(Offsets[i], 0, 600, 400), PixelFormat.Format24bppRgb))
 				{
 					if (i == 1)
 					{
@@ -124,53 +122,66 @@ namespace Tests
 			return ((System.Collections.ArrayList)Ui.Get(s, "Array")).Cast<PictureBox>().ToArray();
 		}
 
-		/// <summary> Mean of (a - b) in grey over columns [from, from+30) of all rows. </summary>
-		static double Lighter(Bitmap a, Bitmap b, int from)
+		/// <summary>
+		/// The worst column of the panorama: the largest mean difference per pixel between one of
+		/// its columns and that column of the wide picture with p2's share of the lift added (p2
+		/// blends in across 400..600, out across 800..1000).
+		/// </summary>
+		static double WorstColumn(Bitmap pano)
 		{
-			double sum = 0;
-			for (int x = from; x < from + 30; x++)
-				for (int y = 0; y < a.Height; y++)
+			double worst = 0;
+			for (int x = 0; x < pano.Width; x++)
+			{
+				double lift = Lift * Math.Max(0, Math.Min(1, Math.Min(x - 400, 1000 - x) / 200.0)), sum = 0;
+				for (int y = 0; y < pano.Height; y++)
 				{
-					Color p = a.GetPixel(x, y), q = b.GetPixel(x, y);
-					sum += (p.R + p.G + p.B - q.R - q.G - q.B) / 3.0;
+					Color p = pano.GetPixel(x, y), q = Wide().GetPixel(x, y);
+					sum += Math.Abs((p.R + p.G + p.B - q.R - q.G - q.B) / 3.0 - lift);
 				}
-			return sum / (30 * a.Height);
+				worst = Math.Max(worst, sum / pano.Height);
+			}
+			return worst;
 		}
 
 		[Fact]
-		public void FullStitchBlendsPhotosSavesAndPreviews()
+		public void FullStitchRebuildsTheWidePictureSavesAndPreviews()
 		{
 			Ui.Run(() =>
 			{
 				string saved = Path.Combine(Ui.Dir, "temp/pic/pano-saved.jpg");
 				string page = null;
-				Bitmap pano = null;
+				int[] lefts = null;
 				Ui.WhenShown<previewBrowser.Browser>(b => { page = b.htmlFile; b.Close(); });
 				Dialog dialog = Stitcher(true, s =>
 				{
 					OpenPhotos(s);
 					Assert.Equal(new[] { "p1.jpg", "p2.jpg", "p3.jpg" }, Boxes(s).Select(p => p.AccessibleName));
 					Ui.Invoke(s, "imgAlignButton_Click", null, EventArgs.Empty);
+					lefts = Boxes(s).Select(p => p.Left).ToArray();
+					// Zoomed in, the stitch scales the boxes back by a Ratio of 0.5.
+					foreach (string zoom in new[] { "imgZoomOut_Click", "imgZoomIn_Click", "imgZoomIn_Click" })
+					{
+						Ui.Invoke(s, zoom, null, EventArgs.Empty);
+					}
 					Ui.Invoke(s, "imgStitchButton_Click", null, EventArgs.Empty);
-					pano = new Bitmap((Image)((PictureBox)Ui.Get(s, "imgPano")).Image);
 					Ui.AnswerFileDialog(saved);
 					Ui.Invoke(s, "Save_Click", null, EventArgs.Empty);
 					Ui.Invoke(s, "Preview_Click", null, EventArgs.Empty);
 				});
 				Assert.Contains("Auto Align Completed.", Ui.Messages);
-				Assert.InRange(pano.Width, 1580, 1600);
-				Assert.Equal(300, pano.Height);
-				// Before the overlap (480..640) p1 alone: no lift; in its middle p1 and p2 blended:
-				// half the lift; after it p2 alone: the whole lift.
-				Assert.InRange(Lighter(pano, Wide(), 400), -4, 4);
-				Assert.InRange(Lighter(pano, Wide(), 545), Lift / 2 - 5, Lift / 2 + 5);
-				Assert.InRange(Lighter(pano, Wide(), 700), Lift - 4, Lift + 4);
+				Assert.Equal(Offsets, lefts);
+				// The stitch leaves off the last five columns (the gap Align Horizontal leaves).
 				foreach (string f in new[] { "preview/stitch.jpg", "preview/pano.jpg", "temp/pic/pano-saved.jpg" })
 				{
 					using (Image i = Image.FromFile(Path.Combine(Ui.Dir, f)))
 					{
-						Assert.Equal(pano.Size, i.Size);
+						Assert.Equal(new Size(1395, 400), i.Size);
 					}
+				}
+				using (Bitmap pano = new Bitmap(saved))
+				{
+					// JPEG noise gives 7 at most; a photo drawn one column off gives about 30.
+					Assert.InRange(WorstColumn(pano), 0, 12);
 				}
 				Assert.Equal("n", page);
 				// Exit replies "close:x,y" to the Dialog and leaves it enabled.
@@ -195,10 +206,7 @@ namespace Tests
 					Ui.Invoke(s, "mnuAutoAlign_Click", null, EventArgs.Empty);
 					lefts = Boxes(s).Select(p => p.Left).ToArray();
 				});
-				for (int i = 0; i < 3; i++)
-				{
-					Assert.InRange(lefts[i], Offsets[i] - 3, Offsets[i] + 3);
-				}
+				Assert.Equal(Offsets, lefts);
 			});
 		}
 
@@ -217,17 +225,50 @@ namespace Tests
 					{
 						Ui.Invoke(s, "Right_Click", null, EventArgs.Empty);
 					}
-					Assert.Equal(1593, ((PictureBox)Ui.Get(s, "imgPano")).Image.Width);
+					Assert.Equal(1395, ((PictureBox)Ui.Get(s, "imgPano")).Image.Width);
 					Ui.Invoke(s, "Preview_Click", null, EventArgs.Empty);
 				});
 				Assert.Equal("s", page);
-				// 1593x300 is narrower than 8:1: drawn on a 2400x300 black strip, and
-				// 1593*100/2400 = 66 gives panmax (66-50)*3.6 = 57.
+				// 1395x400 is narrower than 8:1: drawn on a 3200x400 black strip, and
+				// 1395*100/3200 = 43 gives panmax -(180-(int)(43*3.6)) = -26.
 				using (Image i = Image.FromFile(Path.Combine(Ui.Dir, "preview/pano.jpg")))
 				{
-					Assert.Equal(new Size(2400, 300), i.Size);
+					Assert.Equal(new Size(3200, 400), i.Size);
 				}
-				Assert.Contains("<param name=panmax value=57>", File.ReadAllText(Path.Combine(Ui.Dir, "preview/s.htm")));
+				Assert.Contains("<param name=panmax value=-26>", File.ReadAllText(Path.Combine(Ui.Dir, "preview/s.htm")));
+			});
+		}
+
+		[Fact]
+		public void DragMovesAPhotoWithTheMouseAndItsMenuRemovesIt()
+		{
+			Ui.Run(() =>
+			{
+				Size moved = Size.Empty;
+				string[] left = null;
+				Stitcher(true, s =>
+				{
+					OpenPhotos(s);
+					PictureBox p3 = Boxes(s)[2];
+					Point at = p3.Location;
+					// Pressed at (10, 10) in p3, the mouse moves four steps of (10, 5); its
+					// position is relative to p3, which moves under it.
+					Ui.Invoke(s, "imgStitch_onMouseDown", p3, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+					for (int i = 1; i <= 4; i++)
+					{
+						Ui.Invoke(s, "imgStitch_onMouseMove", p3, new MouseEventArgs(MouseButtons.Left, 0, at.X + 10 + 10 * i - p3.Left, at.Y + 10 + 5 * i - p3.Top, 0));
+					}
+					moved = new Size(p3.Location) - new Size(at);
+					// Remove, chosen in the menu of a right-clicked p2: under Mono the item runs
+					// inside the menu's Show.
+					ContextMenu menu = (ContextMenu)Ui.Get(s, "mnuContextMenu");
+					menu.Popup += delegate { s.BeginInvoke((MethodInvoker)delegate { menu.MenuItems[4].PerformClick(); Ui.Invoke(menu, "Hide"); }); };
+					Ui.Invoke(s, "imgStitch_onMouseDown", Boxes(s)[1], new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+					left = Boxes(s).Select(p => p.AccessibleName).ToArray();
+				});
+				Assert.Equal(new Size(40, 20), moved);
+				Assert.Equal(new[] { "p1.jpg", "p3.jpg" }, left);
+				Ui.NoErrorLogged();
 			});
 		}
 
@@ -249,7 +290,7 @@ namespace Tests
 					((ComboBox)Ui.Get(s, "lstAdjust")).SelectedIndex = 0;
 					after = ((Bitmap)Boxes(s)[0].Image).GetPixel(100, 100);
 				});
-				Color p2 = Wide().GetPixel(580, 100);
+				Color p2 = Wide().GetPixel(Offsets[1] + 100, 100);
 				Assert.True(adjusted.GetSaturation() > p2.GetSaturation());
 				Assert.Equal(before.ToArgb(), after.ToArgb());
 			});

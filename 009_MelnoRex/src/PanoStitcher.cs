@@ -429,14 +429,13 @@ namespace MelnoRex
 						
 				int align=0;
 				// Scales positions and sizes back by the zoom Ratio so drawing happens at bitmap
-				// pixel size. It then shifts everything so the first image sits at Left 0. The
-				// (int) cast drops any fraction, so Ratio values of 0.5 and 0.25 become 0.
+				// pixel size. It then shifts everything so the first image sits at Left 0.
 				for(i=0; i<=Array.Count-1 ;i++)
 				{
-					((PictureBox)Array[i]).Width = ((PictureBox)Array[i]).Width * (int)Ratio;
-					((PictureBox)Array[i]).Height = ((PictureBox)Array[i]).Height * (int)Ratio;
-					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top * (int)Ratio;
-					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left * (int)Ratio;
+					((PictureBox)Array[i]).Width = (int)(((PictureBox)Array[i]).Width * Ratio);
+					((PictureBox)Array[i]).Height = (int)(((PictureBox)Array[i]).Height * Ratio);
+					((PictureBox)Array[i]).Top = (int)(((PictureBox)Array[i]).Top * Ratio);
+					((PictureBox)Array[i]).Left = (int)(((PictureBox)Array[i]).Left * Ratio);
 				
 					if(i==0)
 					{
@@ -495,7 +494,7 @@ namespace MelnoRex
 				{
 					// startLeft is 0 after the normalising loop above, so left is this image's
 					// position in pano coordinates.
-					left = ((PictureBox)Array[i]).Left-startLeft-1 ;
+					left = ((PictureBox)Array[i]).Left-startLeft ;
 					right = ((PictureBox)Array[i-1]).Left + ((PictureBox)Array[i-1]).Width ;
 					panoWidth = right - left ;						
 					if(height>=((PictureBox)Array[i]).Top)
@@ -548,7 +547,7 @@ namespace MelnoRex
 					}
 
 					y.UnlockBits(pixelData);
-					g.DrawImage(y,left-1,-panoHeight,y.Width,y.Height);
+					g.DrawImage(y,left,-panoHeight,y.Width,y.Height);
 				
 				}
 				g.Save();
@@ -756,13 +755,13 @@ namespace MelnoRex
 			{				
 				try
 				{
-					// Right click opens the image menu and records the target. Left click selects
-					// the image in the adjust list and anchors dragging.
+					// Right click records the target, then opens the image menu. Left click
+					// selects the image in the adjust list and anchors dragging.
 					if(e.Button.ToString()== "Right")
 					{
 						Point p = new Point(e.X,e.Y);
-						((PictureBox)sender).ContextMenu.Show((PictureBox)sender,p);
 						selectedImage = ((PictureBox)sender).Name;					
+						((PictureBox)sender).ContextMenu.Show((PictureBox)sender,p);
 					}
 					else
 					{
@@ -786,8 +785,6 @@ namespace MelnoRex
 						((PictureBox)sender).Top = ((PictureBox)sender).Top + (e.Y-mouseDownY);
 						((PictureBox)sender).Left = ((PictureBox)sender).Left + (e.X-mouseDownX);
 						Application.DoEvents();								
-						mouseDownX = e.X;
-						mouseDownY = e.Y;
 						Application.DoEvents();			
 					}
 				}
@@ -1310,7 +1307,7 @@ namespace MelnoRex
 							matches=0;
 						}
 					}
-					((PictureBox)Array[i]).Left =((PictureBox)Array[i-1]).Left + bestX-2 ;
+					((PictureBox)Array[i]).Left =((PictureBox)Array[i-1]).Left + bestX-1 ;
 					image2.UnlockBits(pixelData);
 				}
 				lastMatchCol = 50;
