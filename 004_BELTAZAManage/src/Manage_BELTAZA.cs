@@ -1933,9 +1933,10 @@ namespace _BELTAZAManage
 								// SaveData stored the offset plus 30 in image pixels; it is scaled
 								// back to the preview.
 								fs = new System.IO.FileStream(imgFilePath[sId], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
-								float convPosX = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AddImagePosition",0))*((float)_Pic_Preview.Width/(float)System.Drawing.Image.FromStream(fs).Width);
-								float convPosY = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AddImagePosition",1))*((float)_Pic_Preview.Height/(float)System.Drawing.Image.FromStream(fs).Height);
-								fs.Flush();
+								System.Drawing.Image scene = System.Drawing.Image.FromStream(fs);
+								float convPosX = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AddImagePosition",0))*((float)_Pic_Preview.Width/(float)scene.Width);
+								float convPosY = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AddImagePosition",1))*((float)_Pic_Preview.Height/(float)scene.Height);
+								scene.Dispose();
 								fs.Close();
 								_PicLogo[sId].Location = new System.Drawing.Point((int)Math.Round(convPosX)-30+_Pic_Preview.Left,(int)Math.Round(convPosY)-30+_Pic_Preview.Top);
 
