@@ -13,10 +13,9 @@ namespace Tests
 
 		/// <summary>
 		/// An album of three 2000x440 scenes made as Dialog (new album) and Manage (scenes, PV_Images
-		/// names) make it, then the Navigation window in its Hotspot step; with deleted, that scene
-		/// is first dropped on the bin in the Manage step.
+		/// names) make it, then the Navigation window in its Hotspot step.
 		/// </summary>
-		static PV_HotSpot.HotSpot OpenHotspotStep(string lens = "Kaidan", int deleted = 0)
+		static PV_HotSpot.HotSpot OpenHotspotStep(string lens = "Kaidan")
 		{
 			Ui.CloseWhenShown<_BELTAZA_Error.frmDisplayErr>();
 			Ui.MakeAlbum(Album, lens, 3, 2000, 440, "");
@@ -26,13 +25,18 @@ namespace Tests
 			nav.lensType = lens;
 			nav.Show();
 			Ui.Pump(300);
-			if (deleted != 0)
-			{
-				Ui.Invoke(nav, "Manage_Click", null, EventArgs.Empty);
-				ManageTests.Drop((_BELTAZAManage.Manage_BELTAZA)Ui.Get(nav, "mgForm"), deleted);
-			}
 			Ui.Invoke(nav, "Hotspot_Click", null, EventArgs.Empty);
 			Assert.Equal("Hotspot", nav.AccessibleDescription);
+			return (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
+		}
+
+		/// <summary> Scene n dropped on the bin in the Manage step, then back to the Hotspot step. </summary>
+		static PV_HotSpot.HotSpot DeleteScene(int n)
+		{
+			MelnoRex.Navigation nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
+			Ui.Invoke(nav, "Manage_Click", null, EventArgs.Empty);
+			ManageTests.Drop((_BELTAZAManage.Manage_BELTAZA)Ui.Get(nav, "mgForm"), n);
+			Ui.Invoke(nav, "Hotspot_Click", null, EventArgs.Empty);
 			return (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
 		}
 
@@ -94,6 +98,16 @@ namespace Tests
 				Assert.Equal("Door", ((TextBox)Ui.Get(hs, "txtHint")).Text);
 				Assert.True(((RadioButton)Ui.Get(hs, "rdoNo")).Checked);
 				Assert.Equal("Scene - 3", ((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text);
+
+				// A click on the hotspot, then the pointer over the hint box: the hotspot stays.
+				MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+				Ui.Invoke(spot, "OnMouseDown", left);
+				Ui.Invoke(spot, "OnMouseUp", left);
+				TextBox hint = (TextBox)Ui.Get(hs, "txtHint");
+				Cursor.Position = hint.PointToScreen(new Point(20, 5));
+				Ui.Invoke(spot, "OnMouseMove", left);
+				Assert.Equal(new Point(359, 139), spot.Location);
+				Assert.Equal(266 * 2000 / 545f, float.Parse(Hs("2", 1, "/Position", 0, Save())), 2);
 				Ui.NoErrorLogged();
 			});
 		}
@@ -112,8 +126,17 @@ namespace Tests
 					hint.Text = h;
 				}
 				// HS1 clicked and edited, then Add: the edit goes to HS1, not to HS3 before the new slot.
-				Ui.Invoke(hs, "picMD", spots[1], new MouseEventArgs(MouseButtons.None, 1, 5, 5, 0));
+				MouseEventArgs none = new MouseEventArgs(MouseButtons.None, 1, 5, 5, 0);
+				Ui.Invoke(hs, "picMD", spots[1], none);
 				hint.Text = "Go to garden now";
+				Click(hs, "btnHotSpot_Click");
+				Assert.Equal("Go to garden now", Hs("1", 1, "/Hint", 0));
+				// HS1 deleted and HS2 edited: Add fills slot 1 again and still saves HS2.
+				Ui.Invoke(hs, "picMD", spots[1], none);
+				Click(hs, "DelHotSpot_Click");
+				Ui.Invoke(hs, "picMD", spots[2], none);
+				hint.Text = "Edited two";
+				((ComboBox)Ui.Get(hs, "cmbSceneImage")).SelectedIndex = 3;
 				for (int i = 0; i < 3; i++)
 				{
 					Click(hs, "btnHotSpot_Click");
@@ -122,31 +145,48 @@ namespace Tests
 				Assert.Equal("5", Ui.Read(Ui.AlbumFile, "1", "/HotSpot", 1));
 				Assert.True(spots.Skip(1).All(p => p.Visible));
 				string saved = Save();
-				Assert.Equal("Go to garden now", Hs("1", 1, "/Hint", 0, saved));
+				Assert.Equal("Edited two", Hs("1", 2, "/Hint", 0, saved));
+				Assert.Equal("3", Hs("1", 2, "/LinkedSceneId", 0, saved));
 				Assert.Equal("Info desk", Hs("1", 3, "/Hint", 0, saved));
 				Ui.NoErrorLogged();
 			});
 		}
 
 		[Fact]
-		public void LinkToASceneIsKeptWhenSceneIdsNoLongerStartAtOne()
+		public void LinkIsKeptWhenSceneIdsNoLongerStartAtOneAndALinkToTheDeletedSceneIsDropped()
 		{
 			Ui.Run(() =>
 			{
-				PV_HotSpot.HotSpot hs = OpenHotspotStep("StitchedImages", 1);
+				// Scene 3: HS1 and HS2 link to scene 1, which is then deleted, HS3 to scene 2.
+				PV_HotSpot.HotSpot hs = OpenHotspotStep("StitchedImages");
+				Ui.Invoke(hs, "PicBox_Click", ((PictureBox[])Ui.Get(hs, "PicBox"))[3], EventArgs.Empty);
+				foreach (string link in new[] { "Scene - 1", "Scene - 1", "Scene - 2" })
+				{
+					Click(hs, "btnHotSpot_Click");
+					((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text = link;
+				}
+				hs = DeleteScene(1);
 				Assert.Equal("2", Ui.Get(hs, "ImgId"));
-				Click(hs, "btnHotSpot_Click");
-				((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text = "Scene - 3";
 				// HS2 added: when scene 2 loads again, HS2, not HS1, is the one in the editor.
-				Click(hs, "btnHotSpot_Click");
+				for (int i = 0; i < 2; i++)
+				{
+					Click(hs, "btnHotSpot_Click");
+					((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text = "Scene - 3";
+				}
 				Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0, Save()));
 
-				// Away to scene 3 and back to scene 2 by a click, then by a drag: both loads keep HS1's link.
+				// Away to scene 3, where HS1 is clicked and left, and back to scene 2 by a click, then
+				// by a drag: both loads keep HS1's link, and scene 3 keeps only its link to scene 2.
 				PictureBox[] thumbs = (PictureBox[])Ui.Get(hs, "PicBox");
+				PictureBox[] spots = (PictureBox[])Ui.Get(hs, "PicHotSpot");
 				MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+				MouseEventArgs none = new MouseEventArgs(MouseButtons.None, 1, 5, 5, 0);
 				foreach (bool drag in new[] { false, true })
 				{
 					Ui.Invoke(hs, "PicBox_Click", thumbs[3], EventArgs.Empty);
+					Ui.Invoke(hs, "picMD", spots[1], none);
+					Ui.Invoke(hs, "picMD", spots[3], none);
+					Assert.Equal("", Hs("3", 1, "/LinkedSceneId", 0));
 					if (drag)
 					{
 						Ui.Invoke(hs, "PicThumbMouseDown", thumbs[2], left);
@@ -158,7 +198,9 @@ namespace Tests
 						Ui.Invoke(hs, "PicBox_Click", thumbs[2], EventArgs.Empty);
 					}
 					Assert.Equal("2", Ui.Get(hs, "ImgId"));
-					Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0, Save()));
+					string saved = Save();
+					Assert.Equal("3", Hs("2", 1, "/LinkedSceneId", 0, saved));
+					Assert.Equal(new[] { "", "", "2" }, new[] { 1, 2, 3 }.Select(i => Hs("3", i, "/LinkedSceneId", 0, saved)));
 				}
 				Ui.NoErrorLogged();
 			});

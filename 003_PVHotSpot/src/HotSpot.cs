@@ -347,9 +347,11 @@ namespace PV_HotSpot
 						{
 							// The combo index is 1-based (index 0 is the placeholder text). It is
 							// matched by position against strAttributeArray to find the scene id
-							// that is stored. An empty value stores no link.
+							// that is stored. An empty value, or a position that matches no scene
+							// (its scene was deleted), stores no link.
 							if (arrLinkedScene[i]!="")
 							{
+								arrLinkedSceneId[i]= "";
 								NoOfImg=1;
 								foreach(string SceneId in strAttributeArray)
 								{
@@ -965,8 +967,8 @@ namespace PV_HotSpot
                             }
 					    }
 						// Before switching to the new slot, the editor values are saved to the
-						// hotspot being edited (HsRef).
-						if (j>1)
+						// hotspot being edited (HsRef), when one is selected.
+						if (HsRef!=0)
 						{
 							i=HsRef;
 							arrHint[i]=txtHint.Text.Trim();
@@ -990,6 +992,7 @@ namespace PV_HotSpot
 							}
 							if (arrLinkedScene[i]!="")
 							{
+								arrLinkedSceneId[i]= "";
 								NoOfImg=1;
 								foreach(string SceneId in strAttributeArray)
 								{
@@ -1108,6 +1111,7 @@ namespace PV_HotSpot
                     }
                     if (arrLinkedScene[HsRef] != "")
                     {
+                        arrLinkedSceneId[HsRef] = "";
                         NoOfImg = 1;
                         foreach (string SceneId in strAttributeArray)
                         {
@@ -1192,6 +1196,8 @@ namespace PV_HotSpot
                         Cursor.Clip = Form.ActiveForm.RectangleToScreen(new Rectangle(left, top, width, height));
                         PicHotSpot[HsRef].Invalidate();
                         PicHotSpot[HsRef].MouseMove += new MouseEventHandler(Picture_NewPos);
+                        //setting new position, also after a click with no move
+                        PicHotSpot[HsRef].MouseUp += new MouseEventHandler(Picture_SetPos);
                         toolTip1.SetToolTip(this.PicHotSpot[HsRef], Convert.ToString(PicHotSpot[HsRef].Left - PicPreview.Left) + "," + Convert.ToString(PicHotSpot[HsRef].Top - PicPreview.Top));
                     }
                 }
@@ -1224,8 +1230,6 @@ namespace PV_HotSpot
 					lblHsSel[HsRef].Location= LabelPos;
                     toolTip1.SetToolTip(this.PicHotSpot[HsRef], Convert.ToString(PicHotSpot[HsRef].Left - PicPreview.Left) + "," + Convert.ToString(PicHotSpot[HsRef].Top - PicPreview.Top));
 				}
-				//setting new position
-				PicHotSpot[HsRef].MouseUp += new MouseEventHandler(Picture_SetPos);
 			}
 			catch(Exception error)
 			{
