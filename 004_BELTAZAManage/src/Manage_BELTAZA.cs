@@ -444,10 +444,9 @@ namespace _BELTAZAManage
 					ImgCount=noImgs;
 					for (int j=0;j<=picFiles.Length-1;j++)
 					{
-						// Under Mono the Navigation form is active again only once the messages
-						// left by the closed file dialog or warning have been processed.
-						Application.DoEvents();
-						Form.ActiveForm.MinimumSize = new System.Drawing.Size(100,200);
+						// The Navigation form that holds the controls: under Mono no form may be
+						// active yet just after the file dialog or a warning closes.
+						_AddImage.FindForm().MinimumSize = new System.Drawing.Size(100,200);
 						
 						// i is the slot number for the new image and only grows until SaveData
 						// resets it. Slot 0 is never used, and every per-image array is indexed by
@@ -589,7 +588,6 @@ namespace _BELTAZAManage
 						xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",i.ToString(),"/Tilt",2,DefaultTiltUp);//up
 					}
 
-					Application.DoEvents();
 					ImageDisplay();
 					noImgs = ImgCount;
 					// Written back so that the next AddImage reads the new count and enforces the
@@ -603,7 +601,7 @@ namespace _BELTAZAManage
 				} 
 			if(noImgs <= 0)
 			{
-				Form.ActiveForm.MinimumSize = new System.Drawing.Size(100,100);
+				_AddImage.FindForm().MinimumSize = new System.Drawing.Size(100,100);
 			}
 			else
 			{
@@ -978,7 +976,7 @@ namespace _BELTAZAManage
 
 		private void DisplayControls()
 		{
-			Form.ActiveForm.MinimumSize = new System.Drawing.Size(100,200);
+			_AddImage.FindForm().MinimumSize = new System.Drawing.Size(100,200);
 			_btnOpenImages.Visible=false;	
 			_btnUnWrapper.Visible=false;	
 
