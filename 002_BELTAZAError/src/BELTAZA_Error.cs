@@ -63,6 +63,7 @@ namespace _BELTAZA_Error
                     frmErr.ErrDisplay(msg);
                     frmErr.ShowDialog();
                 }
+                frmErr.Dispose();
 			}
 			catch(System.Exception er)
 			{
@@ -97,7 +98,6 @@ namespace _BELTAZA_Error
                 if (components != null) components.Dispose();
             }
             base.Dispose (disposing);
-            this.Close();
             GC.Collect();
         }
 
@@ -222,9 +222,9 @@ namespace _BELTAZA_Error
 
         private void btnDetails_Click(object sender, EventArgs e)
         {
-            // The dialog counts as collapsed only at a height of exactly 125; any other height
-            // collapses it.
-            if(ActiveForm.Height == 125)
+            // The dialog counts as expanded only at a height of exactly 325; any other height
+            // expands it.
+            if(ActiveForm.Height != 325)
             {
                 ActiveForm.Size = new Size(400, 325);
                 btnDetails.Text = "<< Details";
