@@ -206,6 +206,8 @@ namespace Tests
 				Assert.Equal(new[] { "Please Enter the Scene Name", "Please Enter the Scene Name below 25 Characters" }, Ui.Messages);
 				Assert.Equal("1", step.sRef);
 				Assert.Equal("Scene - 1", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 4));
+				// The kept scene keeps its view in the viewer.
+				Assert.EndsWith("MelnoRex.html", Ui.Get<Control>(step, "_BrowserSceneView").Text);
 			});
 		}
 	}

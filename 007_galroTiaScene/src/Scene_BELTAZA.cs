@@ -377,8 +377,6 @@ namespace _galroTia_Scene
         /// </summary>
         public void Pic_DoubleClick(object sender, EventArgs e)
         {
-            _BrowserSceneView.Visible = true;
-            _BrowserSceneView.Navigate("about:blank");
             // Before switching scenes, the current one is validated and saved. If validation
             // fails, the method returns and the previous scene stays selected.
             if (sRef != null)
@@ -389,6 +387,8 @@ namespace _galroTia_Scene
                 }
                 wrtieToXml();
             }
+            _BrowserSceneView.Visible = true;
+            _BrowserSceneView.Navigate("about:blank");
 
             try
             {
@@ -446,6 +446,7 @@ namespace _galroTia_Scene
                 // ShowDialog blocks here until the wait form closes.
                 WaitForm.Waiting wFrm = new WaitForm.Waiting();
                 wFrm.ShowDialog();
+                wFrm.Dispose();
             }
             catch (Exception ee)
             {
@@ -505,6 +506,7 @@ namespace _galroTia_Scene
                 }
                 WaitForm.Waiting wFrm = new WaitForm.Waiting();
                 wFrm.ShowDialog();
+                wFrm.Dispose();
             }
             catch (Exception ee)
             {
@@ -679,12 +681,17 @@ namespace _galroTia_Scene
 
                 for (int n = 1; n <= i; n++)
                 {
-                    _Pic[i].Visible = false;
+                    // Deleted scenes leave empty slots.
+                    if (_Pic[n] != null)
+                    {
+                        _Pic[n].Visible = false;
+                    }
                 }
 
                 WaitForm.Waiting wFrm = new WaitForm.Waiting();
 
                 wFrm.ShowDialog();
+                wFrm.Dispose();
             }
             catch (Exception ee)
             {
@@ -726,7 +733,10 @@ namespace _galroTia_Scene
 
                 for (int n = 1; n <= i; n++)
                 {
-                    _Pic[i].Visible = true;
+                    if (_Pic[n] != null)
+                    {
+                        _Pic[n].Visible = true;
+                    }
                 }
 
                 Pic_DoubleClick(k);
