@@ -109,6 +109,11 @@ namespace Tests
 				Assert.Equal(new Point(359, 139), spot.Location);
 				Assert.Equal(266 * 2000 / 545f, float.Parse(Hs("2", 1, "/Position", 0, Save())), 2);
 				Ui.NoErrorLogged();
+
+				// The scene-wide writer finds a hotspot's hint by its scene id.
+				Assert.True(new XMLRW.xml_Update().xml_Scene_Update(Ui.AlbumFile, "2", "/Hint", 0, "Hall"));
+				Assert.Equal("Hall", Hs("2", 1, "/Hint", 0));
+				Assert.NotEqual("Hall", Hs("1", 1, "/Hint", 0));
 			});
 		}
 

@@ -166,11 +166,15 @@ namespace XMLRW
                     {
                         str = xNode.ParentNode.Attributes.GetNamedItem("PVImageId").Value;
                     }
-                    // Here Position, Size, HotSpotImage and Hint take their id from the
-                    // grandparent, which is the HotSpot element, not PVImage.
-                    if ((sName == "/AddImagePosition") || (sName == "/HotSpotPresent") || (sName == "/Position") || (sName == "/Size") || (sName == "/HotSpotImage") || (sName == "/Hint"))
+                    if ((sName == "/AddImagePosition") || (sName == "/HotSpotPresent"))
                     {
                         str = xNode.ParentNode.ParentNode.Attributes.GetNamedItem("PVImageId").Value;
+                    }
+                    // Position, Size, HotSpotImage and Hint sit under HotSpotProp and HotSpot, so
+                    // their scene is three levels up; every hotspot of scene sId is written.
+                    if ((sName == "/Position") || (sName == "/Size") || (sName == "/HotSpotImage") || (sName == "/Hint"))
+                    {
+                        str = xNode.ParentNode.ParentNode.ParentNode.Attributes.GetNamedItem("PVImageId").Value;
                     }
 
                     if (str == sId)
