@@ -47,8 +47,11 @@ namespace Tests
 			return wide;
 		}
 
-		/// <summary> Writes the three photos as JPEGs into temp/pic and returns that folder. </summary>
-		static string Photos()
+		/// <summary>
+		/// Writes the three photos into temp/pic, as JPEGs or else GIFs, at scale times their size,
+		/// and returns that folder.
+		/// </summary>
+		static string Photos(int scale = 1, bool gif = false)
 		{
 			string dir = Path.Combine(Ui.Dir, "temp/pic");
 			ImageCodecInfo jpeg = ImageCodecInfo.GetImageEncoders().First(e => e.MimeType == "image/jpeg");
@@ -67,7 +70,13 @@ namespace Tests
 								b.SetPixel(x, y, Color.FromArgb(c.R + Lift, c.G + Lift, c.B + Lift));
 							}
 					}
-					b.Save(Path.Combine(dir, "p" + (i + 1) + ".jpg"), jpeg, q);
+					using (Bitmap photo = new Bitmap(b, 600 * scale, 400 * scale))
+					{
+						if (gif)
+							photo.Save(Path.Combine(dir, "p" + (i + 1) + ".gif"), ImageFormat.Gif);
+						else
+							photo.Save(Path.Combine(dir, "p" + (i + 1) + ".jpg"), jpeg, q);
+					}
 				}
 			}
 			return dir;
@@ -105,15 +114,15 @@ namespace Tests
 		}
 
 		/// <summary> Writes the photos and picks the three of them in the next Open dialog. </summary>
-		static void AnswerOpenWithPhotos(PanoStitcher s)
+		static void AnswerOpenWithPhotos(PanoStitcher s, int scale = 1, bool gif = false)
 		{
-			string dir = Photos();
-			Ui.AnswerFileDialog(string.Join(" ", new[] { 1, 2, 3 }.Select(i => "\"" + dir + "/p" + i + ".jpg\"")));
+			string dir = Photos(scale, gif);
+			Ui.AnswerFileDialog(string.Join(" ", new[] { 1, 2, 3 }.Select(i => "\"" + dir + "/p" + i + (gif ? ".gif\"" : ".jpg\""))));
 		}
 
-		static void OpenPhotos(PanoStitcher s)
+		static void OpenPhotos(PanoStitcher s, int scale = 1, bool gif = false)
 		{
-			AnswerOpenWithPhotos(s);
+			AnswerOpenWithPhotos(s, scale, gif);
 			Ui.Invoke(s, "imgOpenButton_Click", null, EventArgs.Empty);
 		}
 
@@ -211,6 +220,81 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AutoAlignPlacesGifPhotosAtTrueOffsets()
+		{
+			Ui.Run(() =>
+			{
+				int[] lefts = null;
+				Stitcher(true, s =>
+				{
+					OpenPhotos(s, 1, true);
+					Ui.Invoke(s, "mnuAutoAlign_Click", null, EventArgs.Empty);
+					lefts = Boxes(s).Select(p => p.Left).ToArray();
+				});
+				Assert.Equal(Offsets, lefts);
+			});
+		}
+
+		[Fact]
+		public void PhotosWiderThan1000AreHalvedAndResetKeepsTheHalf()
+		{
+			Ui.Run(() =>
+			{
+				Size[] sizes = null;
+				int[] lefts = null;
+				Stitcher(true, s =>
+				{
+					// 1200x800 photos come in at 600x400; Reset on p2 reloads it at that size, so
+					// auto align still finds the offsets.
+					OpenPhotos(s, 2);
+					sizes = Boxes(s).Select(p => p.Image.Size).ToArray();
+					Ui.Invoke(s, "imgAdjustButton_Click", null, EventArgs.Empty);
+					((ComboBox)Ui.Get(s, "lstAdjust")).SelectedIndex = 1;
+					Ui.Invoke(s, "btnReset_Click", null, EventArgs.Empty);
+					Ui.Invoke(s, "mnuAutoAlign_Click", null, EventArgs.Empty);
+					lefts = Boxes(s).Select(p => p.Left).ToArray();
+				});
+				Assert.All(sizes, z => Assert.Equal(new Size(600, 400), z));
+				Assert.Equal(Offsets, lefts);
+			});
+		}
+
+		[Fact]
+		public void StitchDrawsThePhotosAfterOneDraggedClearOfItsNeighbour()
+		{
+			Ui.Run(() =>
+			{
+				Bitmap pano = null;
+				Stitcher(true, s =>
+				{
+					OpenPhotos(s);
+					Ui.Invoke(s, "imgAlignButton_Click", null, EventArgs.Empty);
+					// p2 dragged 250 to the right (650..1250) clears p1 (0..600); p3 stays at 800.
+					PictureBox p2 = Boxes(s)[1];
+					Ui.Invoke(s, "imgStitch_onMouseDown", p2, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+					Ui.Invoke(s, "imgStitch_onMouseMove", p2, new MouseEventArgs(MouseButtons.Left, 0, 260, 10, 0));
+					Ui.Invoke(s, "imgStitchButton_Click", null, EventArgs.Empty);
+					pano = new Bitmap(((PictureBox)Ui.Get(s, "imgPano")).Image);
+				});
+				// Past p2's right edge the panorama is p3 alone: the wide picture, up to JPEG noise.
+				using (pano)
+				{
+					Assert.Equal(new Size(1395, 400), pano.Size);
+					for (int x = 1250; x < pano.Width; x += 20)
+					{
+						double sum = 0;
+						for (int y = 0; y < pano.Height; y++)
+						{
+							Color p = pano.GetPixel(x, y), q = Wide().GetPixel(x, y);
+							sum += Math.Abs((p.R + p.G + p.B - q.R - q.G - q.B) / 3.0);
+						}
+						Assert.InRange(sum / pano.Height, 0, 12);
+					}
+				}
+			});
+		}
+
+		[Fact]
 		public void HalfStitchByArrowPreviewsOnWidenedStripWithPanmax()
 		{
 			Ui.Run(() =>
@@ -230,12 +314,12 @@ namespace Tests
 				});
 				Assert.Equal("s", page);
 				// 1395x400 is narrower than 8:1: drawn on a 3200x400 black strip, and
-				// 1395*100/3200 = 43 gives panmax -(180-(int)(43*3.6)) = -26.
+				// 1395*100/3200 = 43.59 gives panmax -(180-(int)(43.59*3.6)) = -24.
 				using (Image i = Image.FromFile(Path.Combine(Ui.Dir, "preview/pano.jpg")))
 				{
 					Assert.Equal(new Size(3200, 400), i.Size);
 				}
-				Assert.Contains("<param name=panmax value=-26>", File.ReadAllText(Path.Combine(Ui.Dir, "preview/s.htm")));
+				Assert.Contains("<param name=panmax value=-24>", File.ReadAllText(Path.Combine(Ui.Dir, "preview/s.htm")));
 			});
 		}
 
@@ -245,7 +329,7 @@ namespace Tests
 			Ui.Run(() =>
 			{
 				Size moved = Size.Empty;
-				string[] left = null;
+				string[] left = null, again = null;
 				Stitcher(true, s =>
 				{
 					OpenPhotos(s);
@@ -265,9 +349,15 @@ namespace Tests
 					menu.Popup += delegate { s.BeginInvoke((MethodInvoker)delegate { menu.MenuItems[4].PerformClick(); Ui.Invoke(menu, "Hide"); }); };
 					Ui.Invoke(s, "imgStitch_onMouseDown", Boxes(s)[1], new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 					left = Boxes(s).Select(p => p.AccessibleName).ToArray();
+					// p2 opened again after that, then removed by its menu, takes none of the others.
+					Ui.AnswerFileDialog("\"" + Path.Combine(Ui.Dir, "temp/pic/p2.jpg") + "\"");
+					Ui.Invoke(s, "imgOpenButton_Click", null, EventArgs.Empty);
+					Ui.Invoke(s, "imgStitch_onMouseDown", Boxes(s)[2], new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+					again = Boxes(s).Select(p => p.AccessibleName).ToArray();
 				});
 				Assert.Equal(new Size(40, 20), moved);
 				Assert.Equal(new[] { "p1.jpg", "p3.jpg" }, left);
+				Assert.Equal(left, again);
 				Ui.NoErrorLogged();
 			});
 		}

@@ -27,6 +27,7 @@ namespace MelnoRex
 			xml_Update xmlRead;
 			DragExtender dragExtender1;
 			int Counter=0;
+			int nameCounter=0;
 			int mouseDownX=0;
 			int mouseDownY=0;
 			float Ratio;
@@ -308,28 +309,31 @@ namespace MelnoRex
 						// the original file. AccessibleName holds the file name shown in the
 						// adjust list.
 						pic.AccessibleDescription = OFD.FileNames[i];
-						pic.Name = "imgStitch" + Counter.ToString();						
+						pic.Name = "imgStitch" + (nameCounter++).ToString();						
 						pic.AccessibleName = System.IO.Path.GetFileName(OFD.FileNames[i]);							
 						pic.ContextMenu = mnuContextMenu;			
 						pic.SizeMode = PictureBoxSizeMode.StretchImage;
 						FileStream imgStream = new FileStream(OFD.FileNames[i],FileMode.Open,FileAccess.Read,FileShare.Read);					
-						bmp = (Bitmap)Bitmap.FromStream(imgStream);
+						// A copy, so the image needs no open stream, in 32bppArgb whatever the file's
+						// format (a GIF is 8bpp indexed), which auto align reads.
+						Image img = Bitmap.FromStream(imgStream);
+						bmp = new Bitmap(img);
+						img.Dispose();
 																									
-						// Wide images are shrunk in steps that use different width and height
-						// divisors. For example, 2400x1800 becomes 600x360. 1800x1200 becomes
-						// 600x300, and a 1200-wide image is halved in width and divided by 3 in
-						// height.
+						// Wide images are shrunk in steps that keep their aspect. For example,
+						// 2400x1800 becomes 600x450, 1800x1200 becomes 600x400, and a 1200-wide
+						// image is halved.
 						if(bmp.Width > 2000 )						
 						{
-							bmp = new Bitmap(bmp,new Size(bmp.Width/4,bmp.Height/5));								
+							bmp = new Bitmap(bmp,new Size(bmp.Width/4,bmp.Height/4));								
 						}					
 						if(bmp.Width > 1500 )						
 						{
-							bmp = new Bitmap(bmp,new Size(bmp.Width/3,bmp.Height/4));								
+							bmp = new Bitmap(bmp,new Size(bmp.Width/3,bmp.Height/3));								
 						}
 						if(bmp.Width > 1000 )						
 						{
-							bmp = new Bitmap(bmp,new Size(bmp.Width/2,bmp.Height/3));																							
+							bmp = new Bitmap(bmp,new Size(bmp.Width/2,bmp.Height/2));																							
 						}
 						pic.Image = bmp;
 						TT.SetToolTip(pic,System.IO.Path.GetFileName(OFD.FileNames[i]));
@@ -340,7 +344,8 @@ namespace MelnoRex
 						Ratio = 2;
 						panelImages.Controls.Add(pic);						
 						// Array order equals load order until auto align re-sorts it. Counter
-						// mirrors Array.Count and names each box imgStitchN.
+						// mirrors Array.Count; nameCounter, which no removal lowers, names each
+						// box imgStitchN.
 						Array.Insert(Counter,pic);
 						Counter++;										
 						pic.MouseDown +=new MouseEventHandler(imgStitch_onMouseDown);
@@ -505,16 +510,18 @@ namespace MelnoRex
 					{
 						panoHeight=  0 ;
 					}
-					// No overlap with the previous image. This one is drawn unblended, and the
-					// loop ends, so any later images are not drawn.
+					// No overlap with the previous image. This one is drawn unblended at its own
+					// size, and the loop goes on to the later images.
 					if(panoWidth < 1 )
 					{
-						g.DrawImage(((PictureBox)Array[i]).Image,left,-panoHeight,y.Width,y.Height);
-						break;
+						g.DrawImage(((PictureBox)Array[i]).Image,left,-panoHeight,((PictureBox)Array[i]).Image.Width,((PictureBox)Array[i]).Image.Height);
+						continue;
 					}
 					// The 32bppArgb copy gives an alpha byte at offset 3 of each 4-byte pixel.
 					// The blend loop writes that byte.
-					y = new Bitmap(((Bitmap)((PictureBox)Array[i]).Image).Clone(new RectangleF(0,0,((PictureBox)Array[i]).Width,((PictureBox)Array[i]).Height),System.Drawing.Imaging.PixelFormat.Format32bppArgb));				
+					Bitmap clone = ((Bitmap)((PictureBox)Array[i]).Image).Clone(new RectangleF(0,0,((PictureBox)Array[i]).Width,((PictureBox)Array[i]).Height),System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+					y = new Bitmap(clone);				
+					clone.Dispose();
 					// Only the first panoWidth columns are locked. The overlap never extends past
 					// them, because the loop stops at right.
 					pixelData = y.LockBits(new Rectangle(0,0,panoWidth,y.Height),ImageLockMode.ReadWrite,y.PixelFormat);
@@ -548,13 +555,17 @@ namespace MelnoRex
 
 					y.UnlockBits(pixelData);
 					g.DrawImage(y,left,-panoHeight,y.Width,y.Height);
+					y.Dispose();
 				
 				}
 				g.Save();
+				g.Dispose();
 
 				if(panoramaType=="full")
 				{
+					Bitmap drawn = pano;
 					pano  = pano.Clone(new Rectangle(0,0,pano.Width,pano.Height),pano.PixelFormat);
+					drawn.Dispose();
 				}
 
 				WaterMark wm= new WaterMark();
@@ -572,11 +583,10 @@ namespace MelnoRex
 					// relative to a full 8:1 strip. At 8:1 or wider it gets the fixed value 179.
 					if(imgPano.Image.Width < imgPano.Image.Height * 8)
 					{
-						// Integer division runs before the result goes into the double. For
-						// example, 1200x400 gives 120000/3200 = 37 (not 37.5). Then 37*3.6 = 133,
-						// 180-133 = 47, so panmax = -47. A 1600x400 image gives per 50 and panmax
-						// 0.
-						per = pano.Width*100 / ( pano.Height * 8 );
+						// The division keeps its fraction. For example, 1200x400 gives
+						// 120000/3200 = 37.5. Then 37.5*3.6 = 135, 180-135 = 45, so panmax = -45.
+						// A 1600x400 image gives per 50 and panmax 0.
+						per = pano.Width*100d / ( pano.Height * 8 );
 						
 						if(per >= 50 )
 						{
@@ -803,7 +813,7 @@ namespace MelnoRex
 				for(i=0;i<= j-1;i++)
 				{
 					// Removes only the first box whose name matches. Names are unique because
-					// Counter increases on each open.
+					// nameCounter increases on each open.
 					if(((PictureBox)Array[i]).Name == selectedImage)
 					{
 						((PictureBox)Array[i]).Dispose();
@@ -1412,15 +1422,17 @@ namespace MelnoRex
 					}
 
 					// Only the direction of the slider move matters. Each change steps brightness
-					// by a fixed 2 on a copy of the current image, so the effects accumulate.
+					// by a fixed 2 on a copy of the current image, so the effects accumulate. A
+					// value already stored (the sliders set back to their centres) steps nothing.
 					if(((TrackBar)sender).Value>brightnessValue)
 					{
 						BCS.Brightness(bmp,2);	
 					}
-					else
+					else if(((TrackBar)sender).Value<brightnessValue)
 					{
 						BCS.Brightness(bmp,-2);
 					}	
+					((PictureBox)Array[i]).Image.Dispose();
 					((PictureBox)Array[i]).Image =(Image)bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.brightnessValue = ((TrackBar)sender).Value;
@@ -1450,10 +1462,11 @@ namespace MelnoRex
 					{
 						BCS.Contrast(bmp,5);	
 					}
-					else
+					else if(((TrackBar)sender).Value<contrastValue)
 					{
 						BCS.Contrast(bmp,-5);
 					}	
+					((PictureBox)Array[i]).Image.Dispose();
 					((PictureBox)Array[i]).Image =(Image)bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.contrastValue = ((TrackBar)sender).Value;
@@ -1483,6 +1496,7 @@ namespace MelnoRex
 					// centre. For example, 1+1028*25/25600 is 2.0039.
 					bmp = BCS.Saturation(bmp,(float)(1 + ((TrackBar)sender).Value * 25/25600d));						
 					
+					((PictureBox)Array[i]).Image.Dispose();
 					((PictureBox)Array[i]).Image =(Image)bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.saturationValue = ((TrackBar)sender).Value;
@@ -1508,7 +1522,10 @@ namespace MelnoRex
 					{					
 						if(((PictureBox)Array[i]).Name == selectedImage)
 						{														
-							((PictureBox)Array[i]).Image = Image.FromFile(((PictureBox)Array[i]).AccessibleDescription);
+							// The original is reloaded at the size it was opened at (shrunk if wide).
+							Image img = Image.FromFile(((PictureBox)Array[i]).AccessibleDescription);
+							((PictureBox)Array[i]).Image = new Bitmap(img,((PictureBox)Array[i]).Image.Size);
+							img.Dispose();
 							break;
 						}
 					}
