@@ -549,11 +549,15 @@ namespace MelnoRex
 
 		void MouseEnterButton(object sender, EventArgs e)
 		{
+			Image old=((PictureBox)sender).Image;
 			((PictureBox)sender).Image=Image.FromFile(Application.StartupPath+"/images/" + ((PictureBox)sender).Name.ToString()+ "1.gif");
+			old.Dispose();
 		}
 		void MouseLeaveButton(object sender, EventArgs e)
 		{
+			Image old=((PictureBox)sender).Image;
 			((PictureBox)sender).Image=Image.FromFile(Application.StartupPath+"/images/" + ((PictureBox)sender).Name.ToString()+ "2.gif");
+			old.Dispose();
 		}
 		
 		//the main entry point for the application

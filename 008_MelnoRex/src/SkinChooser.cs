@@ -244,10 +244,10 @@ namespace MelnoRex
 
 				if(File.Exists(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images\btnFloorMap.jpg") == true)
 				{
-					// The file is read through a stream that is then closed, so it can still be
-					// deleted or overwritten later by OpenImage.
+					// The file is read through a stream that is then closed, and the image copied
+					// off it, so it can still be deleted or overwritten later by OpenImage.
 					FileStream fs = new FileStream(Application.StartupPath + @"\Pano_Album\" + albumName + @"\PV_Images\btnFloorMap.jpg", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-					Image retImage = Image.FromStream(fs);
+					Image retImage = new Bitmap(Image.FromStream(fs));
 					fs.Close();
 					imgPhoto.Image = retImage;
 
@@ -329,7 +329,7 @@ namespace MelnoRex
 				if(File.Exists(Application.StartupPath + @"\Pano_Album\" + Form.ActiveForm.AccessibleName + @"\PV_Images\" + fileName + ".jpg") == true)
 				{
 					FileStream fs = new FileStream(Application.StartupPath + @"\Pano_Album\" + Form.ActiveForm.AccessibleName + @"\PV_Images\" + fileName + ".jpg", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-					Image retImage = Image.FromStream(fs);
+					Image retImage = new Bitmap(Image.FromStream(fs));
 					fs.Close();
 
 					imgPhoto.Image = retImage;

@@ -377,11 +377,15 @@ namespace MelnoRex
 		/// </summary>
 		private void MouseEnterButton(object sender, System.EventArgs e)
 		{   
+			Image old=((PictureBox) sender).Image;
 			((PictureBox) sender).Image=Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox) sender).Name.ToString() + "1.gif");
+			old.Dispose();
 		}
 		private void MouseLeaveButton(object sender, System.EventArgs e)
 		{   
+			Image old=((PictureBox) sender).Image;
 			((PictureBox) sender).Image=Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox) sender).Name.ToString() + "2.gif");
+			old.Dispose();
 		}
 	
 		private void startUnwrapper()
@@ -437,12 +441,12 @@ namespace MelnoRex
 					MessageBox.Show("Invalid Album Name","galroTia",MessageBoxButtons.OK,MessageBoxIcon.Stop);
 					return;
 				}
-				albumName=albumName.Replace(" ","_");
 				if(albumName.Trim()=="")
 				{
 					MessageBox.Show("Name can not be blank","galroTia",MessageBoxButtons.OK,MessageBoxIcon.Stop);
 					return;
 				}                
+				albumName=albumName.Replace(" ","_");
 				// The folder's existence is the duplicate test. The .pvp file next to it is
 				// overwritten by the copy below.
 				if(System.IO.Directory.Exists(Application.StartupPath + "\\Pano_Album\\" + albumName.Trim()))

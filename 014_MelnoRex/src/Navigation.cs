@@ -326,7 +326,9 @@ namespace MelnoRex
 					// the pattern images\<control name>_down.gif and _up.gif.
 					if("img" + this.AccessibleDescription + "Button" != ((PictureBox)sender).Name)
 					{
+						Image old = ((PictureBox)sender).Image;
 						((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox)sender).Name.ToString() + "_down.gif");
+						old.Dispose();
 					}
 				}
 				catch(Exception ex)
@@ -341,7 +343,9 @@ namespace MelnoRex
 				{
 					if("img" + this.AccessibleDescription + "Button" != ((PictureBox)sender).Name)
 					{
+						Image old = ((PictureBox)sender).Image;
 						((PictureBox)sender).Image = Image.FromFile(Application.StartupPath + "/images/" + ((PictureBox)sender).Name.ToString() + "_up.gif");
+						old.Dispose();
 					}
 				}
 				catch(Exception ex)

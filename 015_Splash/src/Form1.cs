@@ -32,8 +32,8 @@ namespace Splash
 
 
 		/// <summary>
-		/// If images\about.jpg is missing, FromFile throws, the remaining setup is skipped and the
-		/// error goes to pvErr.
+		/// The background is loaded last: if images\about.jpg is missing, FromFile throws, the
+		/// error goes to pvErr and the box shows without it.
 		/// </summary>
 		private void InitializeComponent()
 		{
@@ -73,7 +73,6 @@ namespace Splash
 			b1.FlatStyle = FlatStyle.System;
 				this.Controls.Add(b1);
 			b1.Click += new EventHandler(Form1_Click);
-			this.BackgroundImage =System.Drawing.Image.FromFile(Application.StartupPath + "/images/about.jpg");
 
 			// 
 			// Form1
@@ -101,6 +100,7 @@ namespace Splash
 			#endregion
 
 			this.Load +=new EventHandler(Form1_Load);
+			this.BackgroundImage =System.Drawing.Image.FromFile(Application.StartupPath + "/images/about.jpg");
 			}
 			catch(Exception e)
 			{
