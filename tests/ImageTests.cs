@@ -56,6 +56,10 @@ namespace Tests
 				Assert.Equal("n", header.GetData(Path.Combine(Ui.Dir, "images/temp.jpg")));
 				Assert.Equal("45", header.GetPanMax(TaggedJpeg("p.jpg", "45")));
 				Assert.Equal("f", header.GetPanMax(TaggedJpeg("f.jpg", "f")));
+				// A tag with no number in range that the reader can take falls back to 90; a long
+				// digit run shrinks to its first number in range.
+				Assert.Equal("90", header.GetPanMax(TaggedJpeg("x.jpg", "x")));
+				Assert.Equal("25", header.GetPanMax(TaggedJpeg("l.jpg", "25000000000")));
 			});
 		}
 

@@ -76,9 +76,8 @@ namespace BlackPortion
 			fs=new FileStream(sImage,FileMode.Open);
 			Bitmap theBitMap;
 			// Image.FromStream needs its stream kept open for the bitmap to stay usable; later
-			// calls on theBitMap depend on that.
+			// calls on theBitMap depend on that, so it is closed after the bitmap is disposed.
 			theBitMap = (Bitmap)Image.FromStream(fs);
-			fs.Close();
 		
 
 			// The canvas width is eight times the height, e.g. 500 px tall gives 4000×500, with
@@ -92,6 +91,7 @@ namespace BlackPortion
 			g.Save();
 			g.Dispose();
 			theBitMap.Dispose();
+			fs.Close();
 			fs=new FileStream(newpath , FileMode.Create);			
 			SaveJPEG(newp,fs);
 			fs.Close();

@@ -31,6 +31,8 @@ namespace BlackPortion
 			items[0].Type = 2;
 			items[0].Len = NewDescription.Length;
 			items[0].Value = src;		
+			// The items are copies, so the template is no longer needed.
+			newBitmap.Dispose();
 		
 			// Mono's libgdiplus refuses SetPropertyItem on an in-memory bitmap; the bitmap is
 			// then returned untagged.
@@ -107,6 +109,9 @@ namespace BlackPortion
 				PropertyItem item = bmp.GetPropertyItem( 0x0010E );
 				buf = item.Value;
 				PanMax =  new ASCIIEncoding( ).GetString( buf );
+				// An empty description holds no number, so it takes the fallback below.
+				if(PanMax.Length == 0)
+					PanMax = "90";
 
 				if(PanMax.Substring(0,1)=="f")
 				{
@@ -136,7 +141,9 @@ namespace BlackPortion
 				{
 					PanMax = PanMax.Substring(0,i);
 
-					if(Convert.ToInt32(PanMax) > -180 && Convert.ToInt32(PanMax) < 180)
+					// A prefix that is no number (a letter, a lone sign) or too long for an int
+					// is skipped, as one out of range is.
+					if(IsNumeric(PanMax) && Convert.ToInt32(PanMax) > -180 && Convert.ToInt32(PanMax) < 180)
 						break;
 				}
 

@@ -20,9 +20,14 @@ namespace BlackPortion
 				Byte[] buffer = p.Value;	
 				System.IO.MemoryStream s = new System.IO.MemoryStream(buffer.Length);
 				s.Write(buffer, 0, buffer.Length);
-				// The MemoryStream is closed after decoding, while the returned image may still
-				// depend on it.
-				image =Image.FromStream(s);
+				// Decoding starts at the stream's position, so back to the first byte.
+				s.Position = 0;
+				image.Dispose();
+				// The thumbnail is copied, so the image returned does not depend on the
+				// MemoryStream closed below.
+				Image thumb = Image.FromStream(s);
+				image = new Bitmap(thumb);
+				thumb.Dispose();
 				buffer=null;
 				s.Close();
 				fs.Close();
@@ -30,6 +35,7 @@ namespace BlackPortion
 			}
 			else 
 			{
+				image.Dispose();
 				fs.Close();
 				return null;
 			}			
