@@ -99,8 +99,16 @@ namespace Tests
 				Assert.True(((RadioButton)Ui.Get(hs, "rdoNo")).Checked);
 				Assert.Equal("Scene - 3", ((ComboBox)Ui.Get(hs, "cmbSceneImage")).Text);
 
-				// A click on the hotspot, then the pointer over the hint box: the hotspot stays.
+				// Thumbnail 3 dragged but let go on the strip: a later pass over the preview keeps scene 2.
+				PictureBox third = ((PictureBox[])Ui.Get(hs, "PicBox"))[3];
 				MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+				Ui.Invoke(hs, "PicThumbMouseDown", third, left);
+				Ui.Invoke(hs, "PicThumbMouseMove", third, left);
+				Ui.Invoke(hs, "PicThumbMouseUp", third, left);
+				Ui.Invoke(hs, "PicPreviewMouseUp", null, EventArgs.Empty);
+				Assert.Equal("2", Ui.Get(hs, "ImgId"));
+
+				// A click on the hotspot, then the pointer over the hint box: the hotspot stays.
 				Ui.Invoke(spot, "OnMouseDown", left);
 				Ui.Invoke(spot, "OnMouseUp", left);
 				TextBox hint = (TextBox)Ui.Get(hs, "txtHint");

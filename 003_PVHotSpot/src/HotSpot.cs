@@ -165,7 +165,7 @@ namespace PV_HotSpot
 							BmapHs[HsRef]= new Bitmap(OFD.FileName);
 							// The 21x21 thumbnail is the small icon preview shown in the
 							// properties group.
-							PicHsBox.Image= Image.FromFile(OFD.FileName).GetThumbnailImage(21,21,null,IntPtr.Zero);
+							PicHsBox.Image= BmapHs[HsRef].GetThumbnailImage(21,21,null,IntPtr.Zero);
 							PicHsBox.Refresh();
 							PicHotSpot[HsRef].Image= Image.FromFile(OFD.FileName);
 							PicHotSpot[HsRef].Refresh();
@@ -614,6 +614,7 @@ namespace PV_HotSpot
                                     PicHotSpot[i].Visible = true;
                                     //to show hs above another thumbnail	
                                     PicHotSpot[i].BringToFront();
+                                    PicHotSpot[i].MouseDown -= new System.Windows.Forms.MouseEventHandler(this.picMD);
                                     PicHotSpot[i].MouseDown += new System.Windows.Forms.MouseEventHandler(this.picMD);
 
                                 }
@@ -873,6 +874,7 @@ namespace PV_HotSpot
 									PicHotSpot[i].Visible=true;
 									//to show hs above another thumbnail	
 									PicHotSpot[i].BringToFront();
+									PicHotSpot[i].MouseDown -= new MouseEventHandler(this.picMD);
 									PicHotSpot[i].MouseDown += new MouseEventHandler(this.picMD);
 
 								}
@@ -928,6 +930,12 @@ namespace PV_HotSpot
 				PicBox[ImgRef].Capture= false;
 				PicBox[ImgRef].Invalidate();
 				Cursor.Current=System.Windows.Forms.Cursors.Default;
+				// A thumbnail released away from the preview drops the drag, so a later hover
+				// over the preview does not load its scene.
+				if (!PicPreview.RectangleToScreen(PicPreview.ClientRectangle).Contains(PicBox[ImgRef].PointToScreen(e.Location)))
+				{
+					Dragging3=false;
+				}
 			}
 			catch(Exception error)
 			{
@@ -1030,6 +1038,7 @@ namespace PV_HotSpot
 						lblHsSel[j].Visible=true;
 						lblHsSel[j].Location= new Point(359+f,125+l);
 						lblHsSel[j].BringToFront();
+						PicHotSpot[j].MouseDown -= new MouseEventHandler(this.picMD);
 						PicHotSpot[j].MouseDown += new MouseEventHandler(this.picMD);
 						toolTip1.SetToolTip(this.PicHotSpot[j],"Click and Drag HotSpot to set position");
 						PicHotSpot[j].Visible=true;
@@ -1570,9 +1579,6 @@ namespace PV_HotSpot
 					(components).Dispose();
 				}
 				base.Dispose( disposing );
-				// Close is called after the base Dispose and inside the try, so any exception it
-				// raises is passed to pvErr.
-				Close();
 				GC.Collect();
 			}
 			catch(Exception error)
