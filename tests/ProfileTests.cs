@@ -84,6 +84,22 @@ namespace Tests
 						Assert.False(nav.IsDisposed, way + " closed Navigation");
 						Assert.True(nav.Enabled, way + " left Navigation disabled");
 					}
+
+					// Yes to the exit icon's save question writes the profile (its modified time)
+					// before the window closes.
+					PV_Profile.Profile saved = null;
+					Ui.Answer = DialogResult.Yes;
+					Ui.WhenShown<PV_Profile.Profile>(p => Later(p, () =>
+					{
+						saved = p;
+						Ui.Invoke(p, "picExit_Click", null, EventArgs.Empty);
+					}));
+					Ui.Invoke(nav, "Profile_Click", null, EventArgs.Empty);
+					Ui.Pump(100);
+					Assert.True(saved.IsDisposed);
+					Assert.NotEqual("", Ui.Read(ProfilePath, "", "/DateTime", 1));
+					Assert.Equal("12 Test Road", Ui.Read(ProfilePath, "", "/PVUserProfile", 1));
+					Assert.True(nav.Enabled);
 				}
 				finally
 				{

@@ -1661,6 +1661,7 @@ namespace PV_Profile
 					MatchCompanyNo = ReNotNo.Match(txtCompany.Text.Trim());
 					MatchWebsite = ReWebsite.Match(txtWebsite.Text.Trim());
 					MatchEmail = ReEmail.Match(txtEmail.Text.Trim());
+					xmlProfileWriter();
 					Application.SafeTopLevelCaptionFormat = "close:" + this.Left + "," + this.Top;
 					this.Dispose();
 				}
@@ -1746,7 +1747,8 @@ namespace PV_Profile
 			}
 			else
 			{
-				this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+				// StartPosition is read only before Load, so the window is centred here.
+				this.CenterToScreen();
 			}
 		}
 
