@@ -214,6 +214,25 @@ namespace Tests
 				Ui.Invoke(nav, "Exit_Click", null, EventArgs.Empty);
 				Assert.Equal("Yes", Ui.Read(Path.Combine(Ui.Dir, "Pano_Album/Third.pvp"), "", "/MelnoRex", 4));
 				Assert.True(nav.IsDisposed);
+
+				// Changed, Yes, but the copy fails (the Pano_Album folder is gone): Open keeps the
+				// window and its changes.
+				nav = NewAlbum("Fourth", "imgEgg");
+				string albums = Path.Combine(Ui.Dir, "Pano_Album");
+				Directory.Move(albums, albums + "-away");
+				try
+				{
+					new XMLRW.xml_Update().xml_Scene_Update(Ui.AlbumFile, "", "/MelnoRex", 4, "Kept");
+					Ui.CloseWhenShown<_BELTAZA_Error.frmDisplayErr>();
+					Ui.Invoke(nav, "Open_Click", null, EventArgs.Empty);
+					Assert.False(nav.IsDisposed);
+					Assert.Empty(Application.OpenForms.OfType<MelnoRex.Dialog>().Where(f => !f.IsDisposed));
+					Assert.Equal("Kept", Ui.Read(Ui.AlbumFile, "", "/MelnoRex", 4));
+				}
+				finally
+				{
+					Directory.Move(albums + "-away", albums);
+				}
 			});
 		}
 

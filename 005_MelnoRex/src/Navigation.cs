@@ -286,6 +286,7 @@ namespace MelnoRex
 					case "Preview":
 						twForm = new Form1();
 						twForm.ShowDialog();
+						twForm.Dispose();
 						lblSessionName.Text = "Preview Virtual Tour";
 						break ;
 
@@ -315,7 +316,9 @@ namespace MelnoRex
 				// here, so hovering does not replace its active-step image.
 				if (("img" + this.Text + "Button") != ((PictureBox)sender).Name)
 				{
+					System.Drawing.Image old = ((PictureBox)sender).Image;
 					((PictureBox)sender).Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox)sender).Name.ToString() + "_down.gif");
+					old.Dispose();
 				}
 			}
 			catch(Exception Ex)
@@ -330,7 +333,9 @@ namespace MelnoRex
 			{
 				if (("img" + this.Text + "Button") != ((PictureBox)sender).Name)
 				{
+					System.Drawing.Image old = ((PictureBox)sender).Image;
 					((PictureBox)sender).Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\" + ((PictureBox)sender).Name.ToString() + "_up.gif");
+					old.Dispose();
 				}
 			}
 			catch(Exception Ex)
@@ -436,6 +441,7 @@ namespace MelnoRex
 					Save_Click(sender,e);
 					twForm = new Form1();
 					twForm.ShowDialog();
+					twForm.Dispose();
 				}
 			}
 			catch(Exception Ex)
@@ -470,22 +476,30 @@ namespace MelnoRex
 		/// </summary>
 		private void Left_MouseEnter(object sender, System.EventArgs e)
 		{
+			System.Drawing.Image old = imgLeftButton.Image;
 			imgLeftButton.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_up.gif");
+			old.Dispose();
 		}
 
 		private void Left_MouseLeave(object sender, System.EventArgs e)
 		{
+			System.Drawing.Image old = imgLeftButton.Image;
 			imgLeftButton.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\imgLeftButton_down.gif");
+			old.Dispose();
 		}
 
 		private void Right_MouseEnter(object sender, System.EventArgs e)
 		{
+			System.Drawing.Image old = imgRightButton.Image;
 			imgRightButton.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_up.gif");
+			old.Dispose();
 		}
 
 		private void Right_MouseLeave(object sender, System.EventArgs e)
 		{
+			System.Drawing.Image old = imgRightButton.Image;
 			imgRightButton.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\imgRightButton_down.gif");
+			old.Dispose();
 		}
 
 		private void Left_Click(object sender, System.EventArgs e)
@@ -595,6 +609,12 @@ namespace MelnoRex
 					else if (result == DialogResult.Yes)
 					{
 						Save_Click(sender,e);
+						// Save_Click reports a failed copy itself; the times still differ then, and
+						// the window stays open with its changes.
+						if (File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp") != File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp", "", "/ScenePreviewChooser", 0).Trim() + ".pvp"))
+						{
+							return;
+						}
 					}
 				}
 
@@ -652,6 +672,10 @@ namespace MelnoRex
 					else if (result == DialogResult.Yes)
 					{
 						Save_Click(sender,e);
+						if (File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp") != File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp", "", "/ScenePreviewChooser", 0).Trim() + ".pvp"))
+						{
+							return;
+						}
 					}
 				}
 
@@ -706,6 +730,7 @@ namespace MelnoRex
 			}
 			catch(Exception Ex)
 			{
+				this.Cursor = System.Windows.Forms.Cursors.Arrow;
 				pvErr.GetException(Ex);
 			}
 		}

@@ -274,6 +274,7 @@ namespace MelnoRex
 				}
 				catch(Exception ex)
 				{
+					this.Cursor = Cursors.Arrow;
 					pvErr.GetException(ex);
 				}
 			}
@@ -310,6 +311,7 @@ namespace MelnoRex
 
 					twForm = new tourWindow.Form1();
 					twForm.ShowDialog();
+					twForm.Dispose();
 				}
 				catch(Exception ex)
 				{
@@ -672,6 +674,7 @@ namespace MelnoRex
 							case "Preview":
 								twForm = new tourWindow.Form1();
 								twForm.ShowDialog();
+								twForm.Dispose();
 			
 								lblTitle.Text = "Preview Virtual Tour";
 								break;
@@ -757,8 +760,14 @@ namespace MelnoRex
 						}
 						else if(res == DialogResult.Yes)
 						{
-							// Save_Click copies the album, so the times match afterwards.
+							// Save_Click copies the album, so the times match afterwards. When it
+							// fails (Save_Click reports it), they differ and this window stays open
+							// with its changes.
 							Save_Click(null,null);
+							if(File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp") != File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp"))
+							{
+								return;
+							}
 						}
 					}
 				
