@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using _BELTAZAManage;
 using Xunit;
@@ -223,6 +224,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AutoFixAndALogoNamedInCapitalsEditTheShownImage()
+		{
+			Ui.Run(() =>
+			{
+				MelnoRex.Navigation nav;
+				Manage_BELTAZA m = NewAlbum("Kaidan", out nav);
+				Ui.Invoke(m, "AddImage", (object)Images(Temp("fix"), Color.FromArgb(100, 120, 140)));
+				PictureBox preview = (PictureBox)Ui.Get(m, "_Pic_Preview");
+				Color before = ((Bitmap)preview.Image).GetPixel(10, 10);
+				// AutoFix applies a brightness step and the saturation slider's factor, and keeps them.
+				Ui.Invoke(m, "AutoFix", null, EventArgs.Empty);
+				Assert.NotEqual(before, ((Bitmap)preview.Image).GetPixel(10, 10));
+				Ui.NoErrorLogged();
+
+				string logo = Path.Combine(Temp("fix"), "LOGO.JPG");
+				File.Copy(Images(Temp("logo"), Color.Yellow)[0], logo, true);
+				Ui.AnswerFileDialog(logo);
+				Ui.Invoke(m, "AddLogoImage", null, EventArgs.Empty);
+				Assert.DoesNotContain("Invalid Image Selected", Ui.Messages);
+				Assert.Equal(logo, ((string[])Ui.Get(m, "imgFilePathLogo"))[1]);
+			});
+		}
+
+		[Fact]
 		public void TotalViewTakesTheOneShotBranch()
 		{
 			Ui.Run(() =>
@@ -233,8 +258,17 @@ namespace Tests
 				Assert.Contains("Warning: Image not Unwrapped using galroTia, Result may vary", Ui.Messages);
 				Assert.Equal("114", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
 				Assert.DoesNotContain((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
+				// An image unwrapped looking up ("t"), picked with one that has no such header: only
+				// the first gets the narrower tilt range, when added and when saved.
+				string up = (string)typeof(ImageTests).GetMethod("TaggedJpeg", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "up.jpg", "t" });
+				Ui.Invoke(m, "AddImage", (object)new[] { up, Images(Temp("plain"), Color.Blue)[0] });
+				Func<string, string[]> tilt = n => new[] { Ui.Read(Ui.AlbumFile, n, "/Tilt", 1), Ui.Read(Ui.AlbumFile, n, "/Tilt", 2) };
+				Assert.Equal(new[] { "-80", "20" }, tilt("2"));
+				Assert.Equal(new[] { "-90", "90" }, tilt("3"));
 				m.SaveData();
 				Assert.True(File.Exists(Path.Combine(Ui.Dir, "Pano_Album/Tour/PT_Images/BELTAZA_1_PV.jpg")));
+				Assert.Equal(new[] { "-80", "20" }, tilt("2"));
+				Assert.Equal(new[] { "-90", "90" }, tilt("3"));
 			});
 			Ui.Run(() =>
 			{

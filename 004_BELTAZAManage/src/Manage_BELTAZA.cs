@@ -406,10 +406,6 @@ namespace _BELTAZAManage
 		private void AddImage(string[] picFiles)
 		{
 			string sRet = null;
-			string upDown = null;
-			string DefaultTiltDown = "-90";
-			string DefaultTiltUp = "90";
-			string imageHeight = "0";
 			OpenFileDialog openPicDlg = new OpenFileDialog(); 
 			openPicDlg.Filter = "Image Files (*.jpg)|*.jpg|(*.bmp)|*.bmp|(*.gif)|*.gif";	
 			openPicDlg.Multiselect=true;
@@ -444,6 +440,10 @@ namespace _BELTAZAManage
 					ImgCount=noImgs;
 					for (int j=0;j<=picFiles.Length-1;j++)
 					{
+						string upDown = null;
+						string DefaultTiltDown = "-90";
+						string DefaultTiltUp = "90";
+						string imageHeight = "0";
 						// The Navigation form that holds the controls: under Mono no form may be
 						// active yet just after the file dialog or a warning closes.
 						_AddImage.FindForm().MinimumSize = new System.Drawing.Size(100,200);
@@ -1057,7 +1057,7 @@ namespace _BELTAZAManage
 				{
 					foreach (string t in fileType) 
 					{
-						if (t == System.IO.Path.GetExtension(addLogoDlg.FileName))
+						if (string.Equals(t, System.IO.Path.GetExtension(addLogoDlg.FileName), StringComparison.OrdinalIgnoreCase))
 						{
 							validType = true;
 						}
@@ -1152,6 +1152,9 @@ namespace _BELTAZAManage
 					PosX[DDVal] = Convert.ToString(_PicLogo[DDVal].Left - _Pic_Preview.Left); 	
 					PosY[DDVal] = Convert.ToString(_PicLogo[DDVal].Top - _Pic_Preview.Left); 	
 				}
+				// Removed first, so each move leaves one handler of each, not one more.
+				_PicLogo[DDVal].MouseUp -=new System.Windows.Forms.MouseEventHandler(this.Picture_SetPos);
+				this.MouseUp -=new System.Windows.Forms.MouseEventHandler(this.Picture_SetPos);
 				_PicLogo[DDVal].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.Picture_SetPos);
 				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.Picture_SetPos);
 			}
@@ -1282,7 +1285,8 @@ namespace _BELTAZAManage
 				// Values from -1 to 1 discard every slider edit and reload the unedited copy at
 				// RestorePath, because the edits above build up on the preview. Moving from 0 to 1
 				// applies a step and then replaces it at once, so a visible change starts at ±2.
-				if(((TrackBar)obj).Value >= -1 && ((TrackBar)obj).Value <= 1)
+				// AutoFix calls this with no slider and keeps its step.
+				if(obj != null && ((TrackBar)obj).Value >= -1 && ((TrackBar)obj).Value <= 1)
 				{
 					fs = new System.IO.FileStream(RestorePath, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 					System.Drawing.Bitmap img1 = new System.Drawing.Bitmap(
@@ -1296,7 +1300,7 @@ namespace _BELTAZAManage
 					fs.Close();
 				}
 
-				_Brightness = ((TrackBar)obj).Value;
+				_Brightness = _TrackBrightness.Value;
 				img = null;
 			}
 			catch(Exception e)
@@ -1363,8 +1367,8 @@ namespace _BELTAZAManage
 				_Pic_Preview.Refresh();
 
 			// 14 to 16 is the neutral band around the default of 15. Landing there reloads the
-			// unedited copy from RestorePath.
-			if(((TrackBar)obj).Value >= 14 && ((TrackBar)obj).Value <= 16)
+			// unedited copy from RestorePath. AutoFix calls this with no slider and keeps its factor.
+			if(obj != null && ((TrackBar)obj).Value >= 14 && ((TrackBar)obj).Value <= 16)
 			{
 				fs = new System.IO.FileStream(RestorePath, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 				System.Drawing.Bitmap img1 = new System.Drawing.Bitmap(
@@ -1377,7 +1381,7 @@ namespace _BELTAZAManage
 				fs.Flush();
 				fs.Close();
 			}
-				_Saturation = ((TrackBar)obj).Value;
+				_Saturation = _TrackSaturation.Value;
 				img = null;
 			}
 			catch(Exception e)
@@ -1419,13 +1423,8 @@ namespace _BELTAZAManage
 			{
 			Cursor.Hide();
 			
-			string DefaultTiltDown = "-90";
-			string DefaultTiltUp = "90";
-
-			string imageHeight = "0";
 			string fileName=null;
 			string eggType=null;
-			string eggPosition=null;
 			noImgs=0;
 			// Each slot is first copied to temp\pic2 and read from there: after a move, slots
 			// point at each other's BELTAZA_N_PV.jpg, which the loop below overwrites.
@@ -1443,6 +1442,11 @@ namespace _BELTAZAManage
 			{
 				if (imgFilePath[j] != null)
 				{
+					string DefaultTiltDown = "-90";
+					string DefaultTiltUp = "90";
+
+					string imageHeight = "0";
+					string eggPosition=null;
 					noImgs++;
 					if (lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
@@ -1860,7 +1864,6 @@ namespace _BELTAZAManage
 
 				}
 				base.Dispose(disposing);
-				base.Close();
 				System.GC.Collect();
 			}
 			catch(Exception e)
