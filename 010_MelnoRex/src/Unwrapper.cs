@@ -214,9 +214,9 @@ namespace MelnoRex
                 return;
             }
 
-			FileStream fin = new FileStream(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg", FileMode.Open);
+			// Read into memory, as the bitmap needs its stream till it is drawn and disposed.
+			MemoryStream fin = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg"));
 			Bitmap btm = (Bitmap)Image.FromStream(fin);
-			fin.Close();
 			
 			// Pads the strip vertically by 57.3% with black, so that the strip sits at the top
 			// ("b") or the bottom ("t") of a taller canvas for the viewer.
@@ -263,8 +263,12 @@ namespace MelnoRex
 			}
 			else
 			{
+				dstGraphics.Dispose();
+				btm.Dispose();
+				DstImage.Dispose();
 				File.Copy(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg",Application.StartupPath + "\\preview\\pano.jpg", true);
 			}
+			fin.Close();
 			browser.ShowDialog();
             if (lensType == "RemoteReality" || lensType == "TotalView")
             {
@@ -416,6 +420,7 @@ namespace MelnoRex
 						
 						Bitmap bm = (Bitmap)Image.FromStream(b);
 						imgPic.Image = bm.GetThumbnailImage(80,60,null,IntPtr.Zero);
+						bm.Dispose();
 						
 						imgPic.AccessibleName = OFD.FileNames[i].ToString();
 						TT.SetToolTip(imgPic,OFD.FileNames[i].ToString());
@@ -503,7 +508,9 @@ namespace MelnoRex
 					// Crops horizontally so that the left edge of the ring sits at x = 0. After
 					// the crop the centre lies outerRadius pixels from the left, which the next
 					// line relies on.
+					Bitmap imgScaled = imgAdjust;
 					imgAdjust = imgAdjust.Clone(new Rectangle(centerXCalculated - outerRadiusCalculated, 0 , 2 * outerRadiusCalculated , imgAdjust.Height),imgAdjust.PixelFormat);
+					imgScaled.Dispose();
 					centerXCalculated = outerRadiusCalculated;
 					
 					Size sizeTemp = new Size(opWidth, outerRadiusCalculated - innerRadiusCalculated);	//Width & Height of Output
@@ -533,10 +540,10 @@ namespace MelnoRex
 					BitmapData iBitData = new BitmapData();
 					BitmapData oBitData = new BitmapData();
 					
-					// The locked rectangle is one pixel short of the full width and height, while
-					// the loops index up to the full output size.
-					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width -1, imgGenerated.Height -1),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
-					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width -1, imgAdjust.Height -1),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
+					// The whole of both bitmaps is locked: the loops write every output row and
+					// column and read the source up to its last row and column.
+					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width, imgGenerated.Height),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
+					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width, imgAdjust.Height),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
 					
 					bool status = false;
 					if(lensType == "Egg")	//Especifically for Egg 
@@ -641,7 +648,9 @@ namespace MelnoRex
 					// factor of 1.5. For example, a 2400-wide strip becomes 1600 wide.
 					if(trackBar1.Value != 100 && imgGenerated.Width > 2000)
 					{
+						Bitmap imgFull = imgGenerated;
 						imgGenerated = new Bitmap(imgGenerated,new Size ((int)(imgGenerated.Width / 1.5) , (int)(imgGenerated.Height / 1.5)));
+						imgFull.Dispose();
 					}
 					// temp\pic3 holds the strip without a watermark, and temp\pic holds the
 					// watermarked copy. The flip handlers reload from pic3 so that watermarks do
@@ -670,6 +679,7 @@ namespace MelnoRex
 					imgPano.Image = imgGenerated.GetThumbnailImage(415 ,100, null, IntPtr.Zero);
 					
 					imgAdjust.Dispose();
+					imgGenerated.Dispose();
 					isUnwrapped = true;
 					// The fresh unwrap counts as flipped. Preview inverts this flag again for
 					// RemoteReality and TotalView.
@@ -693,11 +703,10 @@ namespace MelnoRex
 				Cursor.Show();
 				panelProgressBar.Visible = false;
 				lblFooter.Visible = true;
-				string strErrorMessage = ex.Message;
-				// GDI+ reports an oversized ring as "Out of memory." (libgdiplus as an
+				// GDI+ reports an oversized ring as an OutOfMemoryException (libgdiplus as an
 				// ArgumentException), so that is turned into a hint to adjust the radius instead
 				// of being logged as an error.
-				if(strErrorMessage == "Out of memory." || ex is ArgumentException)
+				if(ex is OutOfMemoryException || ex is ArgumentException)
 				{
 					MessageBox.Show("Unable to unwrap ..\nAdjust the Radius and try Again.", "galroTia", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -731,11 +740,11 @@ namespace MelnoRex
 				imgPano.Image.RotateFlip(RotateFlipType.Rotate180FlipX);
 				imgPano.Refresh();
 				
-				FileStream fin = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg", FileMode.Open, FileAccess.Read);
+				// Read into memory, as the bitmap needs its stream till it is disposed and the
+				// same file is rewritten below.
+				MemoryStream fin = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg"));
 				
 				Bitmap bmp = (Bitmap)Image.FromStream(fin);
-				fin.Flush();
-				fin.Close();
 				bmp.RotateFlip(RotateFlipType.Rotate180FlipX);
 				
 				string str;
@@ -763,6 +772,7 @@ namespace MelnoRex
 				fout.Close();
 				
 				bmp.Dispose();
+				fin.Close();
 				this.Cursor = Cursors.Arrow;
 				Cursor.Show();
 				imgFlipButton.Enabled = true;
@@ -799,11 +809,9 @@ namespace MelnoRex
 				
 				string str = imgHeader.GetData(Application.StartupPath + "/temp/pic/" + img360.Name + ".jpg");
 				
-				FileStream fin = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg", FileMode.Open);
+				MemoryStream fin = new MemoryStream(File.ReadAllBytes(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg"));
 				
 				Bitmap bmp = (Bitmap)Image.FromStream(fin);
-				fin.Flush();
-				fin.Close();
 				bmp.RotateFlip(RotateFlipType.Rotate180FlipY);
 				
 				FileStream fout = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg" , FileMode.Create, FileAccess.Write);
@@ -817,6 +825,7 @@ namespace MelnoRex
 				fout.Close();
 				
 				bmp.Dispose();
+				fin.Close();
 				this.Cursor = Cursors.Arrow;
 				Cursor.Show();
 			}
