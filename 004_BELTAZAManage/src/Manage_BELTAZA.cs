@@ -746,7 +746,8 @@ namespace _BELTAZAManage
 				ImgWidth = System.Drawing.Image.FromStream(fs).Width;
 				ImgHeight = System.Drawing.Image.FromStream(fs).Height;
 				_Pic_Preview.SizeMode = PictureBoxSizeMode.StretchImage;
-				_Pic_Preview.Image=System.Drawing.Image.FromStream(fs);
+				// A copy, as the flips and sliders use the preview after fs is closed.
+				_Pic_Preview.Image=new Bitmap(System.Drawing.Image.FromStream(fs));
 				fs.Flush();
 				fs.Close();
 
