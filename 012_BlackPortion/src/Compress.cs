@@ -17,14 +17,14 @@ namespace BlackPortion
             FileStream fs = new FileStream(sPath, FileMode.Open, FileAccess.Read, FileShare.Read);
             image = (Bitmap)Image.FromStream(fs);
 			
-			// The checks run in sequence, so one image can be shrunk more than once: 2400×1800
-			// becomes 600×360.
+			// The checks run in sequence, so one image can be shrunk more than once, keeping its
+			// aspect: 2400×1800 becomes 600×450.
 			if (image.Width>2000)
-				image = new Bitmap(image,new Size(image.Width/4,image.Height/5));			
+				image = new Bitmap(image,new Size(image.Width/4,image.Height/4));			
 			if (image.Width>1500)
-				image = new Bitmap(image,new Size(image.Width/3,image.Height/4));
+				image = new Bitmap(image,new Size(image.Width/3,image.Height/3));
 			if (image.Width>1000)
-				image = new Bitmap(image,new Size(image.Width/2,image.Height/3));
+				image = new Bitmap(image,new Size(image.Width/2,image.Height/2));
 			// The stream is left open, which the returned bitmap relies on.
 			return image;
 			
