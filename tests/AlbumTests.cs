@@ -250,7 +250,7 @@ namespace Tests
 				Ui.WhenShown<_BELTAZA_Error.frmDisplayErr>(f =>
 				{
 					shown = ((TextBox)Ui.Get(f, "txtUser")).Text;
-					f.Close();
+					Ui.Close(f);
 				});
 				Ui.Invoke(nav, "mnuItemQuickHelp_Click", null, EventArgs.Empty);
 				string html = File.ReadAllText(report);

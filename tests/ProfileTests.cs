@@ -144,7 +144,7 @@ namespace Tests
 				{
 					text = ((TextBox)Ui.Get(f, "txtUser")).Text;
 					icon = ((PictureBox)Ui.Get(f, "PicIcon")).Image;
-					f.Close();
+					Ui.Close(f);
 				});
 				pvErr.GetException(new FileNotFoundException("gone.jpg"));
 				Assert.Equal("File not found", text);

@@ -36,7 +36,7 @@ namespace Tests
 			Ui.WhenShown<tourWindow.Form1>(f =>
 			{
 				page = f.Controls.OfType<AxSHDocVw.AxWebBrowser>().Single().Text;
-				f.Close();
+				Ui.Close(f);
 			});
 			Step(nav, "Preview");
 			return page;

@@ -160,7 +160,7 @@ namespace Tests
 				string saved = Path.Combine(Ui.Dir, "temp/pic/pano-saved.jpg");
 				string page = null;
 				int[] lefts = null;
-				Ui.WhenShown<previewBrowser.Browser>(b => { page = b.htmlFile; b.Close(); });
+				Ui.WhenShown<previewBrowser.Browser>(b => { page = b.htmlFile; Ui.Close(b); });
 				Dialog dialog = Stitcher(true, s =>
 				{
 					OpenPhotos(s);
@@ -300,7 +300,7 @@ namespace Tests
 			Ui.Run(() =>
 			{
 				string page = null;
-				Ui.WhenShown<previewBrowser.Browser>(b => { page = b.htmlFile; b.Close(); });
+				Ui.WhenShown<previewBrowser.Browser>(b => { page = b.htmlFile; Ui.Close(b); });
 				Stitcher(false, s =>
 				{
 					// The right arrow opens, then aligns, then stitches.

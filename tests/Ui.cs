@@ -123,7 +123,23 @@ namespace Tests
 
 		public static void CloseWhenShown<T>() where T : Form
 		{
-			WhenShown<T>(delegate(T f) { f.Close(); });
+			WhenShown<T>(delegate(T f) { Close(f); });
+		}
+
+		/// <summary>
+		/// Closes a shown window. A modal one ends through its DialogResult: Mono ignores Close
+		/// while another modal window (the one that opened it) is still the active one.
+		/// </summary>
+		public static void Close(Form f)
+		{
+			if (f.Modal)
+			{
+				f.DialogResult = DialogResult.Cancel;
+			}
+			else
+			{
+				f.Close();
+			}
 		}
 
 		/// <summary> Processes window messages for ms milliseconds. </summary>

@@ -176,7 +176,7 @@ namespace Tests
 			Exception error = null;
 			Ui.Run(() => error = FromManage("Egg", u =>
 			{
-				Ui.WhenShown<previewBrowser.Browser>(b => { pages.Add(b.htmlFile); b.Close(); });
+				Ui.WhenShown<previewBrowser.Browser>(b => { pages.Add(b.htmlFile); Ui.Close(b); });
 				Open(u, donuts);
 				Click(u, "imgUnwrapButton_Click");
 				Click(u, "Right_Click");
