@@ -12,7 +12,7 @@ namespace Tests
 	public class ImageTests
 	{
 		/// <summary> A JPEG whose EXIF ImageDescription (tag 270) holds text as SetData writes it: one byte a character, no terminator. </summary>
-		static string TaggedJpeg(string name, string text)
+		internal static string TaggedJpeg(string name, string text)
 		{
 			string path = Path.Combine(Ui.Dir, "temp/pic2/" + name);
 			new Bitmap(64, 16).Save(path, ImageFormat.Jpeg);

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using _BELTAZAManage;
 using Xunit;
@@ -260,7 +259,7 @@ namespace Tests
 				Assert.DoesNotContain((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
 				// An image unwrapped looking up ("t"), picked with one that has no such header: only
 				// the first gets the narrower tilt range, when added and when saved.
-				string up = (string)typeof(ImageTests).GetMethod("TaggedJpeg", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "up.jpg", "t" });
+				string up = ImageTests.TaggedJpeg("up.jpg", "t");
 				Ui.Invoke(m, "AddImage", (object)new[] { up, Images(Temp("plain"), Color.Blue)[0] });
 				Func<string, string[]> tilt = n => new[] { Ui.Read(Ui.AlbumFile, n, "/Tilt", 1), Ui.Read(Ui.AlbumFile, n, "/Tilt", 2) };
 				Assert.Equal(new[] { "-80", "20" }, tilt("2"));
