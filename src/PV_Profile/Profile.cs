@@ -5,7 +5,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using XMLRW;
 using _BELTAZA_Error;
-using ImgP = System.Drawing.Imaging.ImageFormat;
+using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 namespace PV_Profile
@@ -1411,8 +1411,8 @@ namespace PV_Profile
 							BmapPhotoSav = new Bitmap(BmapPhoto);
 							// Each image goes to two folders. This form previews from images\,
 							// while resources\images\ gets the same file.
-							BmapPhotoSav.Save(Application.StartupPath + @"\images\" + myphoto, ImgP.Jpeg);
-							BmapPhotoSav.Save(Application.StartupPath + @"\resources\images\" + myphoto, ImgP.Jpeg);
+							BmapPhotoSav.Save(Application.StartupPath + @"\images\" + myphoto, ImageFormat.Jpeg);
+							BmapPhotoSav.Save(Application.StartupPath + @"\resources\images\" + myphoto, ImageFormat.Jpeg);
 						}
 						else
 						{
@@ -1422,8 +1422,8 @@ namespace PV_Profile
 							// r = 1.5 and a height of 100, so the result is 150x100.
 							int newHeight = Convert.ToInt32(newWidth / r); // for new height
 							BmapPhotoSav = new Bitmap(BmapPhoto, 150, newHeight);
-							BmapPhotoSav.Save(Application.StartupPath + @"\images\" + myphoto, ImgP.Jpeg);
-							BmapPhotoSav.Save(Application.StartupPath + @"\resources\images\" + myphoto, ImgP.Jpeg);
+							BmapPhotoSav.Save(Application.StartupPath + @"\images\" + myphoto, ImageFormat.Jpeg);
+							BmapPhotoSav.Save(Application.StartupPath + @"\resources\images\" + myphoto, ImageFormat.Jpeg);
 						}
 						xmlPhoto = xmlRW.xml_Scene_Update(Application.StartupPath + @"\resources\pvp\profile.pvp", "", @"/Images", 0, myphoto);
 					}
@@ -1451,8 +1451,8 @@ namespace PV_Profile
 						// AddWaterMark's result replaces BmapBanner, so the unmarked bitmap is no
 						// longer referenced by this form.
 						BmapBanner = WMark.AddWaterMark(BmapBanner);
-						BmapBanner.Save(Application.StartupPath + @"\images\" + mybanner, ImgP.Jpeg);
-						BmapBanner.Save(Application.StartupPath + @"\resources\images\" + mybanner, ImgP.Jpeg);
+						BmapBanner.Save(Application.StartupPath + @"\images\" + mybanner, ImageFormat.Jpeg);
+						BmapBanner.Save(Application.StartupPath + @"\resources\images\" + mybanner, ImageFormat.Jpeg);
 					}
 					else
 					{
@@ -1472,8 +1472,8 @@ namespace PV_Profile
 						if (RandWait == "0") { RandWait = "1"; } else { RandWait = "0"; }
 						xmlRW.xml_Scene_Update(Application.StartupPath + @"\resources\pvp\profile.pvp", "", @"/Rand", 2, RandWait);
 						xmlWaitScreen = xmlRW.xml_Scene_Update(Application.StartupPath + @"\resources\pvp\profile.pvp", "", @"/Images", 3, (mywaitscreen));
-						BmapWaitScreen.Save(Application.StartupPath + @"\images\" + mywaitscreen, ImgP.Jpeg);
-						BmapWaitScreen.Save(Application.StartupPath + @"\resources\images\" + mywaitscreen, ImgP.Jpeg);
+						BmapWaitScreen.Save(Application.StartupPath + @"\images\" + mywaitscreen, ImageFormat.Jpeg);
+						BmapWaitScreen.Save(Application.StartupPath + @"\resources\images\" + mywaitscreen, ImageFormat.Jpeg);
 					}
 					else
 					{
@@ -1496,8 +1496,8 @@ namespace PV_Profile
 						if (BmapLogo.Width < 150)
 						{
 							BmapLogoSav = new Bitmap(BmapLogo);
-							BmapLogoSav.Save(Application.StartupPath + @"\images\" + mylogo, ImgP.Jpeg);
-							BmapLogoSav.Save(Application.StartupPath + @"\resources\images\" + mylogo, ImgP.Jpeg);
+							BmapLogoSav.Save(Application.StartupPath + @"\images\" + mylogo, ImageFormat.Jpeg);
+							BmapLogoSav.Save(Application.StartupPath + @"\resources\images\" + mylogo, ImageFormat.Jpeg);
 							float r = (float)BmapLogo.Width / (float)BmapLogo.Height;
 							// The watermark copy is always 600 wide whatever the logo's size. For
 							// example, a 100x50 logo gives r = 2 and becomes 600x300. It is
@@ -1509,7 +1509,7 @@ namespace PV_Profile
 							BrightnessContrastSaturation.BCS.GrayScale(BmapLogoWM);
 							BrightnessContrastSaturation.BCS.Gamma(BmapLogoWM, 5, 5, 5);
 							BrightnessContrastSaturation.BCS.Gamma(BmapLogoWM, 5, 5, 5);
-							BmapLogoWM.Save(Application.StartupPath + @"\images\" + "wmLogo.jpg", ImgP.Jpeg);
+							BmapLogoWM.Save(Application.StartupPath + @"\images\" + "wmLogo.jpg", ImageFormat.Jpeg);
 						}
 						else
 						{
@@ -1517,8 +1517,8 @@ namespace PV_Profile
 							float newWidth = (float)150; // for new width
 							int newHeight = Convert.ToInt32(newWidth / r); // for new height
 							BmapLogoSav = new Bitmap(BmapLogo, 150, newHeight);
-							BmapLogoSav.Save(Application.StartupPath + @"\images\" + mylogo, ImgP.Jpeg);
-							BmapLogoSav.Save(Application.StartupPath + @"\resources\images\" + mylogo, ImgP.Jpeg);
+							BmapLogoSav.Save(Application.StartupPath + @"\images\" + mylogo, ImageFormat.Jpeg);
+							BmapLogoSav.Save(Application.StartupPath + @"\resources\images\" + mylogo, ImageFormat.Jpeg);
 
 							newWidth = (float)600; // for new width
 							newHeight = Convert.ToInt32(newWidth / r); // for new height
@@ -1526,7 +1526,7 @@ namespace PV_Profile
 							BrightnessContrastSaturation.BCS.GrayScale(BmapLogoWM);
 							BrightnessContrastSaturation.BCS.Gamma(BmapLogoWM, 5, 5, 5);
 							BrightnessContrastSaturation.BCS.Gamma(BmapLogoWM, 5, 5, 5);
-							BmapLogoWM.Save(Application.StartupPath + @"\images\" + "wmLogo.jpg", ImgP.Jpeg);
+							BmapLogoWM.Save(Application.StartupPath + @"\images\" + "wmLogo.jpg", ImageFormat.Jpeg);
 						}
 						xmlLogo = xmlRW.xml_Scene_Update(Application.StartupPath + @"\resources\pvp\profile.pvp", "", @"/Images", 2, (mylogo));
 					}
