@@ -948,8 +948,7 @@ namespace PV_Profile
 
 				this.ClientSize = new System.Drawing.Size(729, 573);
 				this.ControlBox = false;
-				GraphicsPath MyPath = CalculateControlGraphicsPath((Bitmap)this.BackgroundImage);
-				this.Region = new System.Drawing.Region(MyPath);
+				this.Region = new System.Drawing.Region(CalculateControlGraphicsPath((Bitmap)this.BackgroundImage));
 				this.Icon = new Icon(Application.StartupPath + @"\images\galrotia.ico");
 				this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 				this.MaximizeBox = false;
