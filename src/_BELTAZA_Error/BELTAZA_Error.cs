@@ -12,7 +12,7 @@ namespace _BELTAZA_Error
 		{
             string Name = null;
             string Desc = null;
-            string Type = null;
+            string Severity = null;
             string msg = null;
 
             frmDisplayErr frmErr = new frmDisplayErr();
@@ -31,7 +31,7 @@ namespace _BELTAZA_Error
                         // The display name and severity must be the two elements right after the
                         // matching PVErrorType, in that order; a missing sibling throws.
                         Name = node.NextSibling.InnerText;
-                        Type = node.NextSibling.NextSibling.InnerText;
+                        Severity = node.NextSibling.NextSibling.InnerText;
                         break;
                     }
                 }
@@ -40,7 +40,7 @@ namespace _BELTAZA_Error
                 if (Name == null)
                 {
                     Name = e.GetType().ToString();
-                    Type = "1";
+                    Severity = "1";
                 }
 
                 Desc = e.ToString();
@@ -53,8 +53,8 @@ namespace _BELTAZA_Error
                 tw.Close();
 
                 // ErrDisplay reads these fields back by position after splitting on '|', so Name
-                // and Type must not contain '|'.
-                msg = Name + "|" + Type + "|" + Desc;
+                // and Severity must not contain '|'.
+                msg = Name + "|" + Severity + "|" + Desc;
 
                 // Must match the display name in the XML table exactly; this error is logged but
                 // gets no dialog.
