@@ -197,11 +197,10 @@ namespace _BELTAZA_Error
                 this.usrText = null;
                 this.usrDetails = null;
                 this.iconRef = null;
-                string str = ExceptionStr;
 
                 // Needs at least three fields; fewer throws, and the error is shown in a message
                 // box.
-                string[] strArray = str.Split(new Char[] { '|' });
+                string[] strArray = ExceptionStr.Split(new Char[] { '|' });
                 for(int i=0; i <= strArray.Length; i++)
                 {
                     this.usrText = strArray[0];
