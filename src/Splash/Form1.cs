@@ -9,7 +9,7 @@ namespace Splash
 {
 	public class Form1 : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label lblAbout;
 		private System.Windows.Forms.Timer timer1 = new System.Windows.Forms.Timer();
 		private  _BELTAZA_Error.PV_Error pvErr = new PV_Error();
 		private System.ComponentModel.Container components = null;
@@ -41,38 +41,38 @@ namespace Splash
 			this.timer1.Interval = 60000;
 			this.timer1.Tick += new EventHandler(timer1_Tick);
 
-			this.label1 = new System.Windows.Forms.Label();
+			this.lblAbout = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			// 
-			// label1
+			// lblAbout
 			// 
-            this.label1.BackColor = Color.Transparent;
-			this.label1.Location = new System.Drawing.Point(48, 112);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(320, 186);
-			this.label1.TabIndex = 0;
+            this.lblAbout.BackColor = Color.Transparent;
+			this.lblAbout.Location = new System.Drawing.Point(48, 112);
+			this.lblAbout.Name = "label1";
+			this.lblAbout.Size = new System.Drawing.Size(320, 186);
+			this.lblAbout.TabIndex = 0;
 
-			this.label1.Text = "galroTia Version:  1.0 " +
+			this.lblAbout.Text = "galroTia Version:  1.0 " +
 				    "\nCopyright© 2005-2006 , Northwind Imaging. "+
 					"\n\nSUPPORT POLICY\n---------------------------"+
 					"\n\nAll rights reserved. No portion of this software may be reproduced or retransmitted in any form, or by any means, without prior written permission from Northwind Imaging Pvt. Ltd."+
 					"\n\nFor more information on the galroTia v 1.0  product, visit";
 					
-			LinkLabel link1 = new LinkLabel();
-			link1.BackColor = Color.Transparent;
-			link1.Location = new Point(48, 262);
-			link1.Width = 400;
-			link1.Text = "www.product-site.example";
-			link1.Click += new EventHandler(link1_Click);
-			this.Controls.Add(link1);
+			LinkLabel lnkWebsite = new LinkLabel();
+			lnkWebsite.BackColor = Color.Transparent;
+			lnkWebsite.Location = new Point(48, 262);
+			lnkWebsite.Width = 400;
+			lnkWebsite.Text = "www.product-site.example";
+			lnkWebsite.Click += new EventHandler(lnkWebsite_Click);
+			this.Controls.Add(lnkWebsite);
 
-			Button b1 = new Button();
-			b1.Location = new Point(345, 312);
-			b1.Text = "Close";
-			b1.Size = new System.Drawing.Size(50,20);
-			b1.FlatStyle = FlatStyle.System;
-				this.Controls.Add(b1);
-			b1.Click += new EventHandler(Form1_Click);
+			Button btnClose = new Button();
+			btnClose.Location = new Point(345, 312);
+			btnClose.Text = "Close";
+			btnClose.Size = new System.Drawing.Size(50,20);
+			btnClose.FlatStyle = FlatStyle.System;
+				this.Controls.Add(btnClose);
+			btnClose.Click += new EventHandler(Form1_Click);
 
 			// 
 			// Form1
@@ -87,7 +87,7 @@ namespace Splash
 			#region Adjustment of the Splash Size to match the background image size
 			this.ClientSize = new System.Drawing.Size(418,336);
 			#endregion
-			this.Controls.Add(this.label1);
+			this.Controls.Add(this.lblAbout);
 			this.FormBorderStyle = FormBorderStyle.None;
 			
 			
@@ -133,7 +133,7 @@ namespace Splash
 			this.timer1.Start();			
 		}
 
-		private void link1_Click(object sender, System.EventArgs e)
+		private void lnkWebsite_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
