@@ -76,40 +76,40 @@ namespace XMLRW
             sceneElement.AppendChild(sceneDesc);
 
             // Scene Additional image
-            XmlElement xAdddImgv = xmlDoc.CreateElement("AdditionalImage");
+            XmlElement addImage = xmlDoc.CreateElement("AdditionalImage");
             // Child order matters: the read and update methods address values by child index.
-            sceneElement.AppendChild(xAdddImgv);
+            sceneElement.AppendChild(addImage);
 
             //        Additional image name
-            XmlElement xAdddImgv1 = xmlDoc.CreateElement("AddImageName");
-            xAdddImgv1.InnerText = " ";
-            xAdddImgv.AppendChild(xAdddImgv1);
+            XmlElement addImageName = xmlDoc.CreateElement("AddImageName");
+            addImageName.InnerText = " ";
+            addImage.AppendChild(addImageName);
 
             //        Additional image size
-            XmlElement xAdddImgv2 = xmlDoc.CreateElement("AddImageSize");
-            xAdddImgv2.InnerText = "100";
-            xAdddImgv.AppendChild(xAdddImgv2);
+            XmlElement addImageSize = xmlDoc.CreateElement("AddImageSize");
+            addImageSize.InnerText = "100";
+            addImage.AppendChild(addImageSize);
 
 
             //        Additional image transperancy
-            XmlElement xAdddImgv3 = xmlDoc.CreateElement("AddImageTransparency");
-            xAdddImgv3.InnerText = "YES";
-            xAdddImgv.AppendChild(xAdddImgv3);
+            XmlElement addImageTransparency = xmlDoc.CreateElement("AddImageTransparency");
+            addImageTransparency.InnerText = "YES";
+            addImage.AppendChild(addImageTransparency);
 
 
             //        Additional image postion
-            XmlElement xAdddImgv4 = xmlDoc.CreateElement("AddImagePosition");
-            xAdddImgv.AppendChild(xAdddImgv4);
+            XmlElement addImagePosition = xmlDoc.CreateElement("AddImagePosition");
+            addImage.AppendChild(addImagePosition);
 
             //        x
-            XmlElement xAdddImgv5 = xmlDoc.CreateElement("PosX");
-            xAdddImgv5.InnerText = "0";
-            xAdddImgv4.AppendChild(xAdddImgv5);
+            XmlElement addImagePosX = xmlDoc.CreateElement("PosX");
+            addImagePosX.InnerText = "0";
+            addImagePosition.AppendChild(addImagePosX);
 
             //        y
-            XmlElement xAdddImgv6 = xmlDoc.CreateElement("PosY");
-            xAdddImgv6.InnerText = "0";
-            xAdddImgv4.AppendChild(xAdddImgv6);
+            XmlElement addImagePosY = xmlDoc.CreateElement("PosY");
+            addImagePosY.InnerText = "0";
+            addImagePosition.AppendChild(addImagePosY);
 
 
 
