@@ -28,7 +28,6 @@ namespace XMLRW
             string iFov = "80";
             string BP_Height = "0";
 
-            xml_Update o1 = new xml_Update();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(SFileName);
