@@ -219,28 +219,28 @@ namespace XMLRW
                 hsProp1.SetAttributeNode(hsAtt);
 
 
-                XmlElement hsProp2 = xmlDoc.CreateElement("HsP");
-                hsProp2.InnerText = "No";
-                hsProp1.AppendChild(hsProp2);
+                XmlElement hsP = xmlDoc.CreateElement("HsP");
+                hsP.InnerText = "No";
+                hsProp1.AppendChild(hsP);
 
 
-                XmlElement hsProp3 = xmlDoc.CreateElement("Position");
-                hsProp1.AppendChild(hsProp3);
-                XmlElement hsProp4 = xmlDoc.CreateElement("X");
-                hsProp4.InnerText = " ";
-                hsProp3.AppendChild(hsProp4);
-                XmlElement hsProp5 = xmlDoc.CreateElement("Y");
-                hsProp5.InnerText = " ";
-                hsProp3.AppendChild(hsProp5);
+                XmlElement hsPosition = xmlDoc.CreateElement("Position");
+                hsProp1.AppendChild(hsPosition);
+                XmlElement hsX = xmlDoc.CreateElement("X");
+                hsX.InnerText = " ";
+                hsPosition.AppendChild(hsX);
+                XmlElement hsY = xmlDoc.CreateElement("Y");
+                hsY.InnerText = " ";
+                hsPosition.AppendChild(hsY);
 
-                XmlElement hsProp6 = xmlDoc.CreateElement("HotSpotImage");
-                hsProp1.AppendChild(hsProp6);
-                XmlElement hsProp7 = xmlDoc.CreateElement("ImageName");
-                hsProp7.InnerText = " ";
-                hsProp6.AppendChild(hsProp7);
-                XmlElement hsProp8 = xmlDoc.CreateElement("ImageSize");
-                hsProp8.InnerText = " ";
-                hsProp6.AppendChild(hsProp8);
+                XmlElement hsImage = xmlDoc.CreateElement("HotSpotImage");
+                hsProp1.AppendChild(hsImage);
+                XmlElement hsImageName = xmlDoc.CreateElement("ImageName");
+                hsImageName.InnerText = " ";
+                hsImage.AppendChild(hsImageName);
+                XmlElement hsImageSize = xmlDoc.CreateElement("ImageSize");
+                hsImageSize.InnerText = " ";
+                hsImage.AppendChild(hsImageSize);
 
                 XmlElement hsProp9 = xmlDoc.CreateElement("Hint");
                 hsProp1.AppendChild(hsProp9);
@@ -252,18 +252,18 @@ namespace XMLRW
                 hsProp9.AppendChild(hsProp11);
 
 
-                XmlElement hsProp18 = xmlDoc.CreateElement("HotSpotVisibility");
-                hsProp1.AppendChild(hsProp18);
-                XmlElement hsProp19 = xmlDoc.CreateElement("Visibility");
-                hsProp19.InnerText = " ";
-                hsProp18.AppendChild(hsProp19);
+                XmlElement hsVisibility = xmlDoc.CreateElement("HotSpotVisibility");
+                hsProp1.AppendChild(hsVisibility);
+                XmlElement hsVisibilityValue = xmlDoc.CreateElement("Visibility");
+                hsVisibilityValue.InnerText = " ";
+                hsVisibility.AppendChild(hsVisibilityValue);
 
 
-                XmlElement hsProp28 = xmlDoc.CreateElement("LinkedSceneId");
-                hsProp1.AppendChild(hsProp28);
-                XmlElement hsProp29 = xmlDoc.CreateElement("Id");
-                hsProp29.InnerText = " ";
-                hsProp28.AppendChild(hsProp29);
+                XmlElement hsLinkedSceneId = xmlDoc.CreateElement("LinkedSceneId");
+                hsProp1.AppendChild(hsLinkedSceneId);
+                XmlElement hsLinkedSceneIdValue = xmlDoc.CreateElement("Id");
+                hsLinkedSceneIdValue.InnerText = " ";
+                hsLinkedSceneId.AppendChild(hsLinkedSceneIdValue);
 
 
 
