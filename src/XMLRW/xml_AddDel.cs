@@ -28,7 +28,6 @@ namespace XMLRW
             string iFov = "80";
             string BP_Height = "0";
 
-            xml_Update o1 = new xml_Update();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(SFileName);
@@ -76,40 +75,40 @@ namespace XMLRW
             sceneElement.AppendChild(sceneDesc);
 
             // Scene Additional image
-            XmlElement xAdddImgv = xmlDoc.CreateElement("AdditionalImage");
+            XmlElement addImage = xmlDoc.CreateElement("AdditionalImage");
             // Child order matters: the read and update methods address values by child index.
-            sceneElement.AppendChild(xAdddImgv);
+            sceneElement.AppendChild(addImage);
 
             //        Additional image name
-            XmlElement xAdddImgv1 = xmlDoc.CreateElement("AddImageName");
-            xAdddImgv1.InnerText = " ";
-            xAdddImgv.AppendChild(xAdddImgv1);
+            XmlElement addImageName = xmlDoc.CreateElement("AddImageName");
+            addImageName.InnerText = " ";
+            addImage.AppendChild(addImageName);
 
             //        Additional image size
-            XmlElement xAdddImgv2 = xmlDoc.CreateElement("AddImageSize");
-            xAdddImgv2.InnerText = "100";
-            xAdddImgv.AppendChild(xAdddImgv2);
+            XmlElement addImageSize = xmlDoc.CreateElement("AddImageSize");
+            addImageSize.InnerText = "100";
+            addImage.AppendChild(addImageSize);
 
 
             //        Additional image transperancy
-            XmlElement xAdddImgv3 = xmlDoc.CreateElement("AddImageTransparency");
-            xAdddImgv3.InnerText = "YES";
-            xAdddImgv.AppendChild(xAdddImgv3);
+            XmlElement addImageTransparency = xmlDoc.CreateElement("AddImageTransparency");
+            addImageTransparency.InnerText = "YES";
+            addImage.AppendChild(addImageTransparency);
 
 
             //        Additional image postion
-            XmlElement xAdddImgv4 = xmlDoc.CreateElement("AddImagePosition");
-            xAdddImgv.AppendChild(xAdddImgv4);
+            XmlElement addImagePosition = xmlDoc.CreateElement("AddImagePosition");
+            addImage.AppendChild(addImagePosition);
 
             //        x
-            XmlElement xAdddImgv5 = xmlDoc.CreateElement("PosX");
-            xAdddImgv5.InnerText = "0";
-            xAdddImgv4.AppendChild(xAdddImgv5);
+            XmlElement addImagePosX = xmlDoc.CreateElement("PosX");
+            addImagePosX.InnerText = "0";
+            addImagePosition.AppendChild(addImagePosX);
 
             //        y
-            XmlElement xAdddImgv6 = xmlDoc.CreateElement("PosY");
-            xAdddImgv6.InnerText = "0";
-            xAdddImgv4.AppendChild(xAdddImgv6);
+            XmlElement addImagePosY = xmlDoc.CreateElement("PosY");
+            addImagePosY.InnerText = "0";
+            addImagePosition.AppendChild(addImagePosY);
 
 
 
@@ -220,28 +219,28 @@ namespace XMLRW
                 hsProp1.SetAttributeNode(hsAtt);
 
 
-                XmlElement hsProp2 = xmlDoc.CreateElement("HsP");
-                hsProp2.InnerText = "No";
-                hsProp1.AppendChild(hsProp2);
+                XmlElement hsP = xmlDoc.CreateElement("HsP");
+                hsP.InnerText = "No";
+                hsProp1.AppendChild(hsP);
 
 
-                XmlElement hsProp3 = xmlDoc.CreateElement("Position");
-                hsProp1.AppendChild(hsProp3);
-                XmlElement hsProp4 = xmlDoc.CreateElement("X");
-                hsProp4.InnerText = " ";
-                hsProp3.AppendChild(hsProp4);
-                XmlElement hsProp5 = xmlDoc.CreateElement("Y");
-                hsProp5.InnerText = " ";
-                hsProp3.AppendChild(hsProp5);
+                XmlElement hsPosition = xmlDoc.CreateElement("Position");
+                hsProp1.AppendChild(hsPosition);
+                XmlElement hsX = xmlDoc.CreateElement("X");
+                hsX.InnerText = " ";
+                hsPosition.AppendChild(hsX);
+                XmlElement hsY = xmlDoc.CreateElement("Y");
+                hsY.InnerText = " ";
+                hsPosition.AppendChild(hsY);
 
-                XmlElement hsProp6 = xmlDoc.CreateElement("HotSpotImage");
-                hsProp1.AppendChild(hsProp6);
-                XmlElement hsProp7 = xmlDoc.CreateElement("ImageName");
-                hsProp7.InnerText = " ";
-                hsProp6.AppendChild(hsProp7);
-                XmlElement hsProp8 = xmlDoc.CreateElement("ImageSize");
-                hsProp8.InnerText = " ";
-                hsProp6.AppendChild(hsProp8);
+                XmlElement hsImage = xmlDoc.CreateElement("HotSpotImage");
+                hsProp1.AppendChild(hsImage);
+                XmlElement hsImageName = xmlDoc.CreateElement("ImageName");
+                hsImageName.InnerText = " ";
+                hsImage.AppendChild(hsImageName);
+                XmlElement hsImageSize = xmlDoc.CreateElement("ImageSize");
+                hsImageSize.InnerText = " ";
+                hsImage.AppendChild(hsImageSize);
 
                 XmlElement hsProp9 = xmlDoc.CreateElement("Hint");
                 hsProp1.AppendChild(hsProp9);
@@ -253,18 +252,18 @@ namespace XMLRW
                 hsProp9.AppendChild(hsProp11);
 
 
-                XmlElement hsProp18 = xmlDoc.CreateElement("HotSpotVisibility");
-                hsProp1.AppendChild(hsProp18);
-                XmlElement hsProp19 = xmlDoc.CreateElement("Visibility");
-                hsProp19.InnerText = " ";
-                hsProp18.AppendChild(hsProp19);
+                XmlElement hsVisibility = xmlDoc.CreateElement("HotSpotVisibility");
+                hsProp1.AppendChild(hsVisibility);
+                XmlElement hsVisibilityValue = xmlDoc.CreateElement("Visibility");
+                hsVisibilityValue.InnerText = " ";
+                hsVisibility.AppendChild(hsVisibilityValue);
 
 
-                XmlElement hsProp28 = xmlDoc.CreateElement("LinkedSceneId");
-                hsProp1.AppendChild(hsProp28);
-                XmlElement hsProp29 = xmlDoc.CreateElement("Id");
-                hsProp29.InnerText = " ";
-                hsProp28.AppendChild(hsProp29);
+                XmlElement hsLinkedSceneId = xmlDoc.CreateElement("LinkedSceneId");
+                hsProp1.AppendChild(hsLinkedSceneId);
+                XmlElement hsLinkedSceneIdValue = xmlDoc.CreateElement("Id");
+                hsLinkedSceneIdValue.InnerText = " ";
+                hsLinkedSceneId.AppendChild(hsLinkedSceneIdValue);
 
 
 
