@@ -522,33 +522,33 @@ namespace MelnoRex
 					SrcImage.Dispose();																	// Release Source File
 
 					int i,j;
-					double radialOpYPos, angleOpYPos, radialIPXPos, radialIPYPos;
-					int jPos, iPos;
+					double srcY, angle, srcX, radius;
+					int outY, outX;
 					//find pixel used by image
-					int iPixelBytes = 4;
-					int oPixelBytes = 3;
+					int outPixelBytes = 4;
+					int srcPixelBytes = 3;
 
 					if(imgGenerated.PixelFormat.ToString() == "Format32bppArgb")
-						iPixelBytes = 4;
+						outPixelBytes = 4;
 					if(imgGenerated.PixelFormat.ToString() == "Format24bppRgb")
-						iPixelBytes = 3;
+						outPixelBytes = 3;
 					if(imgAdjust.PixelFormat.ToString() == "Format32bppArgb")
-						oPixelBytes = 4;
+						srcPixelBytes = 4;
 					if(imgAdjust.PixelFormat.ToString() == "Format24bppRgb")
-						oPixelBytes = 3;
+						srcPixelBytes = 3;
 					//lock the bits
-					BitmapData iBitData = new BitmapData();
-					BitmapData oBitData = new BitmapData();
+					BitmapData outBitData = new BitmapData();
+					BitmapData srcBitData = new BitmapData();
 					
 					// The whole of both bitmaps is locked: the loops write every output row and
 					// column and read the source up to its last row and column.
-					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width, imgGenerated.Height),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
-					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width, imgAdjust.Height),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
+					outBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width, imgGenerated.Height),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
+					srcBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width, imgAdjust.Height),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
 					
-					bool status = false;
+					bool isEgg = false;
 					if(lensType == "Egg")	//Especifically for Egg 
 					{
-						status = true;
+						isEgg = true;
 						
 					}
 					
@@ -561,88 +561,88 @@ namespace MelnoRex
 							// window keep repainting during the long loop. This also lets other
 							// click handlers run while the unwrap is still in progress.
 							Application.DoEvents();
-							radialIPYPos = innerRadiusCalculated + i;
+							radius = innerRadiusCalculated + i;
 							// The angle runs from 0 to just under 2*pi across the strip width, so
 							// column 0 and the last column are adjacent on the ring.
-							angleOpYPos = j * (float)2*Math.PI/(opWidth);
+							angle = j * (float)2*Math.PI/(opWidth);
 							
-							radialIPXPos = Math.Round(radialIPYPos * Math.Cos(angleOpYPos)) + centerXCalculated;
+							srcX = Math.Round(radius * Math.Cos(angle)) + centerXCalculated;
 							
-							radialOpYPos = Math.Round(radialIPYPos * Math.Sin(angleOpYPos)) + centerYCalculated;
+							srcY = Math.Round(radius * Math.Sin(angle)) + centerYCalculated;
 
-							iPos = opWidth - 1 - j;
-							jPos = outerRadiusCalculated - innerRadiusCalculated - i -1;
+							outX = opWidth - 1 - j;
+							outY = outerRadiusCalculated - innerRadiusCalculated - i -1;
 							
-							byte* row = (byte*)iBitData.Scan0 + ( jPos * iBitData.Stride );
+							byte* row = (byte*)outBitData.Scan0 + ( outY * outBitData.Stride );
 							
 							// Samples that fall outside the cropped source are painted with fixed
 							// bytes instead of being read from the source.
-							if (radialIPXPos > 0 && radialIPXPos < imgAdjust.Width && radialOpYPos > 0 && radialOpYPos < imgAdjust.Height)
+							if (srcX > 0 && srcX < imgAdjust.Width && srcY > 0 && srcY < imgAdjust.Height)
 							{
-								if(status == true) // Especifically for Egg 
+								if(isEgg == true) // Specifically for Egg 
 								{
 									// Egg lens only: for the right part of the strip near the
 									// inner ring, if the sampled source pixel is dark (no channel
 									// above 30), it tries the pixels one and two rows above. The
 									// first pixel with any channel above 30 is used, and the loop
 									// continues.
-									if(iPos > 3850 && jPos > 240)
+									if(outX > 3850 && outY > 240)
 									{
-										byte* cetPixSet8 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos)  * oBitData.Stride );
-										if((cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2] > 30))
+										byte* candidateRow = (byte*)srcBitData.Scan0 + ( (int)(srcY)  * srcBitData.Stride );
+										if((candidateRow[((int)(srcX +0) * srcPixelBytes) + 0] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 1] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 2] > 30))
 										{
-											row[(iPos * iPixelBytes) + 0] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-											row[(iPos * iPixelBytes) + 1] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-											row[(iPos * iPixelBytes) + 2] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2];
+											row[(outX * outPixelBytes) + 0] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 0];
+											row[(outX * outPixelBytes) + 1] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 1];
+											row[(outX * outPixelBytes) + 2] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 2];
 											// Byte 3 is written as alpha, which assumes a 32bpp
 											// output. With a 24bpp output this byte lands in the
 											// next pixel's first channel.
-											row[(iPos * iPixelBytes) + 3] = 255;
+											row[(outX * outPixelBytes) + 3] = 255;
 											continue;
 										}
-										cetPixSet8 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos-1)  * oBitData.Stride );
-										if((cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2] > 30))
+										candidateRow = (byte*)srcBitData.Scan0 + ( (int)(srcY-1)  * srcBitData.Stride );
+										if((candidateRow[((int)(srcX +0) * srcPixelBytes) + 0] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 1] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 2] > 30))
 										{
-											row[(iPos * iPixelBytes) + 0] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-											row[(iPos * iPixelBytes) + 1] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-											row[(iPos * iPixelBytes) + 2] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2];
-											row[(iPos * iPixelBytes) + 3] = 255;
+											row[(outX * outPixelBytes) + 0] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 0];
+											row[(outX * outPixelBytes) + 1] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 1];
+											row[(outX * outPixelBytes) + 2] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 2];
+											row[(outX * outPixelBytes) + 3] = 255;
 											continue;
 										}
-										cetPixSet8 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos-2)  * oBitData.Stride );
-										if((cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2] > 30))
+										candidateRow = (byte*)srcBitData.Scan0 + ( (int)(srcY-2)  * srcBitData.Stride );
+										if((candidateRow[((int)(srcX +0) * srcPixelBytes) + 0] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 1] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 2] > 30))
 										{
-											row[(iPos * iPixelBytes) + 0] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-											row[(iPos * iPixelBytes) + 1] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-											row[(iPos * iPixelBytes) + 2] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2];
-											row[(iPos * iPixelBytes) + 3] = 255;
+											row[(outX * outPixelBytes) + 0] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 0];
+											row[(outX * outPixelBytes) + 1] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 1];
+											row[(outX * outPixelBytes) + 2] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 2];
+											row[(outX * outPixelBytes) + 3] = 255;
 											continue;
 										}
 									}
 								}
-								byte* cetPixSet7 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos)  * oBitData.Stride );
-								row[(iPos * iPixelBytes) + 0] = cetPixSet7[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-								row[(iPos * iPixelBytes) + 1] = cetPixSet7[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-								row[(iPos * iPixelBytes) + 2] = cetPixSet7[((int)(radialIPXPos +0) * oPixelBytes) + 2];
+								byte* srcRow = (byte*)srcBitData.Scan0 + ( (int)(srcY)  * srcBitData.Stride );
+								row[(outX * outPixelBytes) + 0] = srcRow[((int)(srcX +0) * srcPixelBytes) + 0];
+								row[(outX * outPixelBytes) + 1] = srcRow[((int)(srcX +0) * srcPixelBytes) + 1];
+								row[(outX * outPixelBytes) + 2] = srcRow[((int)(srcX +0) * srcPixelBytes) + 2];
 								
 							}
 							else
 							{
-								row[(iPos * iPixelBytes) + 0] = 255;
-								row[(iPos * iPixelBytes) + 1] = 0;
-								row[(iPos * iPixelBytes) + 2] = 0;
-								row[(iPos * iPixelBytes) + 3] = 255;
+								row[(outX * outPixelBytes) + 0] = 255;
+								row[(outX * outPixelBytes) + 1] = 0;
+								row[(outX * outPixelBytes) + 2] = 0;
+								row[(outX * outPixelBytes) + 3] = 255;
 							}
 						}
 					}
-					imgAdjust.UnlockBits (oBitData);
-					imgGenerated.UnlockBits (iBitData);
+					imgAdjust.UnlockBits (srcBitData);
+					imgGenerated.UnlockBits (outBitData);
 					
 					// Only large strips made from a reduced-size source are shrunk by a further
 					// factor of 1.5. For example, a 2400-wide strip becomes 1600 wide.
