@@ -56,9 +56,9 @@ namespace MelnoRex
 		private MenuItem mnuItemSave; 
 		private MenuItem mnuItemSaveAll; 
 		private MenuItem mnuItemExit; 
-		private MenuItem mnuItemSkin; 
-		private MenuItem mnuItemManage; 
-		private MenuItem mnuItemScene; 
+		private MenuItem mnuItemUnwrap; 
+		private MenuItem mnuItemFlipV; 
+		private MenuItem mnuItemFlipH; 
 		private MenuItem mnuItemPreview; 
 		private MenuItem mnuItemQuickHelp; 
 		private MenuItem mnuItemAboutPV; 
@@ -1544,20 +1544,20 @@ namespace MelnoRex
 			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemExit);
 			mnuItemExit.Click +=new EventHandler(this.imgExitButton_Click);
 
-			this.mnuItemSkin = new MenuItem();
-			this.mnuItemSkin.Text ="&Unwrap";
-			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemSkin);
-			mnuItemSkin.Click +=new EventHandler(this.imgUnwrapButton_Click);
+			this.mnuItemUnwrap = new MenuItem();
+			this.mnuItemUnwrap.Text ="&Unwrap";
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemUnwrap);
+			mnuItemUnwrap.Click +=new EventHandler(this.imgUnwrapButton_Click);
 
-			this.mnuItemManage = new MenuItem();
-			this.mnuItemManage.Text ="&Flip Vertical";
-			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemManage);
-			mnuItemManage.Click +=new EventHandler(this.imgFlipButton_Click);
+			this.mnuItemFlipV = new MenuItem();
+			this.mnuItemFlipV.Text ="&Flip Vertical";
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemFlipV);
+			mnuItemFlipV.Click +=new EventHandler(this.imgFlipButton_Click);
 
-			this.mnuItemScene = new MenuItem();
-			this.mnuItemScene.Text ="&Flip Horizontal";
-			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemScene);
-			mnuItemScene.Click +=new EventHandler(this.imgFlipHButton_Click);
+			this.mnuItemFlipH = new MenuItem();
+			this.mnuItemFlipH.Text ="&Flip Horizontal";
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemFlipH);
+			mnuItemFlipH.Click +=new EventHandler(this.imgFlipHButton_Click);
 
 			this.mnuItemPreview = new MenuItem();
 			this.mnuItemPreview.Text ="&Preview";
