@@ -63,10 +63,10 @@ namespace BlackPortion
 
 			ImageHeader ih = new ImageHeader();
 
-			string panadd = ih.GetPanMax(sImage);
+			string panMax = ih.GetPanMax(sImage);
 			// Values starting with "n" (no hint, or a "b"/"t" hint) and a pan limit of 179 are
 			// copied unchanged; throws if the returned string is empty.
-			if(panadd.Substring(0,1)=="n" || panadd == "179")
+			if(panMax.Substring(0,1)=="n" || panMax == "179")
 			{
 				File.Copy(sImage , newpath , true);
 				return;
@@ -105,14 +105,14 @@ namespace BlackPortion
 		/// Writes the bitmap as a JPEG at quality 90 into the given stream; the caller closes the
 		/// stream.
 		/// </summary>
-		private  void SaveJPEG(Bitmap theBitMap,FileStream filename)
+		private  void SaveJPEG(Bitmap theBitMap,FileStream stream)
 		{
 			ImageCodecInfo CodecInfo=GetEncoderInfo("image/jpeg");
 			System.Drawing.Imaging.Encoder enc=System.Drawing.Imaging.Encoder.Quality;
 			EncoderParameters eps=new EncoderParameters(1);
 			EncoderParameter ep=new EncoderParameter(enc,90L);
 			eps.Param[0]=ep; 	
-			theBitMap.Save(filename,CodecInfo,eps);
+			theBitMap.Save(stream,CodecInfo,eps);
 		}
 
 		private static ImageCodecInfo GetEncoderInfo(string mimeType)

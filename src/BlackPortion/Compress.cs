@@ -39,14 +39,14 @@ namespace BlackPortion
 			GC.Collect();
 		}
 
-		private  void SaveJPEG(Bitmap theBitMap,FileStream filename)
+		private  void SaveJPEG(Bitmap theBitMap,FileStream stream)
 		{
 			ImageCodecInfo CodecInfo=GetEncoderInfo("image/jpeg");
 			System.Drawing.Imaging.Encoder enc=System.Drawing.Imaging.Encoder.Quality;
 			EncoderParameters eps=new EncoderParameters(1);
 			EncoderParameter ep=new EncoderParameter(enc,90L);
 			eps.Param[0]=ep; 	
-			theBitMap.Save(filename,CodecInfo,eps);
+			theBitMap.Save(stream,CodecInfo,eps);
 		}
 
 		private static ImageCodecInfo GetEncoderInfo(string mimeType)

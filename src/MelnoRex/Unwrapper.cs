@@ -220,9 +220,9 @@ namespace MelnoRex
 			
 			// Pads the strip vertically by 57.3% with black, so that the strip sits at the top
 			// ("b") or the bottom ("t") of a taller canvas for the viewer.
-			double newHight = btm.Height * 0.573;
+			double padHeight = btm.Height * 0.573;
 			
-            Size sizeTemp = new Size(btm.Width, (int)(btm.Height + newHight));
+            Size sizeTemp = new Size(btm.Width, (int)(btm.Height + padHeight));
 			Image SrcImage = Image.FromFile(Application.StartupPath + "/images/black.jpg");
 			Bitmap DstImage = new Bitmap(SrcImage, sizeTemp);
 			SrcImage.Dispose();
@@ -248,7 +248,7 @@ namespace MelnoRex
 				else
 				{
 					browser.htmlFile = "t";
-					dstGraphics.DrawImage(btm, new RectangleF(0,(int)newHight,btm.Width, btm.Height));
+					dstGraphics.DrawImage(btm, new RectangleF(0,(int)padHeight,btm.Width, btm.Height));
 				}
 				
 				dstGraphics.Save();
@@ -655,7 +655,7 @@ namespace MelnoRex
 					// temp\pic3 holds the strip without a watermark, and temp\pic holds the
 					// watermarked copy. The flip handlers reload from pic3 so that watermarks do
 					// not stack, then rewrite both files.
-					FileStream fchar = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg" , FileMode.Create);
+					FileStream fout = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg" , FileMode.Create);
 					if(lensType == "Egg")
 					{
 						// Tags the image with "b" or "t" for the lenses whose preview needs an
@@ -666,15 +666,15 @@ namespace MelnoRex
 					{
 						imgGenerated = imgHeader.SetData(imgGenerated, "t");
 					}
-					SaveJPEG(imgGenerated,fchar);
-					fchar.Flush();
-					fchar.Close();
+					SaveJPEG(imgGenerated,fout);
+					fout.Flush();
+					fout.Close();
 
 					WaterMark watermark = new WaterMark();
 					imgGenerated = watermark.AddWaterMark(imgGenerated);
-					fchar = new FileStream(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg" , FileMode.Create);
+					fout = new FileStream(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg" , FileMode.Create);
 					
-					SaveJPEG(imgGenerated,fchar);
+					SaveJPEG(imgGenerated,fout);
 
 					imgPano.Image = imgGenerated.GetThumbnailImage(415 ,100, null, IntPtr.Zero);
 					
@@ -692,7 +692,7 @@ namespace MelnoRex
 					Cursor.Show();
 					panelProgressBar.Visible = false;
 					lblFooter.Visible = true;
-					fchar.Close();
+					fout.Close();
 				}
 									
 			}
@@ -1213,7 +1213,7 @@ namespace MelnoRex
 			TT.SetToolTip(trackBar1, trackBar1.Value.ToString());
 		}
 		/// <summary> Compress the Unwrapped image and save in specified location </summary>
-		private void SaveJPEG(System.Drawing.Bitmap theBitMap, FileStream filename)
+		private void SaveJPEG(System.Drawing.Bitmap theBitMap, FileStream stream)
 		{
 			ImageCodecInfo myImageCodecInfo;
 			System.Drawing.Imaging.Encoder myEncoder;
@@ -1231,7 +1231,7 @@ namespace MelnoRex
 			myEncoderParameter = new EncoderParameter(myEncoder, (long)Quality);
 			
 			myEncoderParameters.Param[0] = myEncoderParameter;
-			theBitMap.Save(filename, myImageCodecInfo, myEncoderParameters);
+			theBitMap.Save(stream, myImageCodecInfo, myEncoderParameters);
 		}
 		
 		/// <summary> To get the image encoder for the given mime type </summary>
@@ -1274,8 +1274,8 @@ namespace MelnoRex
 		/// <summary> About MelnoRex </summary>
 		private void mnuItemAboutPV_Click(object sender, System.EventArgs e)
 		{
-			Splash.Form1 from1 = new Splash.Form1();
-			from1.ShowDialog();
+			Splash.Form1 splash = new Splash.Form1();
+			splash.ShowDialog();
 		}
 		
 		
