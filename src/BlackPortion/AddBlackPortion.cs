@@ -27,7 +27,7 @@ namespace BlackPortion
 			// Scaling black.jpg to the target size yields an all-black canvas of that size.
 			Bitmap newp = new Bitmap(newImage,size);
 			newImage.Dispose();
-			Graphics g = Graphics.FromImage((Image)newp);
+			Graphics g = Graphics.FromImage(newp);
 			// Hint "b" keeps the photo at the top with black below; "t" pushes it down by the
 			// padding. Any other hint leaves the canvas entirely black.
 			if (direction=="b")
@@ -86,7 +86,7 @@ namespace BlackPortion
 			Image newImage =Image.FromFile(Application.StartupPath + "/images/black.jpg");
 			Bitmap newp = new Bitmap(newImage , size );
 			newImage.Dispose();
-			Graphics g = Graphics.FromImage((Image)newp);
+			Graphics g = Graphics.FromImage(newp);
 			g.DrawImage(theBitMap , new RectangleF(0,0,theBitMap.Width , theBitMap.Height  )  );			
 			g.Save();
 			g.Dispose();

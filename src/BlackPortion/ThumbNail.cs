@@ -14,7 +14,7 @@ namespace BlackPortion
 			System.Drawing.Image image	= Image.FromStream(fs);
 			
 			// 0x501B is the embedded thumbnail tag; when it is absent, null is returned.
-			if (Array.IndexOf(image.PropertyIdList,(int)0x501B) > -1) 
+			if (Array.IndexOf(image.PropertyIdList,0x501B) > -1) 
 			{
 				System.Drawing.Imaging.PropertyItem p =image.GetPropertyItem(0x501B);
 				Byte[] buffer = p.Value;	

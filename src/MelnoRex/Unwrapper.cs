@@ -487,7 +487,7 @@ namespace MelnoRex
 					// Scales the loaded image by the trackbar value, 50 to 100, so the same value
 					// sets both the unwrap resolution and the JPEG quality. For example, at 75 a
 					// 2000 x 1500 photo becomes 1500 x 1125.
-					Bitmap imgAdjust = new Bitmap(((Bitmap)img360.Image),new Size((((Bitmap)img360.Image).Width * trackBar1.Value) / 100, (((Bitmap)img360.Image).Height * trackBar1.Value) / 100));
+					Bitmap imgAdjust = new Bitmap(img360.Image,new Size((img360.Image.Width * trackBar1.Value) / 100, (img360.Image.Height * trackBar1.Value) / 100));
 					if(imgPano.Image !=null)
 						imgPano.Image.Dispose();
 
@@ -1018,7 +1018,7 @@ namespace MelnoRex
 				if(isFromManage == false)
 				{
 					dragExtender1 = new DragExtender();
-					dragExtender1.Form = (Form)this;
+					dragExtender1.Form = this;
 					dragExtender1.SetDraggable(this, true);
 				}
 				Application.DoEvents();
@@ -1106,7 +1106,7 @@ namespace MelnoRex
 				// Scans the middle column downwards, at most one eighth of the height, for the
 				// first pixel brighter than 100 in any channel. That row is taken as the top edge
 				// of the lens circle.
-				for(z = 0; z < (int)(btmpObj.Height / 8); z++)
+				for(z = 0; z < btmpObj.Height / 8; z++)
 				{
 					Color pColor = btmpObj.GetPixel(x,z);
 					if(pColor.R > 100 || pColor.G > 100 || pColor.B > 100)
@@ -1123,10 +1123,10 @@ namespace MelnoRex
 				img360.Width = (int)(img360.Image.Width * ((img360.Height * 100f / img360.Image.Height)) / 100f);
 				img360.Left = (panel360.Width / 2) - (img360.Width / 2);
 				if(lensType == "Egg")
-					shape1.centerX = (int)(img360.Width / 2) - 3;
+					shape1.centerX = img360.Width / 2 - 3;
 				else
-					shape1.centerX = (int)(img360.Width / 2);
-				shape1.centerY = (int)(img360.Height / 2);
+					shape1.centerX = img360.Width / 2;
+				shape1.centerY = img360.Height / 2;
 				if(lensType == "Egg")
 					shape1.innerRadius = 20;
 				else
@@ -1134,7 +1134,7 @@ namespace MelnoRex
 				// Converts the top margin into an outer radius and then into display scale. For
 				// example, a 1200-high image with a margin of 100 gives 500, and displayed at 180
 				// high this becomes 75.
-				z = (int)((btmpObj.Height / 2) - z);
+				z = (btmpObj.Height / 2) - z;
 				z = (int)(z * ((img360.Height * 100f / img360.Image.Height)) / 100f);
 				shape1.outerRadius = z;
 				img360.Visible = true;
