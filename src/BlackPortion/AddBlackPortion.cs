@@ -21,8 +21,8 @@ namespace BlackPortion
 			theBitMap = (Bitmap)Image.FromFile(sImage);
 			// Padding is 57% of the height: a 1000 px tall image gets 570 px of black, giving 1570
 			// px.
-			double temp_height = theBitMap.Height *.57;				
-			Size size = new Size(theBitMap.Width , (int)(theBitMap.Height + temp_height));
+			double padHeight = theBitMap.Height *.57;				
+			Size size = new Size(theBitMap.Width , (int)(theBitMap.Height + padHeight));
 			Image newImage =Image.FromFile(Application.StartupPath +"/images/black.jpg");
 			// Scaling black.jpg to the target size yields an all-black canvas of that size.
 			Bitmap newp = new Bitmap(newImage,size);
@@ -33,7 +33,7 @@ namespace BlackPortion
 			if (direction=="b")
 				g.DrawImage(theBitMap , new RectangleF(0,0,theBitMap.Width , theBitMap.Height  ));
 			if (direction=="t")
-				g.DrawImage(theBitMap , new RectangleF(0,(int)temp_height,theBitMap.Width , theBitMap.Height  ));
+				g.DrawImage(theBitMap , new RectangleF(0,(int)padHeight,theBitMap.Width , theBitMap.Height  ));
 			theBitMap.Dispose();
 			g.Save();
 			g.Dispose();

@@ -1249,18 +1249,18 @@ namespace MelnoRex
 		}
 		
 		/// <summary> Create a Buttons on the top of Unwrapper </summary>
-		private void CreateButton(PictureBox ctlName, String imageName, int xPosition)
+		private void CreateButton(PictureBox button, String imageName, int xPosition)
 		{
-			ctlName.Name = imageName;
-			ctlName.Location = new Point(xPosition + 155,230);
-			ctlName.Size = new Size(86,63);
-			ctlName.Cursor = Cursors.Hand;
+			button.Name = imageName;
+			button.Location = new Point(xPosition + 155,230);
+			button.Size = new Size(86,63);
+			button.Cursor = Cursors.Hand;
 			
-			ctlName.Image = Image.FromFile(Application.StartupPath + "/images/" + imageName + "_up.gif");
-			this.Controls.Add(ctlName);
+			button.Image = Image.FromFile(Application.StartupPath + "/images/" + imageName + "_up.gif");
+			this.Controls.Add(button);
 			
-			ctlName.MouseEnter += new System.EventHandler(this.MouseEnterButton);
-			ctlName.MouseLeave += new System.EventHandler(this.MouseLeaveButton);
+			button.MouseEnter += new System.EventHandler(this.MouseEnterButton);
+			button.MouseLeave += new System.EventHandler(this.MouseLeaveButton);
 			
 		}
 
@@ -1660,23 +1660,23 @@ namespace MelnoRex
 			lblTrack.ForeColor = Color.White;
 			this.panel360.Controls.Add(lblTrack);
 			
-			Label lblTrack1 = new Label();
-			lblTrack1.Location = new System.Drawing.Point(500, 14);
-			lblTrack1.Size = new System.Drawing.Size(300, 30);
-			lblTrack1.BackColor = Color.Transparent;
-			lblTrack1.Font = new Font("Verdana",7);
-			lblTrack1.Text = "Higher Quality";
-			lblTrack1.ForeColor = Color.Silver;
-			this.panel360.Controls.Add(lblTrack1);
+			Label lblHighQuality = new Label();
+			lblHighQuality.Location = new System.Drawing.Point(500, 14);
+			lblHighQuality.Size = new System.Drawing.Size(300, 30);
+			lblHighQuality.BackColor = Color.Transparent;
+			lblHighQuality.Font = new Font("Verdana",7);
+			lblHighQuality.Text = "Higher Quality";
+			lblHighQuality.ForeColor = Color.Silver;
+			this.panel360.Controls.Add(lblHighQuality);
 			
-			Label lblTrack2 = new Label();
-			lblTrack2.Location = new System.Drawing.Point(500, 165);
-			lblTrack2.Size = new System.Drawing.Size(300, 30);
-			lblTrack2.BackColor = Color.Transparent;
-			lblTrack2.Font = new Font("Verdana",7);
-			lblTrack2.Text = "Lower Quality";
-			lblTrack2.ForeColor = Color.Silver;
-			this.panel360.Controls.Add(lblTrack2);
+			Label lblLowQuality = new Label();
+			lblLowQuality.Location = new System.Drawing.Point(500, 165);
+			lblLowQuality.Size = new System.Drawing.Size(300, 30);
+			lblLowQuality.BackColor = Color.Transparent;
+			lblLowQuality.Font = new Font("Verdana",7);
+			lblLowQuality.Text = "Lower Quality";
+			lblLowQuality.ForeColor = Color.Silver;
+			this.panel360.Controls.Add(lblLowQuality);
 
 			this.panelPano = new System.Windows.Forms.Panel();
 			this.panelPano.Location = new System.Drawing.Point(155, 400);
