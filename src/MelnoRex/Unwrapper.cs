@@ -1225,10 +1225,9 @@ namespace MelnoRex
 			myEncoder = System.Drawing.Imaging.Encoder.Quality;
 			
 			myEncoderParameters = new EncoderParameters(1);
-			int Quality = trackBar1.Value;
 
 			// The trackbar value, 50 to 100, is used directly as the JPEG quality.
-			myEncoderParameter = new EncoderParameter(myEncoder, (long)Quality);
+			myEncoderParameter = new EncoderParameter(myEncoder, (long)trackBar1.Value);
 			
 			myEncoderParameters.Param[0] = myEncoderParameter;
 			theBitMap.Save(stream, myImageCodecInfo, myEncoderParameters);
