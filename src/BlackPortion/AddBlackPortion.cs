@@ -21,19 +21,19 @@ namespace BlackPortion
 			theBitMap = (Bitmap)Image.FromFile(sImage);
 			// Padding is 57% of the height: a 1000 px tall image gets 570 px of black, giving 1570
 			// px.
-			double temp_height = theBitMap.Height *.57;				
-			Size size = new Size(theBitMap.Width , (int)(theBitMap.Height + temp_height));
+			double padHeight = theBitMap.Height *.57;				
+			Size size = new Size(theBitMap.Width , (int)(theBitMap.Height + padHeight));
 			Image newImage =Image.FromFile(Application.StartupPath +"/images/black.jpg");
 			// Scaling black.jpg to the target size yields an all-black canvas of that size.
 			Bitmap newp = new Bitmap(newImage,size);
 			newImage.Dispose();
-			Graphics g = Graphics.FromImage((Image)newp);
+			Graphics g = Graphics.FromImage(newp);
 			// Hint "b" keeps the photo at the top with black below; "t" pushes it down by the
 			// padding. Any other hint leaves the canvas entirely black.
 			if (direction=="b")
 				g.DrawImage(theBitMap , new RectangleF(0,0,theBitMap.Width , theBitMap.Height  ));
 			if (direction=="t")
-				g.DrawImage(theBitMap , new RectangleF(0,(int)temp_height,theBitMap.Width , theBitMap.Height  ));
+				g.DrawImage(theBitMap , new RectangleF(0,(int)padHeight,theBitMap.Width , theBitMap.Height  ));
 			theBitMap.Dispose();
 			g.Save();
 			g.Dispose();
@@ -63,10 +63,10 @@ namespace BlackPortion
 
 			ImageHeader ih = new ImageHeader();
 
-			string panadd = ih.GetPanMax(sImage);
+			string panMax = ih.GetPanMax(sImage);
 			// Values starting with "n" (no hint, or a "b"/"t" hint) and a pan limit of 179 are
 			// copied unchanged; throws if the returned string is empty.
-			if(panadd.Substring(0,1)=="n" || panadd == "179")
+			if(panMax.Substring(0,1)=="n" || panMax == "179")
 			{
 				File.Copy(sImage , newpath , true);
 				return;
@@ -86,7 +86,7 @@ namespace BlackPortion
 			Image newImage =Image.FromFile(Application.StartupPath + "/images/black.jpg");
 			Bitmap newp = new Bitmap(newImage , size );
 			newImage.Dispose();
-			Graphics g = Graphics.FromImage((Image)newp);
+			Graphics g = Graphics.FromImage(newp);
 			g.DrawImage(theBitMap , new RectangleF(0,0,theBitMap.Width , theBitMap.Height  )  );			
 			g.Save();
 			g.Dispose();
@@ -105,14 +105,14 @@ namespace BlackPortion
 		/// Writes the bitmap as a JPEG at quality 90 into the given stream; the caller closes the
 		/// stream.
 		/// </summary>
-		private  void SaveJPEG(Bitmap theBitMap,FileStream filename)
+		private  void SaveJPEG(Bitmap theBitMap,FileStream stream)
 		{
 			ImageCodecInfo CodecInfo=GetEncoderInfo("image/jpeg");
 			System.Drawing.Imaging.Encoder enc=System.Drawing.Imaging.Encoder.Quality;
 			EncoderParameters eps=new EncoderParameters(1);
 			EncoderParameter ep=new EncoderParameter(enc,90L);
 			eps.Param[0]=ep; 	
-			theBitMap.Save(filename,CodecInfo,eps);
+			theBitMap.Save(stream,CodecInfo,eps);
 		}
 
 		private static ImageCodecInfo GetEncoderInfo(string mimeType)

@@ -56,9 +56,9 @@ namespace MelnoRex
 		private MenuItem mnuItemSave; 
 		private MenuItem mnuItemSaveAll; 
 		private MenuItem mnuItemExit; 
-		private MenuItem mnuItemSkin; 
-		private MenuItem mnuItemManage; 
-		private MenuItem mnuItemScene; 
+		private MenuItem mnuItemUnwrap; 
+		private MenuItem mnuItemFlipV; 
+		private MenuItem mnuItemFlipH; 
 		private MenuItem mnuItemPreview; 
 		private MenuItem mnuItemQuickHelp; 
 		private MenuItem mnuItemAboutPV; 
@@ -220,9 +220,9 @@ namespace MelnoRex
 			
 			// Pads the strip vertically by 57.3% with black, so that the strip sits at the top
 			// ("b") or the bottom ("t") of a taller canvas for the viewer.
-			double newHight = btm.Height * 0.573;
+			double padHeight = btm.Height * 0.573;
 			
-            Size sizeTemp = new Size(btm.Width, (int)(btm.Height + newHight));
+            Size sizeTemp = new Size(btm.Width, (int)(btm.Height + padHeight));
 			Image SrcImage = Image.FromFile(Application.StartupPath + "/images/black.jpg");
 			Bitmap DstImage = new Bitmap(SrcImage, sizeTemp);
 			SrcImage.Dispose();
@@ -248,7 +248,7 @@ namespace MelnoRex
 				else
 				{
 					browser.htmlFile = "t";
-					dstGraphics.DrawImage(btm, new RectangleF(0,(int)newHight,btm.Width, btm.Height));
+					dstGraphics.DrawImage(btm, new RectangleF(0,(int)padHeight,btm.Width, btm.Height));
 				}
 				
 				dstGraphics.Save();
@@ -487,7 +487,7 @@ namespace MelnoRex
 					// Scales the loaded image by the trackbar value, 50 to 100, so the same value
 					// sets both the unwrap resolution and the JPEG quality. For example, at 75 a
 					// 2000 x 1500 photo becomes 1500 x 1125.
-					Bitmap imgAdjust = new Bitmap(((Bitmap)img360.Image),new Size((((Bitmap)img360.Image).Width * trackBar1.Value) / 100, (((Bitmap)img360.Image).Height * trackBar1.Value) / 100));
+					Bitmap imgAdjust = new Bitmap(img360.Image,new Size((img360.Image.Width * trackBar1.Value) / 100, (img360.Image.Height * trackBar1.Value) / 100));
 					if(imgPano.Image !=null)
 						imgPano.Image.Dispose();
 
@@ -522,33 +522,33 @@ namespace MelnoRex
 					SrcImage.Dispose();																	// Release Source File
 
 					int i,j;
-					double radialOpYPos, angleOpYPos, radialIPXPos, radialIPYPos;
-					int jPos, iPos;
+					double srcY, angle, srcX, radius;
+					int outY, outX;
 					//find pixel used by image
-					int iPixelBytes = 4;
-					int oPixelBytes = 3;
+					int outPixelBytes = 4;
+					int srcPixelBytes = 3;
 
 					if(imgGenerated.PixelFormat.ToString() == "Format32bppArgb")
-						iPixelBytes = 4;
+						outPixelBytes = 4;
 					if(imgGenerated.PixelFormat.ToString() == "Format24bppRgb")
-						iPixelBytes = 3;
+						outPixelBytes = 3;
 					if(imgAdjust.PixelFormat.ToString() == "Format32bppArgb")
-						oPixelBytes = 4;
+						srcPixelBytes = 4;
 					if(imgAdjust.PixelFormat.ToString() == "Format24bppRgb")
-						oPixelBytes = 3;
+						srcPixelBytes = 3;
 					//lock the bits
-					BitmapData iBitData = new BitmapData();
-					BitmapData oBitData = new BitmapData();
+					BitmapData outBitData = new BitmapData();
+					BitmapData srcBitData = new BitmapData();
 					
 					// The whole of both bitmaps is locked: the loops write every output row and
 					// column and read the source up to its last row and column.
-					iBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width, imgGenerated.Height),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
-					oBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width, imgAdjust.Height),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
+					outBitData = imgGenerated.LockBits (new Rectangle(0, 0, imgGenerated.Width, imgGenerated.Height),ImageLockMode.ReadWrite, imgGenerated.PixelFormat);
+					srcBitData = imgAdjust.LockBits (new Rectangle(0, 0, imgAdjust.Width, imgAdjust.Height),ImageLockMode.ReadWrite, imgAdjust.PixelFormat);
 					
-					bool status = false;
+					bool isEgg = false;
 					if(lensType == "Egg")	//Especifically for Egg 
 					{
-						status = true;
+						isEgg = true;
 						
 					}
 					
@@ -561,88 +561,88 @@ namespace MelnoRex
 							// window keep repainting during the long loop. This also lets other
 							// click handlers run while the unwrap is still in progress.
 							Application.DoEvents();
-							radialIPYPos = innerRadiusCalculated + i;
+							radius = innerRadiusCalculated + i;
 							// The angle runs from 0 to just under 2*pi across the strip width, so
 							// column 0 and the last column are adjacent on the ring.
-							angleOpYPos = j * (float)2*Math.PI/(opWidth);
+							angle = j * (float)2*Math.PI/(opWidth);
 							
-							radialIPXPos = Math.Round(radialIPYPos * Math.Cos(angleOpYPos)) + centerXCalculated;
+							srcX = Math.Round(radius * Math.Cos(angle)) + centerXCalculated;
 							
-							radialOpYPos = Math.Round(radialIPYPos * Math.Sin(angleOpYPos)) + centerYCalculated;
+							srcY = Math.Round(radius * Math.Sin(angle)) + centerYCalculated;
 
-							iPos = opWidth - 1 - j;
-							jPos = outerRadiusCalculated - innerRadiusCalculated - i -1;
+							outX = opWidth - 1 - j;
+							outY = outerRadiusCalculated - innerRadiusCalculated - i -1;
 							
-							byte* row = (byte*)iBitData.Scan0 + ( jPos * iBitData.Stride );
+							byte* row = (byte*)outBitData.Scan0 + ( outY * outBitData.Stride );
 							
 							// Samples that fall outside the cropped source are painted with fixed
 							// bytes instead of being read from the source.
-							if (radialIPXPos > 0 && radialIPXPos < imgAdjust.Width && radialOpYPos > 0 && radialOpYPos < imgAdjust.Height)
+							if (srcX > 0 && srcX < imgAdjust.Width && srcY > 0 && srcY < imgAdjust.Height)
 							{
-								if(status == true) // Especifically for Egg 
+								if(isEgg == true) // Specifically for Egg 
 								{
 									// Egg lens only: for the right part of the strip near the
 									// inner ring, if the sampled source pixel is dark (no channel
 									// above 30), it tries the pixels one and two rows above. The
 									// first pixel with any channel above 30 is used, and the loop
 									// continues.
-									if(iPos > 3850 && jPos > 240)
+									if(outX > 3850 && outY > 240)
 									{
-										byte* cetPixSet8 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos)  * oBitData.Stride );
-										if((cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2] > 30))
+										byte* candidateRow = (byte*)srcBitData.Scan0 + ( (int)(srcY)  * srcBitData.Stride );
+										if((candidateRow[((int)(srcX +0) * srcPixelBytes) + 0] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 1] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 2] > 30))
 										{
-											row[(iPos * iPixelBytes) + 0] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-											row[(iPos * iPixelBytes) + 1] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-											row[(iPos * iPixelBytes) + 2] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2];
+											row[(outX * outPixelBytes) + 0] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 0];
+											row[(outX * outPixelBytes) + 1] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 1];
+											row[(outX * outPixelBytes) + 2] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 2];
 											// Byte 3 is written as alpha, which assumes a 32bpp
 											// output. With a 24bpp output this byte lands in the
 											// next pixel's first channel.
-											row[(iPos * iPixelBytes) + 3] = 255;
+											row[(outX * outPixelBytes) + 3] = 255;
 											continue;
 										}
-										cetPixSet8 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos-1)  * oBitData.Stride );
-										if((cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2] > 30))
+										candidateRow = (byte*)srcBitData.Scan0 + ( (int)(srcY-1)  * srcBitData.Stride );
+										if((candidateRow[((int)(srcX +0) * srcPixelBytes) + 0] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 1] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 2] > 30))
 										{
-											row[(iPos * iPixelBytes) + 0] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-											row[(iPos * iPixelBytes) + 1] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-											row[(iPos * iPixelBytes) + 2] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2];
-											row[(iPos * iPixelBytes) + 3] = 255;
+											row[(outX * outPixelBytes) + 0] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 0];
+											row[(outX * outPixelBytes) + 1] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 1];
+											row[(outX * outPixelBytes) + 2] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 2];
+											row[(outX * outPixelBytes) + 3] = 255;
 											continue;
 										}
-										cetPixSet8 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos-2)  * oBitData.Stride );
-										if((cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1] > 30) ||
-											(cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2] > 30))
+										candidateRow = (byte*)srcBitData.Scan0 + ( (int)(srcY-2)  * srcBitData.Stride );
+										if((candidateRow[((int)(srcX +0) * srcPixelBytes) + 0] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 1] > 30) ||
+											(candidateRow[((int)(srcX +0) * srcPixelBytes) + 2] > 30))
 										{
-											row[(iPos * iPixelBytes) + 0] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-											row[(iPos * iPixelBytes) + 1] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-											row[(iPos * iPixelBytes) + 2] = cetPixSet8[((int)(radialIPXPos +0) * oPixelBytes) + 2];
-											row[(iPos * iPixelBytes) + 3] = 255;
+											row[(outX * outPixelBytes) + 0] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 0];
+											row[(outX * outPixelBytes) + 1] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 1];
+											row[(outX * outPixelBytes) + 2] = candidateRow[((int)(srcX +0) * srcPixelBytes) + 2];
+											row[(outX * outPixelBytes) + 3] = 255;
 											continue;
 										}
 									}
 								}
-								byte* cetPixSet7 = (byte*)oBitData.Scan0 + ( (int)(radialOpYPos)  * oBitData.Stride );
-								row[(iPos * iPixelBytes) + 0] = cetPixSet7[((int)(radialIPXPos +0) * oPixelBytes) + 0];
-								row[(iPos * iPixelBytes) + 1] = cetPixSet7[((int)(radialIPXPos +0) * oPixelBytes) + 1];
-								row[(iPos * iPixelBytes) + 2] = cetPixSet7[((int)(radialIPXPos +0) * oPixelBytes) + 2];
+								byte* srcRow = (byte*)srcBitData.Scan0 + ( (int)(srcY)  * srcBitData.Stride );
+								row[(outX * outPixelBytes) + 0] = srcRow[((int)(srcX +0) * srcPixelBytes) + 0];
+								row[(outX * outPixelBytes) + 1] = srcRow[((int)(srcX +0) * srcPixelBytes) + 1];
+								row[(outX * outPixelBytes) + 2] = srcRow[((int)(srcX +0) * srcPixelBytes) + 2];
 								
 							}
 							else
 							{
-								row[(iPos * iPixelBytes) + 0] = 255;
-								row[(iPos * iPixelBytes) + 1] = 0;
-								row[(iPos * iPixelBytes) + 2] = 0;
-								row[(iPos * iPixelBytes) + 3] = 255;
+								row[(outX * outPixelBytes) + 0] = 255;
+								row[(outX * outPixelBytes) + 1] = 0;
+								row[(outX * outPixelBytes) + 2] = 0;
+								row[(outX * outPixelBytes) + 3] = 255;
 							}
 						}
 					}
-					imgAdjust.UnlockBits (oBitData);
-					imgGenerated.UnlockBits (iBitData);
+					imgAdjust.UnlockBits (srcBitData);
+					imgGenerated.UnlockBits (outBitData);
 					
 					// Only large strips made from a reduced-size source are shrunk by a further
 					// factor of 1.5. For example, a 2400-wide strip becomes 1600 wide.
@@ -655,7 +655,7 @@ namespace MelnoRex
 					// temp\pic3 holds the strip without a watermark, and temp\pic holds the
 					// watermarked copy. The flip handlers reload from pic3 so that watermarks do
 					// not stack, then rewrite both files.
-					FileStream fchar = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg" , FileMode.Create);
+					FileStream fout = new FileStream(Application.StartupPath + "\\temp\\pic3\\" + img360.Name + ".jpg" , FileMode.Create);
 					if(lensType == "Egg")
 					{
 						// Tags the image with "b" or "t" for the lenses whose preview needs an
@@ -666,15 +666,15 @@ namespace MelnoRex
 					{
 						imgGenerated = imgHeader.SetData(imgGenerated, "t");
 					}
-					SaveJPEG(imgGenerated,fchar);
-					fchar.Flush();
-					fchar.Close();
+					SaveJPEG(imgGenerated,fout);
+					fout.Flush();
+					fout.Close();
 
 					WaterMark watermark = new WaterMark();
 					imgGenerated = watermark.AddWaterMark(imgGenerated);
-					fchar = new FileStream(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg" , FileMode.Create);
+					fout = new FileStream(Application.StartupPath + "\\temp\\pic\\" + img360.Name + ".jpg" , FileMode.Create);
 					
-					SaveJPEG(imgGenerated,fchar);
+					SaveJPEG(imgGenerated,fout);
 
 					imgPano.Image = imgGenerated.GetThumbnailImage(415 ,100, null, IntPtr.Zero);
 					
@@ -692,7 +692,7 @@ namespace MelnoRex
 					Cursor.Show();
 					panelProgressBar.Visible = false;
 					lblFooter.Visible = true;
-					fchar.Close();
+					fout.Close();
 				}
 									
 			}
@@ -1018,7 +1018,7 @@ namespace MelnoRex
 				if(isFromManage == false)
 				{
 					dragExtender1 = new DragExtender();
-					dragExtender1.Form = (Form)this;
+					dragExtender1.Form = this;
 					dragExtender1.SetDraggable(this, true);
 				}
 				Application.DoEvents();
@@ -1106,7 +1106,7 @@ namespace MelnoRex
 				// Scans the middle column downwards, at most one eighth of the height, for the
 				// first pixel brighter than 100 in any channel. That row is taken as the top edge
 				// of the lens circle.
-				for(z = 0; z < (int)(btmpObj.Height / 8); z++)
+				for(z = 0; z < btmpObj.Height / 8; z++)
 				{
 					Color pColor = btmpObj.GetPixel(x,z);
 					if(pColor.R > 100 || pColor.G > 100 || pColor.B > 100)
@@ -1123,10 +1123,10 @@ namespace MelnoRex
 				img360.Width = (int)(img360.Image.Width * ((img360.Height * 100f / img360.Image.Height)) / 100f);
 				img360.Left = (panel360.Width / 2) - (img360.Width / 2);
 				if(lensType == "Egg")
-					shape1.centerX = (int)(img360.Width / 2) - 3;
+					shape1.centerX = img360.Width / 2 - 3;
 				else
-					shape1.centerX = (int)(img360.Width / 2);
-				shape1.centerY = (int)(img360.Height / 2);
+					shape1.centerX = img360.Width / 2;
+				shape1.centerY = img360.Height / 2;
 				if(lensType == "Egg")
 					shape1.innerRadius = 20;
 				else
@@ -1134,7 +1134,7 @@ namespace MelnoRex
 				// Converts the top margin into an outer radius and then into display scale. For
 				// example, a 1200-high image with a margin of 100 gives 500, and displayed at 180
 				// high this becomes 75.
-				z = (int)((btmpObj.Height / 2) - z);
+				z = (btmpObj.Height / 2) - z;
 				z = (int)(z * ((img360.Height * 100f / img360.Image.Height)) / 100f);
 				shape1.outerRadius = z;
 				img360.Visible = true;
@@ -1213,7 +1213,7 @@ namespace MelnoRex
 			TT.SetToolTip(trackBar1, trackBar1.Value.ToString());
 		}
 		/// <summary> Compress the Unwrapped image and save in specified location </summary>
-		private void SaveJPEG(System.Drawing.Bitmap theBitMap, FileStream filename)
+		private void SaveJPEG(System.Drawing.Bitmap theBitMap, FileStream stream)
 		{
 			ImageCodecInfo myImageCodecInfo;
 			System.Drawing.Imaging.Encoder myEncoder;
@@ -1225,13 +1225,12 @@ namespace MelnoRex
 			myEncoder = System.Drawing.Imaging.Encoder.Quality;
 			
 			myEncoderParameters = new EncoderParameters(1);
-			int Quality = trackBar1.Value;
 
 			// The trackbar value, 50 to 100, is used directly as the JPEG quality.
-			myEncoderParameter = new EncoderParameter(myEncoder, (long)Quality);
+			myEncoderParameter = new EncoderParameter(myEncoder, (long)trackBar1.Value);
 			
 			myEncoderParameters.Param[0] = myEncoderParameter;
-			theBitMap.Save(filename, myImageCodecInfo, myEncoderParameters);
+			theBitMap.Save(stream, myImageCodecInfo, myEncoderParameters);
 		}
 		
 		/// <summary> To get the image encoder for the given mime type </summary>
@@ -1249,18 +1248,18 @@ namespace MelnoRex
 		}
 		
 		/// <summary> Create a Buttons on the top of Unwrapper </summary>
-		private void CreateButton(PictureBox ctlName, String imageName, int xPosition)
+		private void CreateButton(PictureBox button, String imageName, int xPosition)
 		{
-			ctlName.Name = imageName;
-			ctlName.Location = new Point(xPosition + 155,230);
-			ctlName.Size = new Size(86,63);
-			ctlName.Cursor = Cursors.Hand;
+			button.Name = imageName;
+			button.Location = new Point(xPosition + 155,230);
+			button.Size = new Size(86,63);
+			button.Cursor = Cursors.Hand;
 			
-			ctlName.Image = Image.FromFile(Application.StartupPath + "/images/" + imageName + "_up.gif");
-			this.Controls.Add(ctlName);
+			button.Image = Image.FromFile(Application.StartupPath + "/images/" + imageName + "_up.gif");
+			this.Controls.Add(button);
 			
-			ctlName.MouseEnter += new System.EventHandler(this.MouseEnterButton);
-			ctlName.MouseLeave += new System.EventHandler(this.MouseLeaveButton);
+			button.MouseEnter += new System.EventHandler(this.MouseEnterButton);
+			button.MouseLeave += new System.EventHandler(this.MouseLeaveButton);
 			
 		}
 
@@ -1274,8 +1273,8 @@ namespace MelnoRex
 		/// <summary> About MelnoRex </summary>
 		private void mnuItemAboutPV_Click(object sender, System.EventArgs e)
 		{
-			Splash.Form1 from1 = new Splash.Form1();
-			from1.ShowDialog();
+			Splash.Form1 splash = new Splash.Form1();
+			splash.ShowDialog();
 		}
 		
 		
@@ -1544,20 +1543,20 @@ namespace MelnoRex
 			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemExit);
 			mnuItemExit.Click +=new EventHandler(this.imgExitButton_Click);
 
-			this.mnuItemSkin = new MenuItem();
-			this.mnuItemSkin.Text ="&Unwrap";
-			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemSkin);
-			mnuItemSkin.Click +=new EventHandler(this.imgUnwrapButton_Click);
+			this.mnuItemUnwrap = new MenuItem();
+			this.mnuItemUnwrap.Text ="&Unwrap";
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemUnwrap);
+			mnuItemUnwrap.Click +=new EventHandler(this.imgUnwrapButton_Click);
 
-			this.mnuItemManage = new MenuItem();
-			this.mnuItemManage.Text ="&Flip Vertical";
-			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemManage);
-			mnuItemManage.Click +=new EventHandler(this.imgFlipButton_Click);
+			this.mnuItemFlipV = new MenuItem();
+			this.mnuItemFlipV.Text ="&Flip Vertical";
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemFlipV);
+			mnuItemFlipV.Click +=new EventHandler(this.imgFlipButton_Click);
 
-			this.mnuItemScene = new MenuItem();
-			this.mnuItemScene.Text ="&Flip Horizontal";
-			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemScene);
-			mnuItemScene.Click +=new EventHandler(this.imgFlipHButton_Click);
+			this.mnuItemFlipH = new MenuItem();
+			this.mnuItemFlipH.Text ="&Flip Horizontal";
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemFlipH);
+			mnuItemFlipH.Click +=new EventHandler(this.imgFlipHButton_Click);
 
 			this.mnuItemPreview = new MenuItem();
 			this.mnuItemPreview.Text ="&Preview";
@@ -1660,23 +1659,23 @@ namespace MelnoRex
 			lblTrack.ForeColor = Color.White;
 			this.panel360.Controls.Add(lblTrack);
 			
-			Label lblTrack1 = new Label();
-			lblTrack1.Location = new System.Drawing.Point(500, 14);
-			lblTrack1.Size = new System.Drawing.Size(300, 30);
-			lblTrack1.BackColor = Color.Transparent;
-			lblTrack1.Font = new Font("Verdana",7);
-			lblTrack1.Text = "Higher Quality";
-			lblTrack1.ForeColor = Color.Silver;
-			this.panel360.Controls.Add(lblTrack1);
+			Label lblHighQuality = new Label();
+			lblHighQuality.Location = new System.Drawing.Point(500, 14);
+			lblHighQuality.Size = new System.Drawing.Size(300, 30);
+			lblHighQuality.BackColor = Color.Transparent;
+			lblHighQuality.Font = new Font("Verdana",7);
+			lblHighQuality.Text = "Higher Quality";
+			lblHighQuality.ForeColor = Color.Silver;
+			this.panel360.Controls.Add(lblHighQuality);
 			
-			Label lblTrack2 = new Label();
-			lblTrack2.Location = new System.Drawing.Point(500, 165);
-			lblTrack2.Size = new System.Drawing.Size(300, 30);
-			lblTrack2.BackColor = Color.Transparent;
-			lblTrack2.Font = new Font("Verdana",7);
-			lblTrack2.Text = "Lower Quality";
-			lblTrack2.ForeColor = Color.Silver;
-			this.panel360.Controls.Add(lblTrack2);
+			Label lblLowQuality = new Label();
+			lblLowQuality.Location = new System.Drawing.Point(500, 165);
+			lblLowQuality.Size = new System.Drawing.Size(300, 30);
+			lblLowQuality.BackColor = Color.Transparent;
+			lblLowQuality.Font = new Font("Verdana",7);
+			lblLowQuality.Text = "Lower Quality";
+			lblLowQuality.ForeColor = Color.Silver;
+			this.panel360.Controls.Add(lblLowQuality);
 
 			this.panelPano = new System.Windows.Forms.Panel();
 			this.panelPano.Location = new System.Drawing.Point(155, 400);
