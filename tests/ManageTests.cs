@@ -256,7 +256,7 @@ namespace Tests
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("lens"), Color.Red));
 				Assert.Contains("Warning: Image not Unwrapped using galroTia, Result may vary", Ui.Messages);
 				Assert.Equal("114", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
-				Assert.DoesNotContain((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
+				Assert.DoesNotContain((Button)Ui.Get(m, "_btnFlipVertical"), nav.Controls.OfType<Button>());
 				// An image unwrapped looking up ("t"), picked with one that has no such header: only
 				// the first gets the narrower tilt range, when added and when saved.
 				string up = ImageTests.TaggedJpeg("up.jpg", "t");
@@ -276,7 +276,7 @@ namespace Tests
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("lens"), Color.Red));
 				Assert.Empty(Ui.Messages);
 				Assert.Equal("0", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
-				Assert.Contains((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
+				Assert.Contains((Button)Ui.Get(m, "_btnFlipVertical"), nav.Controls.OfType<Button>());
 			});
 		}
 	}

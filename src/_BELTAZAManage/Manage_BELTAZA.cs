@@ -30,8 +30,8 @@ namespace _BELTAZAManage
 		private System.Windows.Forms.TrackBar _TrackBrightness;
 		private System.Windows.Forms.TrackBar _TrackContrast;
 		private System.Windows.Forms.TrackBar _TrackSaturation;
-		private System.Windows.Forms.Button _btnFilpVertical;
-		private System.Windows.Forms.Button _btnFilpHorizontal;
+		private System.Windows.Forms.Button _btnFlipHorizontal;
+		private System.Windows.Forms.Button _btnFlipVertical;
 		private System.Windows.Forms.Button _btnAddImage;
 		private System.Windows.Forms.Button _btnRestoreImage;
 		private System.Windows.Forms.Button _btnAutoFix;
@@ -86,8 +86,8 @@ namespace _BELTAZAManage
 				_labelContrast = new System.Windows.Forms.Label();
 				_labelSaturation = new System.Windows.Forms.Label();
 
-				_btnFilpVertical = new System.Windows.Forms.Button();
-				_btnFilpHorizontal = new System.Windows.Forms.Button();
+				_btnFlipHorizontal = new System.Windows.Forms.Button();
+				_btnFlipVertical = new System.Windows.Forms.Button();
 				_btnAddImage = new System.Windows.Forms.Button();
 				_btnRestoreImage = new System.Windows.Forms.Button();
 				_btnAutoFix = new System.Windows.Forms.Button();
@@ -270,19 +270,19 @@ namespace _BELTAZAManage
 				_btnMoveRight.Click +=new System.EventHandler(this.MoveRight);
 				_btnMoveRight.Visible=false;
 
-				_btnFilpVertical.Location = new System.Drawing.Point(450, 400);
-				_btnFilpVertical.Text="Flip Horizontal";
-				_btnFilpVertical.Size = new System.Drawing.Size(100, 20);
-				_btnFilpVertical.FlatStyle=System.Windows.Forms.FlatStyle.System;
-				_btnFilpVertical.Click +=new System.EventHandler(this.FlipVertical);
-				_btnFilpVertical.Visible=false;
+				_btnFlipHorizontal.Location = new System.Drawing.Point(450, 400);
+				_btnFlipHorizontal.Text="Flip Horizontal";
+				_btnFlipHorizontal.Size = new System.Drawing.Size(100, 20);
+				_btnFlipHorizontal.FlatStyle=System.Windows.Forms.FlatStyle.System;
+				_btnFlipHorizontal.Click +=new System.EventHandler(this.FlipHorizontal);
+				_btnFlipHorizontal.Visible=false;
 
-				_btnFilpHorizontal.Location = new System.Drawing.Point(450, 430);
-				_btnFilpHorizontal.Text="Flip Vertical";
-				_btnFilpHorizontal.Size = new System.Drawing.Size(100, 20);
-				_btnFilpHorizontal.FlatStyle=System.Windows.Forms.FlatStyle.System;
-				_btnFilpHorizontal.Click +=new System.EventHandler(this.FlipHorizontal);
-				_btnFilpHorizontal.Visible=false;
+				_btnFlipVertical.Location = new System.Drawing.Point(450, 430);
+				_btnFlipVertical.Text="Flip Vertical";
+				_btnFlipVertical.Size = new System.Drawing.Size(100, 20);
+				_btnFlipVertical.FlatStyle=System.Windows.Forms.FlatStyle.System;
+				_btnFlipVertical.Click +=new System.EventHandler(this.FlipVertical);
+				_btnFlipVertical.Visible=false;
 
 				_btnAddImage.Location = new System.Drawing.Point(450, 460);
 				_btnAddImage.Text="Add Logo/Image";
@@ -350,12 +350,12 @@ namespace _BELTAZAManage
 					Form.ActiveForm.Controls.Add(_TrackSaturation);
 					Form.ActiveForm.Controls.Add(_btnAddImage);
 					Form.ActiveForm.Controls.Add(_btnRemoveImage);
-					Form.ActiveForm.Controls.Add(_btnFilpVertical);
+					Form.ActiveForm.Controls.Add(_btnFlipHorizontal);
 					// One-shot lens types (Egg, RemoteReality, TotalView) never get the top-to-bottom
 					// flip button on the form.
 					if (lensType != "Egg" && lensType != "RemoteReality" && lensType != "TotalView")
 					{
-						Form.ActiveForm.Controls.Add(_btnFilpHorizontal);
+						Form.ActiveForm.Controls.Add(_btnFlipVertical);
 					}
 					Form.ActiveForm.Controls.Add(_btnSaveImage);
 					Form.ActiveForm.Controls.Add(_btnRestoreImage);
@@ -990,8 +990,8 @@ namespace _BELTAZAManage
 			_labelSaturation.Visible=true;
 			_TrackSaturation.Visible=true;
 
-			_btnFilpVertical.Visible=true;
-			_btnFilpHorizontal.Visible=true;
+			_btnFlipHorizontal.Visible=true;
+			_btnFlipVertical.Visible=true;
 			_btnSaveImage.Visible=true;
 			_btnRestoreImage.Visible=true;	
 			_btnAutoFix.Visible =true;
@@ -1032,8 +1032,8 @@ namespace _BELTAZAManage
 			_labelSaturation.Visible=false;
 			_TrackSaturation.Visible=false;
 
-			_btnFilpVertical.Visible=false;
-			_btnFilpHorizontal.Visible=false;
+			_btnFlipHorizontal.Visible=false;
+			_btnFlipVertical.Visible=false;
 			_btnAddImage.Visible=false;
 			_btnRemoveImage.Visible=false;
 			_btnSaveImage.Visible=false;
@@ -1224,7 +1224,7 @@ namespace _BELTAZAManage
 			_PicLogo[DDVal].Visible=false;
 		}
 	
-		private void FlipVertical(Object obj, System.EventArgs ea) 
+		private void FlipHorizontal(Object obj, System.EventArgs ea) 
 		{
 			try
 			{
@@ -1244,7 +1244,7 @@ namespace _BELTAZAManage
 			}
 		}
 	
-		private void FlipHorizontal(Object obj, System.EventArgs ea) 
+		private void FlipVertical(Object obj, System.EventArgs ea) 
 		{
 			try
 			{
@@ -1845,8 +1845,8 @@ namespace _BELTAZAManage
 				this._LeftScroll.Dispose();
 				this._RightScroll.Dispose();
 				this._btnAddImage.Dispose();
-				this._btnFilpHorizontal.Dispose();
-				this._btnFilpVertical.Dispose();
+				this._btnFlipVertical.Dispose();
+				this._btnFlipHorizontal.Dispose();
 				this._btnMoveLeft.Dispose();
 				this._btnMoveRight.Dispose();
 				this._btnRemoveImage.Dispose();
