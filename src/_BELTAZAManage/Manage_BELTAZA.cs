@@ -1599,7 +1599,7 @@ namespace _BELTAZAManage
 		{
 			try
 			{
-				Compress cTj = new Compress();
+				Compress compress = new Compress();
 				System.IO.DirectoryInfo fi = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"/PV_Images");
 				if (fi.Exists == false)
 				{
@@ -1630,7 +1630,7 @@ namespace _BELTAZAManage
 					fs = new System.IO.FileStream(imgFilePath[sId], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 					// The marker read from the source file above is put back on each new bitmap
 					// with SetData before saving, so every re-encoded copy is marked again.
-					System.Drawing.Bitmap hedData = new System.Drawing.Bitmap(System.Drawing.Image.FromStream( fs ));
+					System.Drawing.Bitmap outImg = new System.Drawing.Bitmap(System.Drawing.Image.FromStream( fs ));
 					_Pic[sId].Image = System.Drawing.Image.FromStream(fs).GetThumbnailImage(120,65,null,IntPtr.Zero);
 					fs.Flush();
 					fs.Close();
@@ -1638,7 +1638,7 @@ namespace _BELTAZAManage
 					{
 						if(sBox == "b" || sBox == "t")
 						{
-							imgHead.SetData(hedData,sBox);
+							imgHead.SetData(outImg,sBox);
 						}
 					}
 
@@ -1649,11 +1649,11 @@ namespace _BELTAZAManage
 						}
 						else
 						{
-							imgHead.SetData(hedData,sBox);
+							imgHead.SetData(outImg,sBox);
 						}
 					}
 				
-					cTj.SaveImage(hedData,sBoxPht);
+					compress.SaveImage(outImg,sBoxPht);
 				
 					System.IO.FileAttributes fa=FileAttributes.Normal;
 					System.IO.File.SetAttributes(sBoxPht,fa);
@@ -1689,13 +1689,13 @@ namespace _BELTAZAManage
 						fs.Flush();
 						fs.Close();
 
-						WaterMark timj=new WaterMark();
-						hedData = timj.AddWaterMark(img);
+						WaterMark watermark=new WaterMark();
+						outImg = watermark.AddWaterMark(img);
 						if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 						{
 							if(sBox == "b" || sBox == "t")
 							{
-								imgHead.SetData(hedData,sBox);
+								imgHead.SetData(outImg,sBox);
 							}
 						}
 						if(lensType == "StitchedImages")
@@ -1705,10 +1705,10 @@ namespace _BELTAZAManage
 							}
 							else
 							{
-								imgHead.SetData(hedData,sBox);
+								imgHead.SetData(outImg,sBox);
 							}
 						}
-						cTj.SaveImage(hedData,sBoxPht);
+						compress.SaveImage(outImg,sBoxPht);
 
 						//show Saved Image
 						fs = new System.IO.FileStream(sBoxPht, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
@@ -1738,7 +1738,7 @@ namespace _BELTAZAManage
 							}
 						}
 
-					hedData.Dispose();
+					outImg.Dispose();
 					// From here on the slot points at the saved file, so later saves and moves
 					// work from that file rather than the original.
 					imgFilePath[sId] = sBoxPht;
@@ -1756,7 +1756,7 @@ namespace _BELTAZAManage
 						fs.Close();
 
 						string fn1 = fi+"\\Logo_" + sId + ".jpg";
-						cTj.SaveImage(imgLogo,fi+"\\Logo_" + sId + ".jpg");
+						compress.SaveImage(imgLogo,fi+"\\Logo_" + sId + ".jpg");
 
 						System.IO.FileAttributes fa=FileAttributes.Normal;
 						System.IO.File.SetAttributes(fn1,fa);
@@ -1802,9 +1802,9 @@ namespace _BELTAZAManage
 						}
 					}
 				
-				Compress cTj = new Compress();
+				Compress compress = new Compress();
 				
-				cTj.SaveImage(img,Application.StartupPath+"\\temp\\pic2\\tempPic.jpg");
+				compress.SaveImage(img,Application.StartupPath+"\\temp\\pic2\\tempPic.jpg");
 				
 				imgFilePath[DDVal]=Application.StartupPath+"/temp/pic2/tempPic.jpg";
 				img = null;
