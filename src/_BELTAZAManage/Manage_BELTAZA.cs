@@ -72,11 +72,11 @@ namespace _BELTAZAManage
 		private bool Dragging = false;
 		public int noImgs=0;
 		public int firstImg = 0;
-		public int intialImg = 0;
+		public int initialImg = 0;
 		System.IO.FileStream fs;
 		
 		private string lensType;
-		private string stichMax;
+		private string stitchMax;
 
 		public void frm360PVManage_Load() 
 		{
@@ -378,7 +378,7 @@ namespace _BELTAZAManage
 				imgFilePathLogo = new string[100];
 				PosX = new string[100];
 				PosY = new string[100];
-				stichMax = null;
+				stitchMax = null;
 
 				PicHelpDisp();
 				LoadExistData();
@@ -452,9 +452,9 @@ namespace _BELTAZAManage
 						// resets it. Slot 0 is never used, and every per-image array is indexed by
 						// this value.
 						i++;
-						if(intialImg == 0)
+						if(initialImg == 0)
 						{
-							intialImg = i;
+							initialImg = i;
 						}
 
 						ImgCount++;
@@ -513,7 +513,7 @@ namespace _BELTAZAManage
 							if(headVal != "n" && headVal != "t" && headVal != "b" && headVal != "f")
 							{
 								//sRet has max Value
-								stichMax = sRet;
+								stitchMax = sRet;
 							}
 							else
 							{
@@ -1498,25 +1498,25 @@ namespace _BELTAZAManage
 						retVal = imgHead.GetPanMax(imgFilePath[j]);
 						
 						string headVal = retVal.Substring(0,1);
-						stichMax = null;
+						stitchMax = null;
 						if(headVal != "n" && headVal != "t" && headVal != "b" && headVal != "f")
 						{
 							//retVal has max Value
-							stichMax = retVal;
+							stitchMax = retVal;
 						}
 
-						if(stichMax != null)
+						if(stitchMax != null)
 						{
 							fs = new System.IO.FileStream(imgFilePath[j], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);								
 							imageHeight= Convert.ToString(System.Drawing.Image.FromStream(fs).Width);
 							fs.Flush();
 							fs.Close();
-							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",2,stichMax);
+							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",2,stitchMax);
 							
 							// Pan attribute 0 is the midpoint of -180 and the stored maximum, in
 							// integer arithmetic: 360 gives 90, 180 gives 0 and 91 gives -44. A
 							// maximum that is not a number throws here.
-							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",0,Convert.ToString((-180+Convert.ToInt32(stichMax))/2));
+							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",0,Convert.ToString((-180+Convert.ToInt32(stitchMax))/2));
 							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/PVImage",1,imageHeight);
 						}
 					}
@@ -1539,10 +1539,10 @@ namespace _BELTAZAManage
 						// The logo offset plus 30 is scaled from preview pixels to image pixels.
 						// An offset of 100 with a 5900-wide image and the 590-wide preview gives
 						// (100 + 30) * 10 = 1300.
-						float orginalValX=_PicLogo[j].Left-_Pic_Preview.Left+30;
-						float orginalValY=_PicLogo[j].Top-_Pic_Preview.Top+30;
-						float convPosX = orginalValX*((float)System.Drawing.Image.FromStream(fs).Width/(float)_Pic_Preview.Width);
-						float convPosY = orginalValY*((float)System.Drawing.Image.FromStream(fs).Height/(float)_Pic_Preview.Height);
+						float originalValX=_PicLogo[j].Left-_Pic_Preview.Left+30;
+						float originalValY=_PicLogo[j].Top-_Pic_Preview.Top+30;
+						float convPosX = originalValX*((float)System.Drawing.Image.FromStream(fs).Width/(float)_Pic_Preview.Width);
+						float convPosY = originalValY*((float)System.Drawing.Image.FromStream(fs).Height/(float)_Pic_Preview.Height);
 	
 						xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/AdditionalImage",0,"Logo_"+j+".jpg");
 						xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/AddImagePosition",0,convPosX.ToString());
