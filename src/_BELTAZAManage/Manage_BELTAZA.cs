@@ -302,7 +302,7 @@ namespace _BELTAZAManage
 				_btnSaveImage.Text="Save";
 				_btnSaveImage.Size = new System.Drawing.Size(80, 25);
 				_btnSaveImage.FlatStyle=System.Windows.Forms.FlatStyle.System;
-				_btnSaveImage.Click +=new System.EventHandler(this.SaveImage1);
+				_btnSaveImage.Click +=new System.EventHandler(this.SavePreview);
 				_btnSaveImage.Visible=false;
 
 				_btnRestoreImage.Location = new System.Drawing.Point(250, 480);
@@ -741,7 +741,7 @@ namespace _BELTAZAManage
 
 				fs = new System.IO.FileStream(RestorePath, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 				// ImgWidth and ImgHeight hold the full-resolution size. The slider handlers and
-				// SaveImage1 rebuild the preview at this size, so edits are not made at the 590 x
+				// SavePreview rebuild the preview at this size, so edits are not made at the 590 x
 				// 126 display size.
 				ImgWidth = System.Drawing.Image.FromStream(fs).Width;
 				ImgHeight = System.Drawing.Image.FromStream(fs).Height;
@@ -813,7 +813,7 @@ namespace _BELTAZAManage
 				if (Dragging == true)
 				{
 					System.Windows.Forms.Cursor.Current=new Cursor(Application.StartupPath+"\\images\\copy4way.cur");
-					_Pic_Preview.MouseEnter +=new System.EventHandler(this.PicPreviewMouseUp);
+					_Pic_Preview.MouseEnter +=new System.EventHandler(this.PicPreviewMouseEnter);
 					_DelPicture.MouseEnter +=new System.EventHandler(this.PicRemove);
 					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
 				}
@@ -826,7 +826,7 @@ namespace _BELTAZAManage
 			
 		}
 
-		private void PicPreviewMouseUp(System.Object sender, System.EventArgs ea) 
+		private void PicPreviewMouseEnter(System.Object sender, System.EventArgs ea) 
 		{
 			try
 			{
@@ -1779,7 +1779,7 @@ namespace _BELTAZAManage
 			}
 		}
 
-		private void SaveImage1(Object sender, System.EventArgs e) 
+		private void SavePreview(Object sender, System.EventArgs e) 
 		{
 			try
 			{
