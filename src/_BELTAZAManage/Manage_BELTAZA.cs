@@ -1320,12 +1320,12 @@ namespace _BELTAZAManage
 				// original exactly.
 				if (_TrackContrast.Value > _Contrast) // if track bar value increased
 				{
-					if (BCS.Contrast(img, (sbyte)8))
+					if (BCS.Contrast(img, 8))
 					{}
 				}
 				else
 				{
-					BCS.Contrast(img, (sbyte)-5);
+					BCS.Contrast(img, -5);
 				}
 		
 				_Pic_Preview.Image = img;
