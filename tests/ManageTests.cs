@@ -90,7 +90,7 @@ namespace Tests
 			Ui.Invoke(m, "PicMouseDown", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 			Cursor.Position = bin.PointToScreen(new Point(bin.Width / 2, bin.Height / 2));
 			Ui.Pump(100);
-			Ui.Invoke(m, "PicMouseLeft", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+			Ui.Invoke(m, "PicMouseUp", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 		}
 
 		[Fact]
@@ -180,7 +180,7 @@ namespace Tests
 				PictureBox first = ((PictureBox[])Ui.Get(m, "_Pic"))[1];
 				Cursor.Position = first.PointToScreen(new Point(5, 5));
 				Ui.Invoke(m, "PicMouseDown", first, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
-				Ui.Invoke(m, "PicMouseLeft", first, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+				Ui.Invoke(m, "PicMouseUp", first, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 				Assert.Equal(2, Scenes().Length);
 
 				Drop(m, 1);

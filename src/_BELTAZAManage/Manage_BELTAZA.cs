@@ -125,7 +125,7 @@ namespace _BELTAZAManage
 				_Panel_Scroller.Size = new System.Drawing.Size(450,55);
 				_Panel_Scroller.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_Panel_Scroller.TabStop = false;
-				_Panel_Scroller.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				_Panel_Scroller.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 
 				_Panel_Thumbnail = new System.Windows.Forms.Panel(); 
 
@@ -133,7 +133,7 @@ namespace _BELTAZAManage
 				_Panel_Thumbnail.Size = new System.Drawing.Size(100,55);
 				_Panel_Thumbnail.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_Panel_Thumbnail.TabStop = false;
-				_Panel_Thumbnail.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				_Panel_Thumbnail.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 		
 
 				_Panel_Preview = new System.Windows.Forms.Panel(); 
@@ -142,7 +142,7 @@ namespace _BELTAZAManage
 				_Panel_Preview.BackColor=System.Drawing.Color.SteelBlue; 
 				_Panel_Preview.Size = new System.Drawing.Size(595,130);
 				_Panel_Preview.TabStop = false;
-				_Panel_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft); 
+				_Panel_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp); 
 
 				_Pic_Preview = new System.Windows.Forms.PictureBox();
 		
@@ -150,7 +150,7 @@ namespace _BELTAZAManage
 				_Pic_Preview.Size = new System.Drawing.Size(590,126);
 				_Pic_Preview.BackColor=System.Drawing.Color.LightSteelBlue; 
 				_Pic_Preview.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Normal;
-				_Pic_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft); 
+				_Pic_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp); 
 
 
 				_DelPicture = new System.Windows.Forms.PictureBox();
@@ -488,8 +488,8 @@ namespace _BELTAZAManage
 
 						_Pic[i].DoubleClick +=new System.EventHandler(this.PicDoubleClick);
 						_Pic[i].MouseDown +=new System.Windows.Forms.MouseEventHandler(this.PicMouseDown);
-						_Pic[i].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
-						this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+						_Pic[i].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
+						this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 						_Panel_Thumbnail.Width+=100;
 
 						MynewPos.X+=90;
@@ -709,7 +709,7 @@ namespace _BELTAZAManage
 
 				PicDoubleClick_N(DDVal);
 
-				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 			}
 			catch(Exception e)
 			{
@@ -773,7 +773,7 @@ namespace _BELTAZAManage
 
 				_btnUnWrapper.Visible=false;
 				_btnOpenImages.Visible=false;
-				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				DisplayControls();
 			}
 			}
@@ -796,7 +796,7 @@ namespace _BELTAZAManage
 					System.Windows.Forms.Cursor.Current=new Cursor(Application.StartupPath+"\\images\\copy4way.cur");
 					Dragging = true;
 					_Pic[DDVal].MouseMove+=new System.Windows.Forms.MouseEventHandler(this.PicMouseMove);
-					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				}
 			}
 			catch(Exception e)
@@ -815,7 +815,7 @@ namespace _BELTAZAManage
 					System.Windows.Forms.Cursor.Current=new Cursor(Application.StartupPath+"\\images\\copy4way.cur");
 					_Pic_Preview.MouseEnter +=new System.EventHandler(this.PicPreviewMouseEnter);
 					_DelPicture.MouseEnter +=new System.EventHandler(this.PicRemove);
-					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				}
 			
 			}
@@ -833,7 +833,7 @@ namespace _BELTAZAManage
 				if (Dragging == true)
 				{
 					PicDoubleClick_N(DDVal);
-					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				}
 			}
 			catch(Exception e)
@@ -842,7 +842,7 @@ namespace _BELTAZAManage
 			}
 		}
 
-		private void PicMouseLeft(System.Object sender, System.Windows.Forms.MouseEventArgs e) 
+		private void PicMouseUp(System.Object sender, System.Windows.Forms.MouseEventArgs e) 
 		{
 			try
 			{
@@ -1916,7 +1916,7 @@ namespace _BELTAZAManage
 							_Pic[sId].Name = imgFilePath[sId];
 							_Pic[sId].DoubleClick +=new System.EventHandler(this.PicDoubleClick);
 							_Pic[sId].MouseDown +=new System.Windows.Forms.MouseEventHandler(this.PicMouseDown);
-							_Pic[sId].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+							_Pic[sId].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 
 							string logo = xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AdditionalImage",0).Trim();
 							imgFilePathLogo[sId] = null;
