@@ -728,8 +728,7 @@ namespace _BELTAZAManage
 					// Attributes are set to Normal so that a read-only source does not make the
 					// next overwrite of RPV.jpg fail.
 					System.IO.File.Copy(imgFilePath[sId],Application.StartupPath+"\\temp\\pic2\\RPV.jpg",true);
-					System.IO.FileAttributes fa=FileAttributes.Normal;
-					System.IO.File.SetAttributes(Application.StartupPath+"\\temp\\pic2\\RPV.jpg",fa);
+					System.IO.File.SetAttributes(Application.StartupPath+"\\temp\\pic2\\RPV.jpg",FileAttributes.Normal);
 					RestorePath = Application.StartupPath+"\\temp\\pic2\\RPV.jpg";
 					
 					Dragging = false;
@@ -1655,8 +1654,7 @@ namespace _BELTAZAManage
 				
 					compress.SaveImage(outImg,sBoxPht);
 				
-					System.IO.FileAttributes fa=FileAttributes.Normal;
-					System.IO.File.SetAttributes(sBoxPht,fa);
+					System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
 
 					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
@@ -1672,15 +1670,13 @@ namespace _BELTAZAManage
 							if(imgFilePath[sId] != sBoxPht)
 							{
 								System.IO.File.Copy(imgFilePath[sId],sBoxPht,true);
-								System.IO.FileAttributes faCopy=FileAttributes.Normal;
-								System.IO.File.SetAttributes(sBoxPht,faCopy);
+								System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
 							}
 							System.IO.FileInfo f2 = new System.IO.FileInfo(sBoxPht);
 							// This copy is taken before the watermark is added below, so PT_Images
 							// receives the image without the watermark.
 							System.IO.File.Copy(sBoxPht,fi1+"\\" + f2.Name,true);
-							System.IO.FileAttributes fa1=FileAttributes.Normal;
-							System.IO.File.SetAttributes(fi1+"\\" + f2.Name,fa1);
+							System.IO.File.SetAttributes(fi1+"\\" + f2.Name,FileAttributes.Normal);
 						}
 					}
 
@@ -1728,13 +1724,11 @@ namespace _BELTAZAManage
 								if(imgFilePath[sId] != sBoxPht)
 								{
 									System.IO.File.Copy(imgFilePath[sId],sBoxPht,true);
-									System.IO.FileAttributes faCopy=FileAttributes.Normal;
-									System.IO.File.SetAttributes(sBoxPht,faCopy);
+									System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
 								}
 								System.IO.FileInfo f3 = new System.IO.FileInfo(sBoxPht);
 								System.IO.File.Copy(sBoxPht,fi1+"\\" + f3.Name,true);
-								System.IO.FileAttributes fa1=FileAttributes.Normal;
-								System.IO.File.SetAttributes(fi1+"\\" + f3.Name,fa1);
+								System.IO.File.SetAttributes(fi1+"\\" + f3.Name,FileAttributes.Normal);
 							}
 						}
 
@@ -1758,8 +1752,7 @@ namespace _BELTAZAManage
 						string fn1 = fi+"\\Logo_" + sId + ".jpg";
 						compress.SaveImage(imgLogo,fi+"\\Logo_" + sId + ".jpg");
 
-						System.IO.FileAttributes fa=FileAttributes.Normal;
-						System.IO.File.SetAttributes(fn1,fa);
+						System.IO.File.SetAttributes(fn1,FileAttributes.Normal);
 
 
 						imgLogo.Dispose();
