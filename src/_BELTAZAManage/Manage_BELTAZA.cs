@@ -1119,15 +1119,15 @@ namespace _BELTAZAManage
 				mousey = -(eh.Y * 3)-30;
 
 			System.Windows.Forms.Cursor.Current=new Cursor(Application.StartupPath+"\\resources\\icons\\hmove.cur");
-			int a,b,c,d;
-			a=_Panel_Preview.Left;
-			b=_Panel_Preview.Top;
-			c=_Panel_Preview.Width;
-			d=_Panel_Preview.Height;
+			int left,top,width,height;
+			left=_Panel_Preview.Left;
+			top=_Panel_Preview.Top;
+			width=_Panel_Preview.Width;
+			height=_Panel_Preview.Height;
 			// Clipping the cursor to the preview panel's screen rectangle keeps the dragged logo
 			// over the preview until Picture_SetPos releases the clip.
 			System.Windows.Forms.Cursor.Clip= Form.ActiveForm.RectangleToScreen(
-				new Rectangle (a,b,c,d)
+				new Rectangle (left,top,width,height)
 				);
 			_PicLogo[DDVal].Invalidate();
 			_PicLogo[DDVal].MouseMove +=new System.Windows.Forms.MouseEventHandler(this.Picture_NewPos);
