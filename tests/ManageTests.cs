@@ -90,7 +90,7 @@ namespace Tests
 			Ui.Invoke(m, "PicMouseDown", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 			Cursor.Position = bin.PointToScreen(new Point(bin.Width / 2, bin.Height / 2));
 			Ui.Pump(100);
-			Ui.Invoke(m, "PicMouseLeft", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+			Ui.Invoke(m, "PicMouseUp", pic, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 		}
 
 		[Fact]
@@ -180,7 +180,7 @@ namespace Tests
 				PictureBox first = ((PictureBox[])Ui.Get(m, "_Pic"))[1];
 				Cursor.Position = first.PointToScreen(new Point(5, 5));
 				Ui.Invoke(m, "PicMouseDown", first, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
-				Ui.Invoke(m, "PicMouseLeft", first, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+				Ui.Invoke(m, "PicMouseUp", first, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
 				Assert.Equal(2, Scenes().Length);
 
 				Drop(m, 1);
@@ -256,7 +256,7 @@ namespace Tests
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("lens"), Color.Red));
 				Assert.Contains("Warning: Image not Unwrapped using galroTia, Result may vary", Ui.Messages);
 				Assert.Equal("114", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
-				Assert.DoesNotContain((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
+				Assert.DoesNotContain((Button)Ui.Get(m, "_btnFlipVertical"), nav.Controls.OfType<Button>());
 				// An image unwrapped looking up ("t"), picked with one that has no such header: only
 				// the first gets the narrower tilt range, when added and when saved.
 				string up = ImageTests.TaggedJpeg("up.jpg", "t");
@@ -276,7 +276,7 @@ namespace Tests
 				Ui.Invoke(m, "AddImage", (object)Images(Temp("lens"), Color.Red));
 				Assert.Empty(Ui.Messages);
 				Assert.Equal("0", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
-				Assert.Contains((Button)Ui.Get(m, "_btnFilpHorizontal"), nav.Controls.OfType<Button>());
+				Assert.Contains((Button)Ui.Get(m, "_btnFlipVertical"), nav.Controls.OfType<Button>());
 			});
 		}
 	}

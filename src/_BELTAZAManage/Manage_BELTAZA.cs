@@ -30,8 +30,8 @@ namespace _BELTAZAManage
 		private System.Windows.Forms.TrackBar _TrackBrightness;
 		private System.Windows.Forms.TrackBar _TrackContrast;
 		private System.Windows.Forms.TrackBar _TrackSaturation;
-		private System.Windows.Forms.Button _btnFilpVertical;
-		private System.Windows.Forms.Button _btnFilpHorizontal;
+		private System.Windows.Forms.Button _btnFlipHorizontal;
+		private System.Windows.Forms.Button _btnFlipVertical;
 		private System.Windows.Forms.Button _btnAddImage;
 		private System.Windows.Forms.Button _btnRestoreImage;
 		private System.Windows.Forms.Button _btnAutoFix;
@@ -72,11 +72,11 @@ namespace _BELTAZAManage
 		private bool Dragging = false;
 		public int noImgs=0;
 		public int firstImg = 0;
-		public int intialImg = 0;
+		public int initialImg = 0;
 		System.IO.FileStream fs;
 		
 		private string lensType;
-		private string stichMax;
+		private string stitchMax;
 
 		public void frm360PVManage_Load() 
 		{
@@ -86,8 +86,8 @@ namespace _BELTAZAManage
 				_labelContrast = new System.Windows.Forms.Label();
 				_labelSaturation = new System.Windows.Forms.Label();
 
-				_btnFilpVertical = new System.Windows.Forms.Button();
-				_btnFilpHorizontal = new System.Windows.Forms.Button();
+				_btnFlipHorizontal = new System.Windows.Forms.Button();
+				_btnFlipVertical = new System.Windows.Forms.Button();
 				_btnAddImage = new System.Windows.Forms.Button();
 				_btnRestoreImage = new System.Windows.Forms.Button();
 				_btnAutoFix = new System.Windows.Forms.Button();
@@ -125,7 +125,7 @@ namespace _BELTAZAManage
 				_Panel_Scroller.Size = new System.Drawing.Size(450,55);
 				_Panel_Scroller.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_Panel_Scroller.TabStop = false;
-				_Panel_Scroller.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				_Panel_Scroller.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 
 				_Panel_Thumbnail = new System.Windows.Forms.Panel(); 
 
@@ -133,7 +133,7 @@ namespace _BELTAZAManage
 				_Panel_Thumbnail.Size = new System.Drawing.Size(100,55);
 				_Panel_Thumbnail.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+"/images/TopBg.gif");
 				_Panel_Thumbnail.TabStop = false;
-				_Panel_Thumbnail.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				_Panel_Thumbnail.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 		
 
 				_Panel_Preview = new System.Windows.Forms.Panel(); 
@@ -142,7 +142,7 @@ namespace _BELTAZAManage
 				_Panel_Preview.BackColor=System.Drawing.Color.SteelBlue; 
 				_Panel_Preview.Size = new System.Drawing.Size(595,130);
 				_Panel_Preview.TabStop = false;
-				_Panel_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft); 
+				_Panel_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp); 
 
 				_Pic_Preview = new System.Windows.Forms.PictureBox();
 		
@@ -150,7 +150,7 @@ namespace _BELTAZAManage
 				_Pic_Preview.Size = new System.Drawing.Size(590,126);
 				_Pic_Preview.BackColor=System.Drawing.Color.LightSteelBlue; 
 				_Pic_Preview.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Normal;
-				_Pic_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft); 
+				_Pic_Preview.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp); 
 
 
 				_DelPicture = new System.Windows.Forms.PictureBox();
@@ -270,19 +270,19 @@ namespace _BELTAZAManage
 				_btnMoveRight.Click +=new System.EventHandler(this.MoveRight);
 				_btnMoveRight.Visible=false;
 
-				_btnFilpVertical.Location = new System.Drawing.Point(450, 400);
-				_btnFilpVertical.Text="Flip Horizontal";
-				_btnFilpVertical.Size = new System.Drawing.Size(100, 20);
-				_btnFilpVertical.FlatStyle=System.Windows.Forms.FlatStyle.System;
-				_btnFilpVertical.Click +=new System.EventHandler(this.FlipVertical);
-				_btnFilpVertical.Visible=false;
+				_btnFlipHorizontal.Location = new System.Drawing.Point(450, 400);
+				_btnFlipHorizontal.Text="Flip Horizontal";
+				_btnFlipHorizontal.Size = new System.Drawing.Size(100, 20);
+				_btnFlipHorizontal.FlatStyle=System.Windows.Forms.FlatStyle.System;
+				_btnFlipHorizontal.Click +=new System.EventHandler(this.FlipHorizontal);
+				_btnFlipHorizontal.Visible=false;
 
-				_btnFilpHorizontal.Location = new System.Drawing.Point(450, 430);
-				_btnFilpHorizontal.Text="Flip Vertical";
-				_btnFilpHorizontal.Size = new System.Drawing.Size(100, 20);
-				_btnFilpHorizontal.FlatStyle=System.Windows.Forms.FlatStyle.System;
-				_btnFilpHorizontal.Click +=new System.EventHandler(this.FlipHorizontal);
-				_btnFilpHorizontal.Visible=false;
+				_btnFlipVertical.Location = new System.Drawing.Point(450, 430);
+				_btnFlipVertical.Text="Flip Vertical";
+				_btnFlipVertical.Size = new System.Drawing.Size(100, 20);
+				_btnFlipVertical.FlatStyle=System.Windows.Forms.FlatStyle.System;
+				_btnFlipVertical.Click +=new System.EventHandler(this.FlipVertical);
+				_btnFlipVertical.Visible=false;
 
 				_btnAddImage.Location = new System.Drawing.Point(450, 460);
 				_btnAddImage.Text="Add Logo/Image";
@@ -302,7 +302,7 @@ namespace _BELTAZAManage
 				_btnSaveImage.Text="Save";
 				_btnSaveImage.Size = new System.Drawing.Size(80, 25);
 				_btnSaveImage.FlatStyle=System.Windows.Forms.FlatStyle.System;
-				_btnSaveImage.Click +=new System.EventHandler(this.SaveImage1);
+				_btnSaveImage.Click +=new System.EventHandler(this.SavePreview);
 				_btnSaveImage.Visible=false;
 
 				_btnRestoreImage.Location = new System.Drawing.Point(250, 480);
@@ -350,12 +350,12 @@ namespace _BELTAZAManage
 					Form.ActiveForm.Controls.Add(_TrackSaturation);
 					Form.ActiveForm.Controls.Add(_btnAddImage);
 					Form.ActiveForm.Controls.Add(_btnRemoveImage);
-					Form.ActiveForm.Controls.Add(_btnFilpVertical);
+					Form.ActiveForm.Controls.Add(_btnFlipHorizontal);
 					// One-shot lens types (Egg, RemoteReality, TotalView) never get the top-to-bottom
 					// flip button on the form.
 					if (lensType != "Egg" && lensType != "RemoteReality" && lensType != "TotalView")
 					{
-						Form.ActiveForm.Controls.Add(_btnFilpHorizontal);
+						Form.ActiveForm.Controls.Add(_btnFlipVertical);
 					}
 					Form.ActiveForm.Controls.Add(_btnSaveImage);
 					Form.ActiveForm.Controls.Add(_btnRestoreImage);
@@ -378,7 +378,7 @@ namespace _BELTAZAManage
 				imgFilePathLogo = new string[100];
 				PosX = new string[100];
 				PosY = new string[100];
-				stichMax = null;
+				stitchMax = null;
 
 				PicHelpDisp();
 				LoadExistData();
@@ -452,9 +452,9 @@ namespace _BELTAZAManage
 						// resets it. Slot 0 is never used, and every per-image array is indexed by
 						// this value.
 						i++;
-						if(intialImg == 0)
+						if(initialImg == 0)
 						{
-							intialImg = i;
+							initialImg = i;
 						}
 
 						ImgCount++;
@@ -488,8 +488,8 @@ namespace _BELTAZAManage
 
 						_Pic[i].DoubleClick +=new System.EventHandler(this.PicDoubleClick);
 						_Pic[i].MouseDown +=new System.Windows.Forms.MouseEventHandler(this.PicMouseDown);
-						_Pic[i].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
-						this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+						_Pic[i].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
+						this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 						_Panel_Thumbnail.Width+=100;
 
 						MynewPos.X+=90;
@@ -513,7 +513,7 @@ namespace _BELTAZAManage
 							if(headVal != "n" && headVal != "t" && headVal != "b" && headVal != "f")
 							{
 								//sRet has max Value
-								stichMax = sRet;
+								stitchMax = sRet;
 							}
 							else
 							{
@@ -709,7 +709,7 @@ namespace _BELTAZAManage
 
 				PicDoubleClick_N(DDVal);
 
-				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 			}
 			catch(Exception e)
 			{
@@ -728,8 +728,7 @@ namespace _BELTAZAManage
 					// Attributes are set to Normal so that a read-only source does not make the
 					// next overwrite of RPV.jpg fail.
 					System.IO.File.Copy(imgFilePath[sId],Application.StartupPath+"\\temp\\pic2\\RPV.jpg",true);
-					System.IO.FileAttributes fa=FileAttributes.Normal;
-					System.IO.File.SetAttributes(Application.StartupPath+"\\temp\\pic2\\RPV.jpg",fa);
+					System.IO.File.SetAttributes(Application.StartupPath+"\\temp\\pic2\\RPV.jpg",FileAttributes.Normal);
 					RestorePath = Application.StartupPath+"\\temp\\pic2\\RPV.jpg";
 					
 					Dragging = false;
@@ -741,7 +740,7 @@ namespace _BELTAZAManage
 
 				fs = new System.IO.FileStream(RestorePath, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 				// ImgWidth and ImgHeight hold the full-resolution size. The slider handlers and
-				// SaveImage1 rebuild the preview at this size, so edits are not made at the 590 x
+				// SavePreview rebuild the preview at this size, so edits are not made at the 590 x
 				// 126 display size.
 				ImgWidth = System.Drawing.Image.FromStream(fs).Width;
 				ImgHeight = System.Drawing.Image.FromStream(fs).Height;
@@ -773,7 +772,7 @@ namespace _BELTAZAManage
 
 				_btnUnWrapper.Visible=false;
 				_btnOpenImages.Visible=false;
-				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+				this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				DisplayControls();
 			}
 			}
@@ -796,7 +795,7 @@ namespace _BELTAZAManage
 					System.Windows.Forms.Cursor.Current=new Cursor(Application.StartupPath+"\\images\\copy4way.cur");
 					Dragging = true;
 					_Pic[DDVal].MouseMove+=new System.Windows.Forms.MouseEventHandler(this.PicMouseMove);
-					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				}
 			}
 			catch(Exception e)
@@ -813,9 +812,9 @@ namespace _BELTAZAManage
 				if (Dragging == true)
 				{
 					System.Windows.Forms.Cursor.Current=new Cursor(Application.StartupPath+"\\images\\copy4way.cur");
-					_Pic_Preview.MouseEnter +=new System.EventHandler(this.PicPreviewMouseUp);
+					_Pic_Preview.MouseEnter +=new System.EventHandler(this.PicPreviewMouseEnter);
 					_DelPicture.MouseEnter +=new System.EventHandler(this.PicRemove);
-					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				}
 			
 			}
@@ -826,14 +825,14 @@ namespace _BELTAZAManage
 			
 		}
 
-		private void PicPreviewMouseUp(System.Object sender, System.EventArgs ea) 
+		private void PicPreviewMouseEnter(System.Object sender, System.EventArgs ea) 
 		{
 			try
 			{
 				if (Dragging == true)
 				{
 					PicDoubleClick_N(DDVal);
-					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+					this.MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 				}
 			}
 			catch(Exception e)
@@ -842,7 +841,7 @@ namespace _BELTAZAManage
 			}
 		}
 
-		private void PicMouseLeft(System.Object sender, System.Windows.Forms.MouseEventArgs e) 
+		private void PicMouseUp(System.Object sender, System.Windows.Forms.MouseEventArgs e) 
 		{
 			try
 			{
@@ -990,8 +989,8 @@ namespace _BELTAZAManage
 			_labelSaturation.Visible=true;
 			_TrackSaturation.Visible=true;
 
-			_btnFilpVertical.Visible=true;
-			_btnFilpHorizontal.Visible=true;
+			_btnFlipHorizontal.Visible=true;
+			_btnFlipVertical.Visible=true;
 			_btnSaveImage.Visible=true;
 			_btnRestoreImage.Visible=true;	
 			_btnAutoFix.Visible =true;
@@ -1032,8 +1031,8 @@ namespace _BELTAZAManage
 			_labelSaturation.Visible=false;
 			_TrackSaturation.Visible=false;
 
-			_btnFilpVertical.Visible=false;
-			_btnFilpHorizontal.Visible=false;
+			_btnFlipHorizontal.Visible=false;
+			_btnFlipVertical.Visible=false;
 			_btnAddImage.Visible=false;
 			_btnRemoveImage.Visible=false;
 			_btnSaveImage.Visible=false;
@@ -1120,15 +1119,15 @@ namespace _BELTAZAManage
 				mousey = -(eh.Y * 3)-30;
 
 			System.Windows.Forms.Cursor.Current=new Cursor(Application.StartupPath+"\\resources\\icons\\hmove.cur");
-			int a,b,c,d;
-			a=_Panel_Preview.Left;
-			b=_Panel_Preview.Top;
-			c=_Panel_Preview.Width;
-			d=_Panel_Preview.Height;
+			int left,top,width,height;
+			left=_Panel_Preview.Left;
+			top=_Panel_Preview.Top;
+			width=_Panel_Preview.Width;
+			height=_Panel_Preview.Height;
 			// Clipping the cursor to the preview panel's screen rectangle keeps the dragged logo
 			// over the preview until Picture_SetPos releases the clip.
 			System.Windows.Forms.Cursor.Clip= Form.ActiveForm.RectangleToScreen(
-				new Rectangle (a,b,c,d)
+				new Rectangle (left,top,width,height)
 				);
 			_PicLogo[DDVal].Invalidate();
 			_PicLogo[DDVal].MouseMove +=new System.Windows.Forms.MouseEventHandler(this.Picture_NewPos);
@@ -1224,7 +1223,7 @@ namespace _BELTAZAManage
 			_PicLogo[DDVal].Visible=false;
 		}
 	
-		private void FlipVertical(Object obj, System.EventArgs ea) 
+		private void FlipHorizontal(Object obj, System.EventArgs ea) 
 		{
 			try
 			{
@@ -1244,7 +1243,7 @@ namespace _BELTAZAManage
 			}
 		}
 	
-		private void FlipHorizontal(Object obj, System.EventArgs ea) 
+		private void FlipVertical(Object obj, System.EventArgs ea) 
 		{
 			try
 			{
@@ -1320,12 +1319,12 @@ namespace _BELTAZAManage
 				// original exactly.
 				if (_TrackContrast.Value > _Contrast) // if track bar value increased
 				{
-					if (BCS.Contrast(img, (sbyte)8))
+					if (BCS.Contrast(img, 8))
 					{}
 				}
 				else
 				{
-					BCS.Contrast(img, (sbyte)-5);
+					BCS.Contrast(img, -5);
 				}
 		
 				_Pic_Preview.Image = img;
@@ -1498,25 +1497,25 @@ namespace _BELTAZAManage
 						retVal = imgHead.GetPanMax(imgFilePath[j]);
 						
 						string headVal = retVal.Substring(0,1);
-						stichMax = null;
+						stitchMax = null;
 						if(headVal != "n" && headVal != "t" && headVal != "b" && headVal != "f")
 						{
 							//retVal has max Value
-							stichMax = retVal;
+							stitchMax = retVal;
 						}
 
-						if(stichMax != null)
+						if(stitchMax != null)
 						{
 							fs = new System.IO.FileStream(imgFilePath[j], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);								
 							imageHeight= Convert.ToString(System.Drawing.Image.FromStream(fs).Width);
 							fs.Flush();
 							fs.Close();
-							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",2,stichMax);
+							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",2,stitchMax);
 							
 							// Pan attribute 0 is the midpoint of -180 and the stored maximum, in
 							// integer arithmetic: 360 gives 90, 180 gives 0 and 91 gives -44. A
 							// maximum that is not a number throws here.
-							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",0,Convert.ToString((-180+Convert.ToInt32(stichMax))/2));
+							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/Pan",0,Convert.ToString((-180+Convert.ToInt32(stitchMax))/2));
 							xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/PVImage",1,imageHeight);
 						}
 					}
@@ -1539,10 +1538,10 @@ namespace _BELTAZAManage
 						// The logo offset plus 30 is scaled from preview pixels to image pixels.
 						// An offset of 100 with a 5900-wide image and the 590-wide preview gives
 						// (100 + 30) * 10 = 1300.
-						float orginalValX=_PicLogo[j].Left-_Pic_Preview.Left+30;
-						float orginalValY=_PicLogo[j].Top-_Pic_Preview.Top+30;
-						float convPosX = orginalValX*((float)System.Drawing.Image.FromStream(fs).Width/(float)_Pic_Preview.Width);
-						float convPosY = orginalValY*((float)System.Drawing.Image.FromStream(fs).Height/(float)_Pic_Preview.Height);
+						float originalValX=_PicLogo[j].Left-_Pic_Preview.Left+30;
+						float originalValY=_PicLogo[j].Top-_Pic_Preview.Top+30;
+						float convPosX = originalValX*((float)System.Drawing.Image.FromStream(fs).Width/(float)_Pic_Preview.Width);
+						float convPosY = originalValY*((float)System.Drawing.Image.FromStream(fs).Height/(float)_Pic_Preview.Height);
 	
 						xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/AdditionalImage",0,"Logo_"+j+".jpg");
 						xml_RW.xml_Scene_Update(Application.StartupPath+"\\temp\\album.pvp",j.ToString(),"/AddImagePosition",0,convPosX.ToString());
@@ -1599,7 +1598,7 @@ namespace _BELTAZAManage
 		{
 			try
 			{
-				Compress cTj = new Compress();
+				Compress compress = new Compress();
 				System.IO.DirectoryInfo fi = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"/PV_Images");
 				if (fi.Exists == false)
 				{
@@ -1630,7 +1629,7 @@ namespace _BELTAZAManage
 					fs = new System.IO.FileStream(imgFilePath[sId], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 					// The marker read from the source file above is put back on each new bitmap
 					// with SetData before saving, so every re-encoded copy is marked again.
-					System.Drawing.Bitmap hedData = new System.Drawing.Bitmap(System.Drawing.Image.FromStream( fs ));
+					System.Drawing.Bitmap outImg = new System.Drawing.Bitmap(System.Drawing.Image.FromStream( fs ));
 					_Pic[sId].Image = System.Drawing.Image.FromStream(fs).GetThumbnailImage(120,65,null,IntPtr.Zero);
 					fs.Flush();
 					fs.Close();
@@ -1638,7 +1637,7 @@ namespace _BELTAZAManage
 					{
 						if(sBox == "b" || sBox == "t")
 						{
-							imgHead.SetData(hedData,sBox);
+							imgHead.SetData(outImg,sBox);
 						}
 					}
 
@@ -1649,14 +1648,13 @@ namespace _BELTAZAManage
 						}
 						else
 						{
-							imgHead.SetData(hedData,sBox);
+							imgHead.SetData(outImg,sBox);
 						}
 					}
 				
-					cTj.SaveImage(hedData,sBoxPht);
+					compress.SaveImage(outImg,sBoxPht);
 				
-					System.IO.FileAttributes fa=FileAttributes.Normal;
-					System.IO.File.SetAttributes(sBoxPht,fa);
+					System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
 
 					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
@@ -1672,15 +1670,13 @@ namespace _BELTAZAManage
 							if(imgFilePath[sId] != sBoxPht)
 							{
 								System.IO.File.Copy(imgFilePath[sId],sBoxPht,true);
-								System.IO.FileAttributes faCopy=FileAttributes.Normal;
-								System.IO.File.SetAttributes(sBoxPht,faCopy);
+								System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
 							}
 							System.IO.FileInfo f2 = new System.IO.FileInfo(sBoxPht);
 							// This copy is taken before the watermark is added below, so PT_Images
 							// receives the image without the watermark.
 							System.IO.File.Copy(sBoxPht,fi1+"\\" + f2.Name,true);
-							System.IO.FileAttributes fa1=FileAttributes.Normal;
-							System.IO.File.SetAttributes(fi1+"\\" + f2.Name,fa1);
+							System.IO.File.SetAttributes(fi1+"\\" + f2.Name,FileAttributes.Normal);
 						}
 					}
 
@@ -1689,13 +1685,13 @@ namespace _BELTAZAManage
 						fs.Flush();
 						fs.Close();
 
-						WaterMark timj=new WaterMark();
-						hedData = timj.AddWaterMark(img);
+						WaterMark watermark=new WaterMark();
+						outImg = watermark.AddWaterMark(img);
 						if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 						{
 							if(sBox == "b" || sBox == "t")
 							{
-								imgHead.SetData(hedData,sBox);
+								imgHead.SetData(outImg,sBox);
 							}
 						}
 						if(lensType == "StitchedImages")
@@ -1705,10 +1701,10 @@ namespace _BELTAZAManage
 							}
 							else
 							{
-								imgHead.SetData(hedData,sBox);
+								imgHead.SetData(outImg,sBox);
 							}
 						}
-						cTj.SaveImage(hedData,sBoxPht);
+						compress.SaveImage(outImg,sBoxPht);
 
 						//show Saved Image
 						fs = new System.IO.FileStream(sBoxPht, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
@@ -1728,17 +1724,15 @@ namespace _BELTAZAManage
 								if(imgFilePath[sId] != sBoxPht)
 								{
 									System.IO.File.Copy(imgFilePath[sId],sBoxPht,true);
-									System.IO.FileAttributes faCopy=FileAttributes.Normal;
-									System.IO.File.SetAttributes(sBoxPht,faCopy);
+									System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
 								}
 								System.IO.FileInfo f3 = new System.IO.FileInfo(sBoxPht);
 								System.IO.File.Copy(sBoxPht,fi1+"\\" + f3.Name,true);
-								System.IO.FileAttributes fa1=FileAttributes.Normal;
-								System.IO.File.SetAttributes(fi1+"\\" + f3.Name,fa1);
+								System.IO.File.SetAttributes(fi1+"\\" + f3.Name,FileAttributes.Normal);
 							}
 						}
 
-					hedData.Dispose();
+					outImg.Dispose();
 					// From here on the slot points at the saved file, so later saves and moves
 					// work from that file rather than the original.
 					imgFilePath[sId] = sBoxPht;
@@ -1756,10 +1750,9 @@ namespace _BELTAZAManage
 						fs.Close();
 
 						string fn1 = fi+"\\Logo_" + sId + ".jpg";
-						cTj.SaveImage(imgLogo,fi+"\\Logo_" + sId + ".jpg");
+						compress.SaveImage(imgLogo,fi+"\\Logo_" + sId + ".jpg");
 
-						System.IO.FileAttributes fa=FileAttributes.Normal;
-						System.IO.File.SetAttributes(fn1,fa);
+						System.IO.File.SetAttributes(fn1,FileAttributes.Normal);
 
 
 						imgLogo.Dispose();
@@ -1779,7 +1772,7 @@ namespace _BELTAZAManage
 			}
 		}
 
-		private void SaveImage1(Object sender, System.EventArgs e) 
+		private void SavePreview(Object sender, System.EventArgs e) 
 		{
 			try
 			{
@@ -1802,9 +1795,9 @@ namespace _BELTAZAManage
 						}
 					}
 				
-				Compress cTj = new Compress();
+				Compress compress = new Compress();
 				
-				cTj.SaveImage(img,Application.StartupPath+"\\temp\\pic2\\tempPic.jpg");
+				compress.SaveImage(img,Application.StartupPath+"\\temp\\pic2\\tempPic.jpg");
 				
 				imgFilePath[DDVal]=Application.StartupPath+"/temp/pic2/tempPic.jpg";
 				img = null;
@@ -1845,8 +1838,8 @@ namespace _BELTAZAManage
 				this._LeftScroll.Dispose();
 				this._RightScroll.Dispose();
 				this._btnAddImage.Dispose();
-				this._btnFilpHorizontal.Dispose();
-				this._btnFilpVertical.Dispose();
+				this._btnFlipVertical.Dispose();
+				this._btnFlipHorizontal.Dispose();
 				this._btnMoveLeft.Dispose();
 				this._btnMoveRight.Dispose();
 				this._btnRemoveImage.Dispose();
@@ -1916,7 +1909,7 @@ namespace _BELTAZAManage
 							_Pic[sId].Name = imgFilePath[sId];
 							_Pic[sId].DoubleClick +=new System.EventHandler(this.PicDoubleClick);
 							_Pic[sId].MouseDown +=new System.Windows.Forms.MouseEventHandler(this.PicMouseDown);
-							_Pic[sId].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseLeft);
+							_Pic[sId].MouseUp +=new System.Windows.Forms.MouseEventHandler(this.PicMouseUp);
 
 							string logo = xml_RW.xml_Scene_Read(Application.StartupPath+"\\temp\\album.pvp",attribute,"/AdditionalImage",0).Trim();
 							imgFilePathLogo[sId] = null;
