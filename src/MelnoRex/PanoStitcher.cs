@@ -1536,7 +1536,7 @@ namespace MelnoRex
 				}
 			}	
 
-			private void SaveJPEG(Bitmap theBitMap, FileStream filename)  
+			private void SaveJPEG(Bitmap theBitMap, FileStream stream)  
 			{  
 				//Getting the CodecInfo class for the JPEG codec.  
 				ImageCodecInfo CodecInfo = GetEncoderInfo("image/jpeg");  
@@ -1553,7 +1553,7 @@ namespace MelnoRex
 				long Quality=70;
 				encoderParams = new EncoderParameter(encoder,Quality); 
 				encoderParameters.Param[0] =encoderParams;
-				theBitMap.Save(filename, CodecInfo,encoderParameters); 
+				theBitMap.Save(stream, CodecInfo,encoderParameters); 
 
 			} 
 
@@ -1598,8 +1598,8 @@ namespace MelnoRex
 						
 			public static void Main()
 			{
-				PanoStitcher pih = new PanoStitcher();
-				pih.ShowDialog();
+				PanoStitcher stitcher = new PanoStitcher();
+				stitcher.ShowDialog();
 			}
 		
 			private void mnuItemAboutPV_Click(object sender, System.EventArgs e)
@@ -1634,16 +1634,16 @@ namespace MelnoRex
 				StreamReader sr = new StreamReader(Application.StartupPath + "\\PVErrorLog.txt");
 				string s = sr.ReadToEnd();
 				sr.Close();
-				string html = xmlRead.xml_Scene_Read(Application.StartupPath +"\\resources\\pvp\\profile.pvp","","/PVUserProfile",6);
+				string fromEmail = xmlRead.xml_Scene_Read(Application.StartupPath +"\\resources\\pvp\\profile.pvp","","/PVUserProfile",6);
 				string localComputer = SystemInformation.ComputerName;
 				sr = new StreamReader(Application.StartupPath + "\\bugreport-temp.rss");
-				string kml = sr.ReadToEnd();
+				string report = sr.ReadToEnd();
 				sr.Close();
-				kml = kml.Replace("[body]",s);
-				kml = kml.Replace("[fromemail]",html);
-				kml = kml.Replace("[computername]",localComputer);
+				report = report.Replace("[body]",s);
+				report = report.Replace("[fromemail]",fromEmail);
+				report = report.Replace("[computername]",localComputer);
 				StreamWriter sw = new StreamWriter(Application.StartupPath + "\\bugreport.htm");
-				sw.Write(kml);
+				sw.Write(report);
 				sw.Close();
 				Process.Start("about:blank");					
 				Help.ShowHelp(this,Application.StartupPath + "\\bugreport.htm");
