@@ -686,8 +686,8 @@ namespace MelnoRex
 				}						
 
 				int i;
-				int t=0;
-				int l=0;
+				int left=0;
+				int top=0;
 
 				for(i=0;i<= Array.Count-1 ;i++)
 				{	
@@ -699,14 +699,14 @@ namespace MelnoRex
 					// After scaling, every box is shifted so the first one sits at 0,0.
 					if(i==0)
 					{
-						t = ((PictureBox)Array[i]).Left;
+						left = ((PictureBox)Array[i]).Left;
 					}
-					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - t;
+					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - left;
 					if(i==0)
 					{
-						l = ((PictureBox)Array[i]).Top;
+						top = ((PictureBox)Array[i]).Top;
 					}
-					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - l;
+					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - top;
 				}
 				Ratio = Ratio/2;
 				}
@@ -734,8 +734,8 @@ namespace MelnoRex
 				}						
 
 				int i;
-				int t=0;
-				int l=0;
+				int left=0;
+				int top=0;
 				for(i=0;i<= Array.Count-1 ;i++)
 				{					
 					((PictureBox)Array[i]).Width = ((PictureBox)Array[i]).Width / 2 ;
@@ -744,14 +744,14 @@ namespace MelnoRex
 					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left / 2 ;
 					if(i==0)
 					{
-						t = ((PictureBox)Array[i]).Left;
+						left = ((PictureBox)Array[i]).Left;
 					}
-					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - t;
+					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - left;
 					if(i==0)
 					{
-						l = ((PictureBox)Array[i]).Top;
+						top = ((PictureBox)Array[i]).Top;
 					}
-					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - l;					
+					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - top;					
 				}
 				Ratio = Ratio*2;
 					}
