@@ -424,7 +424,7 @@ namespace MelnoRex
 				BitmapData pixelData=new BitmapData();
 				int left=0;
 				int right=0;
-				int panoWidth=0;
+				int overlap=0;
 				int transparency=0;
 				
 				this.Cursor = Cursors.WaitCursor;
@@ -455,15 +455,15 @@ namespace MelnoRex
 								
 				Ratio=1;
 								
-				// height ends as the lowest top edge and bottom as the highest bottom edge. The
+				// top ends as the lowest top edge and bottom as the highest bottom edge. The
 				// pano keeps only the rows that every image covers.
-				int height=((PictureBox)Array[Array.Count-1]).Top;
+				int top=((PictureBox)Array[Array.Count-1]).Top;
 				int bottom=((PictureBox)Array[Array.Count-1]).Top + ((PictureBox)Array[Array.Count-1]).Height;				
 											
 				for(i=0; i<=Array.Count-2 ; i++)
 				{						
-					if(height < ((PictureBox)Array[i]).Top)
-						height = ((PictureBox)Array[i]).Top;
+					if(top < ((PictureBox)Array[i]).Top)
+						top = ((PictureBox)Array[i]).Top;
 				
 					if(bottom > ((PictureBox)Array[i]).Top + ((PictureBox)Array[i]).Height)
 						bottom = ((PictureBox)Array[i]).Top + ((PictureBox)Array[i]).Height;																	
@@ -473,27 +473,27 @@ namespace MelnoRex
 				int endRight= ((PictureBox)Array[Array.Count-1]).Left + ((PictureBox)Array[Array.Count-1]).Width;	
 				
 									
-				int panoHeight;
+				int shiftUp;
 				
 				// Five pixels are taken off the width. mnuAlignHorizontal_Click leaves a 5-pixel
 				// gap between images.
-				Bitmap pano = new Bitmap(endRight-startLeft-5,bottom-height,PixelFormat.Format24bppRgb);		
+				Bitmap pano = new Bitmap(endRight-startLeft-5,bottom-top,PixelFormat.Format24bppRgb);		
 
 				Graphics g = Graphics.FromImage(pano);
 				
 				// Each image is drawn shifted up by how far its top sits above the common top row,
 				// so that its rows line up in the crop.
-				if(height>=((PictureBox)Array[0]).Top)
+				if(top>=((PictureBox)Array[0]).Top)
 				{
-					panoHeight=  height - ((PictureBox)Array[0]).Top ;
+					shiftUp=  top - ((PictureBox)Array[0]).Top ;
 				}
 				else
 				{
-					panoHeight=  0 ;
+					shiftUp=  0 ;
 				}
 			
-				Bitmap y = (Bitmap)((PictureBox)Array[0]).Image;
-				g.DrawImage(y,0,-panoHeight,y.Width,y.Height);
+				Bitmap bmp = (Bitmap)((PictureBox)Array[0]).Image;
+				g.DrawImage(bmp,0,-shiftUp,bmp.Width,bmp.Height);
 
 				for(i=1; i<= Array.Count-1 ; i++)  
 				{
@@ -501,37 +501,37 @@ namespace MelnoRex
 					// position in pano coordinates.
 					left = ((PictureBox)Array[i]).Left-startLeft ;
 					right = ((PictureBox)Array[i-1]).Left + ((PictureBox)Array[i-1]).Width ;
-					panoWidth = right - left ;						
-					if(height>=((PictureBox)Array[i]).Top)
+					overlap = right - left ;						
+					if(top>=((PictureBox)Array[i]).Top)
 					{
-						panoHeight=  height - ((PictureBox)Array[i]).Top ;
+						shiftUp=  top - ((PictureBox)Array[i]).Top ;
 					}
 					else
 					{
-						panoHeight=  0 ;
+						shiftUp=  0 ;
 					}
 					// No overlap with the previous image. This one is drawn unblended at its own
 					// size, and the loop goes on to the later images.
-					if(panoWidth < 1 )
+					if(overlap < 1 )
 					{
-						g.DrawImage(((PictureBox)Array[i]).Image,left,-panoHeight,((PictureBox)Array[i]).Image.Width,((PictureBox)Array[i]).Image.Height);
+						g.DrawImage(((PictureBox)Array[i]).Image,left,-shiftUp,((PictureBox)Array[i]).Image.Width,((PictureBox)Array[i]).Image.Height);
 						continue;
 					}
 					// The 32bppArgb copy gives an alpha byte at offset 3 of each 4-byte pixel.
 					// The blend loop writes that byte.
 					Bitmap clone = ((Bitmap)((PictureBox)Array[i]).Image).Clone(new RectangleF(0,0,((PictureBox)Array[i]).Width,((PictureBox)Array[i]).Height),System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-					y = new Bitmap(clone);				
+					bmp = new Bitmap(clone);				
 					clone.Dispose();
-					// Only the first panoWidth columns are locked. The overlap never extends past
+					// Only the first overlap columns are locked. The overlap never extends past
 					// them, because the loop stops at right.
-					pixelData = y.LockBits(new Rectangle(0,0,panoWidth,y.Height),ImageLockMode.ReadWrite,y.PixelFormat);
+					pixelData = bmp.LockBits(new Rectangle(0,0,overlap,bmp.Height),ImageLockMode.ReadWrite,bmp.PixelFormat);
 					
-					for(int j=0; j< y.Height; j++)
+					for(int j=0; j< bmp.Height; j++)
 					{
 						unsafe 
 						{ 
 							byte* row = (byte*)pixelData.Scan0 + ( j* pixelData.Stride);
-							for (int k=0; k < y.Width; k++)
+							for (int k=0; k < bmp.Width; k++)
 							{
 								// Pixels past the previous image's right edge keep the alpha from
 								// the 32bpp clone, so only the overlap strip is blended.
@@ -542,9 +542,9 @@ namespace MelnoRex
 								
 								// Alpha ramps across the overlap from transparent at this image's
 								// left edge to opaque where the previous image ends. For example,
-								// with left=400, right=500 and panoWidth=100: k=0 gives 255,
+								// with left=400, right=500 and overlap=100: k=0 gives 255,
 								// inverted to alpha 0, and k=50 gives 127, inverted to alpha 128.
-								transparency = (right-(left+k))*255 / panoWidth ; 
+								transparency = (right-(left+k))*255 / overlap ; 
 
 								transparency =  255 - transparency ;
 						
@@ -553,9 +553,9 @@ namespace MelnoRex
 						}
 					}
 
-					y.UnlockBits(pixelData);
-					g.DrawImage(y,left,-panoHeight,y.Width,y.Height);
-					y.Dispose();
+					bmp.UnlockBits(pixelData);
+					g.DrawImage(bmp,left,-shiftUp,bmp.Width,bmp.Height);
+					bmp.Dispose();
 				
 				}
 				g.Save();
