@@ -571,7 +571,7 @@ namespace MelnoRex
 				WaterMark wm= new WaterMark();
 				pano = wm.AddWaterMark(pano);
 
-				imgPano.Image = (Image)pano;				
+				imgPano.Image = pano;				
 				imgPano.Refresh();
 				
 				imgHeader = new ImageHeader();
@@ -1142,7 +1142,7 @@ namespace MelnoRex
 							Bitmap m = new Bitmap(imgMap,sz);
 							imgMap.Dispose();
 							Graphics g = Graphics.FromImage(m);
-							g.DrawImage((Image)bmp,new RectangleF(0,0,bmp.Width,bmp.Height));
+							g.DrawImage(bmp,new RectangleF(0,0,bmp.Width,bmp.Height));
 							g.Save();
 							g.Dispose();
 							bmp.Dispose();
@@ -1368,7 +1368,7 @@ namespace MelnoRex
 						((PictureBox)Array[i]).Left =((PictureBox)Array[i-1]).Left;
 						((PictureBox)Array[i-1]).Left =left;
 						PictureBox swap = (PictureBox)Array[i] ;
-						Array[i] =(PictureBox)Array[i-1];
+						Array[i] =Array[i-1];
 						Array[i-1] = swap;
 						((PictureBox)Array[i-1]).Focus();
 						break;
@@ -1392,7 +1392,7 @@ namespace MelnoRex
 						((PictureBox)Array[i]).Left =((PictureBox)Array[i+1]).Left;
 						((PictureBox)Array[i+1]).Left =left;
 						PictureBox swap = (PictureBox)Array[i] ;
-						Array[i] =(PictureBox)Array[i+1];
+						Array[i] =Array[i+1];
 						Array[i+1] = swap;
 						((PictureBox)Array[i+1]).Focus();
 						break;
@@ -1433,7 +1433,7 @@ namespace MelnoRex
 						BCS.Brightness(bmp,-2);
 					}	
 					((PictureBox)Array[i]).Image.Dispose();
-					((PictureBox)Array[i]).Image =(Image)bmp;				
+					((PictureBox)Array[i]).Image =bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.brightnessValue = ((TrackBar)sender).Value;
 				}
@@ -1467,7 +1467,7 @@ namespace MelnoRex
 						BCS.Contrast(bmp,-5);
 					}	
 					((PictureBox)Array[i]).Image.Dispose();
-					((PictureBox)Array[i]).Image =(Image)bmp;				
+					((PictureBox)Array[i]).Image =bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.contrastValue = ((TrackBar)sender).Value;
 				}
@@ -1497,7 +1497,7 @@ namespace MelnoRex
 					bmp = BCS.Saturation(bmp,(float)(1 + ((TrackBar)sender).Value * 25/25600d));						
 					
 					((PictureBox)Array[i]).Image.Dispose();
-					((PictureBox)Array[i]).Image =(Image)bmp;				
+					((PictureBox)Array[i]).Image =bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.saturationValue = ((TrackBar)sender).Value;
 				}
