@@ -1852,35 +1852,35 @@ namespace MelnoRex
 																			
 				mnuContextMenu = new ContextMenu();
 				
-				MenuItem menuItem1 = new MenuItem();
-				menuItem1.Text = "Bring to Front";					
-				mnuContextMenu.MenuItems.Add(menuItem1);
-				menuItem1.Click +=new EventHandler(mnuBringToFront_Click);
+				MenuItem mnuItemBringToFront = new MenuItem();
+				mnuItemBringToFront.Text = "Bring to Front";					
+				mnuContextMenu.MenuItems.Add(mnuItemBringToFront);
+				mnuItemBringToFront.Click +=new EventHandler(mnuBringToFront_Click);
 
-				MenuItem menuItem2 = new MenuItem();
-				menuItem2.Text = "Send to Back";					
-				mnuContextMenu.MenuItems.Add(menuItem2);
-				menuItem2.Click +=new EventHandler(mnuSendToBack_Click);
+				MenuItem mnuItemSendToBack = new MenuItem();
+				mnuItemSendToBack.Text = "Send to Back";					
+				mnuContextMenu.MenuItems.Add(mnuItemSendToBack);
+				mnuItemSendToBack.Click +=new EventHandler(mnuSendToBack_Click);
 
-				MenuItem menuItem3 = new MenuItem();
-				menuItem3.Text = "Align Top";					
-				mnuContextMenu.MenuItems.Add(menuItem3);
-				menuItem3.Click +=new EventHandler(mnuAlignTop_Click);
+				MenuItem mnuItemAlignTop = new MenuItem();
+				mnuItemAlignTop.Text = "Align Top";					
+				mnuContextMenu.MenuItems.Add(mnuItemAlignTop);
+				mnuItemAlignTop.Click +=new EventHandler(mnuAlignTop_Click);
 
-				MenuItem menuItem4 = new MenuItem();
-				menuItem4.Text = "Align Horizontal";					
-				mnuContextMenu.MenuItems.Add(menuItem4);
-				menuItem4.Click +=new EventHandler(mnuAlignHorizontal_Click);											
+				MenuItem mnuItemAlignHorizontal = new MenuItem();
+				mnuItemAlignHorizontal.Text = "Align Horizontal";					
+				mnuContextMenu.MenuItems.Add(mnuItemAlignHorizontal);
+				mnuItemAlignHorizontal.Click +=new EventHandler(mnuAlignHorizontal_Click);											
 
-				MenuItem menuItem5 = new MenuItem();
-				menuItem5.Text = "Remove";					
-				mnuContextMenu.MenuItems.Add(menuItem5);
-				menuItem5.Click +=new EventHandler(mnuRemove_Click);											
+				MenuItem mnuItemRemove = new MenuItem();
+				mnuItemRemove.Text = "Remove";					
+				mnuContextMenu.MenuItems.Add(mnuItemRemove);
+				mnuItemRemove.Click +=new EventHandler(mnuRemove_Click);											
 
-				MenuItem menuItem6 = new MenuItem();
-				menuItem6.Text = "Remove All";					
-				mnuContextMenu.MenuItems.Add(menuItem6);
-				menuItem6.Click +=new EventHandler(mnuRemoveAll_Click);											
+				MenuItem mnuItemRemoveImages = new MenuItem();
+				mnuItemRemoveImages.Text = "Remove All";					
+				mnuContextMenu.MenuItems.Add(mnuItemRemoveImages);
+				mnuItemRemoveImages.Click +=new EventHandler(mnuRemoveAll_Click);											
 									
 
 				mnuContextMenuFile = new ContextMenu();		
@@ -2066,21 +2066,21 @@ namespace MelnoRex
 				panelAdjust.Controls.Add(lstAdjust);	
 				lstAdjust.SelectedIndexChanged +=new EventHandler(lstAdjust_Click);
 
-				Button btn= new Button();
-				btn.Location= new System.Drawing.Point(50,50);
-				btn.Size= new System.Drawing.Size(80,25);
-				btn.Text="Move Left";								
-				btn.FlatStyle = FlatStyle.System;
-				panelAdjust.Controls.Add(btn);
-				btn.Click +=new EventHandler(btnLeft_Click);
+				Button btnLeft= new Button();
+				btnLeft.Location= new System.Drawing.Point(50,50);
+				btnLeft.Size= new System.Drawing.Size(80,25);
+				btnLeft.Text="Move Left";								
+				btnLeft.FlatStyle = FlatStyle.System;
+				panelAdjust.Controls.Add(btnLeft);
+				btnLeft.Click +=new EventHandler(btnLeft_Click);
 
-				Button btn1= new Button();
-				btn1.Location= new System.Drawing.Point(140,50);
-				btn1.Size= new System.Drawing.Size(80,25);
-				btn1.Text="Move Right";						
-				btn1.FlatStyle = FlatStyle.System;
-				panelAdjust.Controls.Add(btn1);
-				btn1.Click +=new EventHandler(btnRight_Click);
+				Button btnRight= new Button();
+				btnRight.Location= new System.Drawing.Point(140,50);
+				btnRight.Size= new System.Drawing.Size(80,25);
+				btnRight.Text="Move Right";						
+				btnRight.FlatStyle = FlatStyle.System;
+				panelAdjust.Controls.Add(btnRight);
+				btnRight.Click +=new EventHandler(btnRight_Click);
 
 				Panel p = new Panel();				
 				p.BorderStyle = BorderStyle.FixedSingle;
@@ -2089,13 +2089,13 @@ namespace MelnoRex
 				p.BackColor = Color.WhiteSmoke;			
 				panelAdjust.Controls.Add(p);
 							
-				Label l1 = new Label();
-				l1.Location= new Point(5,7);
-				l1.Size= new System.Drawing.Size(80,15);
-				l1.BackColor = Color.Transparent;
-				l1.Font = new Font("Verdana",8);
-				l1.Text = "Brightness";				
-				p.Controls.Add(l1);
+				Label lblBrightness = new Label();
+				lblBrightness.Location= new Point(5,7);
+				lblBrightness.Size= new System.Drawing.Size(80,15);
+				lblBrightness.BackColor = Color.Transparent;
+				lblBrightness.Font = new Font("Verdana",8);
+				lblBrightness.Text = "Brightness";				
+				p.Controls.Add(lblBrightness);
 
 				TrackBrightness.AutoSize = false;			
 				TrackBrightness.Location= new System.Drawing.Point(75,5);
@@ -2110,13 +2110,13 @@ namespace MelnoRex
 				p.Controls.Add(TrackBrightness);			
 				TrackBrightness.ValueChanged +=new EventHandler(setBrightness);
 
-				Label l2 = new Label();
-				l2.Location= new Point(5,37);
-				l2.Size= new System.Drawing.Size(80,15);
-				l2.BackColor = Color.Transparent;
-				l2.Font = new Font("Verdana",8);
-				l2.Text = "Contrast";						
-				p.Controls.Add(l2);
+				Label lblContrast = new Label();
+				lblContrast.Location= new Point(5,37);
+				lblContrast.Size= new System.Drawing.Size(80,15);
+				lblContrast.BackColor = Color.Transparent;
+				lblContrast.Font = new Font("Verdana",8);
+				lblContrast.Text = "Contrast";						
+				p.Controls.Add(lblContrast);
 
 				TrackContrast.AutoSize = false;			
 				TrackContrast.Location= new System.Drawing.Point(75,35);
@@ -2131,13 +2131,13 @@ namespace MelnoRex
 				p.Controls.Add(TrackContrast);			
 				TrackContrast.ValueChanged +=new EventHandler(setContrast);
 				
-				Label l3 = new Label();
-				l3.Location= new Point(5,67);
-				l3.Size= new System.Drawing.Size(80,15);
-				l3.BackColor = Color.Transparent;
-				l3.Font = new Font("Verdana",8);
-				l3.Text = "Saturation";				
-				p.Controls.Add(l3);
+				Label lblSaturation = new Label();
+				lblSaturation.Location= new Point(5,67);
+				lblSaturation.Size= new System.Drawing.Size(80,15);
+				lblSaturation.BackColor = Color.Transparent;
+				lblSaturation.Font = new Font("Verdana",8);
+				lblSaturation.Text = "Saturation";				
+				p.Controls.Add(lblSaturation);
 
 				TrackSaturation.AutoSize = false;			
 				TrackSaturation.Location= new System.Drawing.Point(75,65);
