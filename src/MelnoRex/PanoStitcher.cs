@@ -1139,18 +1139,18 @@ namespace MelnoRex
 							
 							Image imgMap = Image.FromFile(Application.StartupPath +"/images/black.jpg");												
 							
-							Bitmap m = new Bitmap(imgMap,sz);
+							Bitmap strip = new Bitmap(imgMap,sz);
 							imgMap.Dispose();
-							Graphics g = Graphics.FromImage(m);
+							Graphics g = Graphics.FromImage(strip);
 							g.DrawImage(bmp,new RectangleF(0,0,bmp.Width,bmp.Height));
 							g.Save();
 							g.Dispose();
 							bmp.Dispose();
 
 							FileStream fs1 = new FileStream(Application.StartupPath +"\\preview\\pano.jpg",FileMode.Create);
-							SaveJPEG(m,fs1);
+							SaveJPEG(strip,fs1);
 							fs1.Close();
-							m.Dispose();
+							strip.Dispose();
 							System.GC.Collect(); 
 						}
 						else
