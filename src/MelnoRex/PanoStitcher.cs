@@ -424,7 +424,7 @@ namespace MelnoRex
 				BitmapData pixelData=new BitmapData();
 				int left=0;
 				int right=0;
-				int panoWidth=0;
+				int overlap=0;
 				int transparency=0;
 				
 				this.Cursor = Cursors.WaitCursor;
@@ -455,15 +455,15 @@ namespace MelnoRex
 								
 				Ratio=1;
 								
-				// height ends as the lowest top edge and bottom as the highest bottom edge. The
+				// top ends as the lowest top edge and bottom as the highest bottom edge. The
 				// pano keeps only the rows that every image covers.
-				int height=((PictureBox)Array[Array.Count-1]).Top;
+				int top=((PictureBox)Array[Array.Count-1]).Top;
 				int bottom=((PictureBox)Array[Array.Count-1]).Top + ((PictureBox)Array[Array.Count-1]).Height;				
 											
 				for(i=0; i<=Array.Count-2 ; i++)
 				{						
-					if(height < ((PictureBox)Array[i]).Top)
-						height = ((PictureBox)Array[i]).Top;
+					if(top < ((PictureBox)Array[i]).Top)
+						top = ((PictureBox)Array[i]).Top;
 				
 					if(bottom > ((PictureBox)Array[i]).Top + ((PictureBox)Array[i]).Height)
 						bottom = ((PictureBox)Array[i]).Top + ((PictureBox)Array[i]).Height;																	
@@ -473,27 +473,27 @@ namespace MelnoRex
 				int endRight= ((PictureBox)Array[Array.Count-1]).Left + ((PictureBox)Array[Array.Count-1]).Width;	
 				
 									
-				int panoHeight;
+				int shiftUp;
 				
 				// Five pixels are taken off the width. mnuAlignHorizontal_Click leaves a 5-pixel
 				// gap between images.
-				Bitmap pano = new Bitmap(endRight-startLeft-5,bottom-height,PixelFormat.Format24bppRgb);		
+				Bitmap pano = new Bitmap(endRight-startLeft-5,bottom-top,PixelFormat.Format24bppRgb);		
 
 				Graphics g = Graphics.FromImage(pano);
 				
 				// Each image is drawn shifted up by how far its top sits above the common top row,
 				// so that its rows line up in the crop.
-				if(height>=((PictureBox)Array[0]).Top)
+				if(top>=((PictureBox)Array[0]).Top)
 				{
-					panoHeight=  height - ((PictureBox)Array[0]).Top ;
+					shiftUp=  top - ((PictureBox)Array[0]).Top ;
 				}
 				else
 				{
-					panoHeight=  0 ;
+					shiftUp=  0 ;
 				}
 			
-				Bitmap y = (Bitmap)((PictureBox)Array[0]).Image;
-				g.DrawImage(y,0,-panoHeight,y.Width,y.Height);
+				Bitmap bmp = (Bitmap)((PictureBox)Array[0]).Image;
+				g.DrawImage(bmp,0,-shiftUp,bmp.Width,bmp.Height);
 
 				for(i=1; i<= Array.Count-1 ; i++)  
 				{
@@ -501,37 +501,37 @@ namespace MelnoRex
 					// position in pano coordinates.
 					left = ((PictureBox)Array[i]).Left-startLeft ;
 					right = ((PictureBox)Array[i-1]).Left + ((PictureBox)Array[i-1]).Width ;
-					panoWidth = right - left ;						
-					if(height>=((PictureBox)Array[i]).Top)
+					overlap = right - left ;						
+					if(top>=((PictureBox)Array[i]).Top)
 					{
-						panoHeight=  height - ((PictureBox)Array[i]).Top ;
+						shiftUp=  top - ((PictureBox)Array[i]).Top ;
 					}
 					else
 					{
-						panoHeight=  0 ;
+						shiftUp=  0 ;
 					}
 					// No overlap with the previous image. This one is drawn unblended at its own
 					// size, and the loop goes on to the later images.
-					if(panoWidth < 1 )
+					if(overlap < 1 )
 					{
-						g.DrawImage(((PictureBox)Array[i]).Image,left,-panoHeight,((PictureBox)Array[i]).Image.Width,((PictureBox)Array[i]).Image.Height);
+						g.DrawImage(((PictureBox)Array[i]).Image,left,-shiftUp,((PictureBox)Array[i]).Image.Width,((PictureBox)Array[i]).Image.Height);
 						continue;
 					}
 					// The 32bppArgb copy gives an alpha byte at offset 3 of each 4-byte pixel.
 					// The blend loop writes that byte.
 					Bitmap clone = ((Bitmap)((PictureBox)Array[i]).Image).Clone(new RectangleF(0,0,((PictureBox)Array[i]).Width,((PictureBox)Array[i]).Height),System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-					y = new Bitmap(clone);				
+					bmp = new Bitmap(clone);				
 					clone.Dispose();
-					// Only the first panoWidth columns are locked. The overlap never extends past
+					// Only the first overlap columns are locked. The overlap never extends past
 					// them, because the loop stops at right.
-					pixelData = y.LockBits(new Rectangle(0,0,panoWidth,y.Height),ImageLockMode.ReadWrite,y.PixelFormat);
+					pixelData = bmp.LockBits(new Rectangle(0,0,overlap,bmp.Height),ImageLockMode.ReadWrite,bmp.PixelFormat);
 					
-					for(int j=0; j< y.Height; j++)
+					for(int j=0; j< bmp.Height; j++)
 					{
 						unsafe 
 						{ 
 							byte* row = (byte*)pixelData.Scan0 + ( j* pixelData.Stride);
-							for (int k=0; k < y.Width; k++)
+							for (int k=0; k < bmp.Width; k++)
 							{
 								// Pixels past the previous image's right edge keep the alpha from
 								// the 32bpp clone, so only the overlap strip is blended.
@@ -542,9 +542,9 @@ namespace MelnoRex
 								
 								// Alpha ramps across the overlap from transparent at this image's
 								// left edge to opaque where the previous image ends. For example,
-								// with left=400, right=500 and panoWidth=100: k=0 gives 255,
+								// with left=400, right=500 and overlap=100: k=0 gives 255,
 								// inverted to alpha 0, and k=50 gives 127, inverted to alpha 128.
-								transparency = (right-(left+k))*255 / panoWidth ; 
+								transparency = (right-(left+k))*255 / overlap ; 
 
 								transparency =  255 - transparency ;
 						
@@ -553,9 +553,9 @@ namespace MelnoRex
 						}
 					}
 
-					y.UnlockBits(pixelData);
-					g.DrawImage(y,left,-panoHeight,y.Width,y.Height);
-					y.Dispose();
+					bmp.UnlockBits(pixelData);
+					g.DrawImage(bmp,left,-shiftUp,bmp.Width,bmp.Height);
+					bmp.Dispose();
 				
 				}
 				g.Save();
@@ -571,7 +571,7 @@ namespace MelnoRex
 				WaterMark wm= new WaterMark();
 				pano = wm.AddWaterMark(pano);
 
-				imgPano.Image = (Image)pano;				
+				imgPano.Image = pano;				
 				imgPano.Refresh();
 				
 				imgHeader = new ImageHeader();
@@ -686,8 +686,8 @@ namespace MelnoRex
 				}						
 
 				int i;
-				int t=0;
-				int l=0;
+				int left=0;
+				int top=0;
 
 				for(i=0;i<= Array.Count-1 ;i++)
 				{	
@@ -699,14 +699,14 @@ namespace MelnoRex
 					// After scaling, every box is shifted so the first one sits at 0,0.
 					if(i==0)
 					{
-						t = ((PictureBox)Array[i]).Left;
+						left = ((PictureBox)Array[i]).Left;
 					}
-					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - t;
+					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - left;
 					if(i==0)
 					{
-						l = ((PictureBox)Array[i]).Top;
+						top = ((PictureBox)Array[i]).Top;
 					}
-					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - l;
+					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - top;
 				}
 				Ratio = Ratio/2;
 				}
@@ -734,8 +734,8 @@ namespace MelnoRex
 				}						
 
 				int i;
-				int t=0;
-				int l=0;
+				int left=0;
+				int top=0;
 				for(i=0;i<= Array.Count-1 ;i++)
 				{					
 					((PictureBox)Array[i]).Width = ((PictureBox)Array[i]).Width / 2 ;
@@ -744,14 +744,14 @@ namespace MelnoRex
 					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left / 2 ;
 					if(i==0)
 					{
-						t = ((PictureBox)Array[i]).Left;
+						left = ((PictureBox)Array[i]).Left;
 					}
-					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - t;
+					((PictureBox)Array[i]).Left = ((PictureBox)Array[i]).Left - left;
 					if(i==0)
 					{
-						l = ((PictureBox)Array[i]).Top;
+						top = ((PictureBox)Array[i]).Top;
 					}
-					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - l;					
+					((PictureBox)Array[i]).Top = ((PictureBox)Array[i]).Top - top;					
 				}
 				Ratio = Ratio*2;
 					}
@@ -1139,18 +1139,18 @@ namespace MelnoRex
 							
 							Image imgMap = Image.FromFile(Application.StartupPath +"/images/black.jpg");												
 							
-							Bitmap m = new Bitmap(imgMap,sz);
+							Bitmap strip = new Bitmap(imgMap,sz);
 							imgMap.Dispose();
-							Graphics g = Graphics.FromImage(m);
-							g.DrawImage((Image)bmp,new RectangleF(0,0,bmp.Width,bmp.Height));
+							Graphics g = Graphics.FromImage(strip);
+							g.DrawImage(bmp,new RectangleF(0,0,bmp.Width,bmp.Height));
 							g.Save();
 							g.Dispose();
 							bmp.Dispose();
 
 							FileStream fs1 = new FileStream(Application.StartupPath +"\\preview\\pano.jpg",FileMode.Create);
-							SaveJPEG(m,fs1);
+							SaveJPEG(strip,fs1);
 							fs1.Close();
-							m.Dispose();
+							strip.Dispose();
 							System.GC.Collect(); 
 						}
 						else
@@ -1368,7 +1368,7 @@ namespace MelnoRex
 						((PictureBox)Array[i]).Left =((PictureBox)Array[i-1]).Left;
 						((PictureBox)Array[i-1]).Left =left;
 						PictureBox swap = (PictureBox)Array[i] ;
-						Array[i] =(PictureBox)Array[i-1];
+						Array[i] =Array[i-1];
 						Array[i-1] = swap;
 						((PictureBox)Array[i-1]).Focus();
 						break;
@@ -1392,7 +1392,7 @@ namespace MelnoRex
 						((PictureBox)Array[i]).Left =((PictureBox)Array[i+1]).Left;
 						((PictureBox)Array[i+1]).Left =left;
 						PictureBox swap = (PictureBox)Array[i] ;
-						Array[i] =(PictureBox)Array[i+1];
+						Array[i] =Array[i+1];
 						Array[i+1] = swap;
 						((PictureBox)Array[i+1]).Focus();
 						break;
@@ -1433,7 +1433,7 @@ namespace MelnoRex
 						BCS.Brightness(bmp,-2);
 					}	
 					((PictureBox)Array[i]).Image.Dispose();
-					((PictureBox)Array[i]).Image =(Image)bmp;				
+					((PictureBox)Array[i]).Image =bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.brightnessValue = ((TrackBar)sender).Value;
 				}
@@ -1467,7 +1467,7 @@ namespace MelnoRex
 						BCS.Contrast(bmp,-5);
 					}	
 					((PictureBox)Array[i]).Image.Dispose();
-					((PictureBox)Array[i]).Image =(Image)bmp;				
+					((PictureBox)Array[i]).Image =bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.contrastValue = ((TrackBar)sender).Value;
 				}
@@ -1497,7 +1497,7 @@ namespace MelnoRex
 					bmp = BCS.Saturation(bmp,(float)(1 + ((TrackBar)sender).Value * 25/25600d));						
 					
 					((PictureBox)Array[i]).Image.Dispose();
-					((PictureBox)Array[i]).Image =(Image)bmp;				
+					((PictureBox)Array[i]).Image =bmp;				
 					((PictureBox)Array[i]).Refresh();
 					this.saturationValue = ((TrackBar)sender).Value;
 				}
@@ -1536,7 +1536,7 @@ namespace MelnoRex
 				}
 			}	
 
-			private void SaveJPEG(Bitmap theBitMap, FileStream filename)  
+			private void SaveJPEG(Bitmap theBitMap, FileStream stream)  
 			{  
 				//Getting the CodecInfo class for the JPEG codec.  
 				ImageCodecInfo CodecInfo = GetEncoderInfo("image/jpeg");  
@@ -1553,7 +1553,7 @@ namespace MelnoRex
 				long Quality=70;
 				encoderParams = new EncoderParameter(encoder,Quality); 
 				encoderParameters.Param[0] =encoderParams;
-				theBitMap.Save(filename, CodecInfo,encoderParameters); 
+				theBitMap.Save(stream, CodecInfo,encoderParameters); 
 
 			} 
 
@@ -1598,8 +1598,8 @@ namespace MelnoRex
 						
 			public static void Main()
 			{
-				PanoStitcher pih = new PanoStitcher();
-				pih.ShowDialog();
+				PanoStitcher stitcher = new PanoStitcher();
+				stitcher.ShowDialog();
 			}
 		
 			private void mnuItemAboutPV_Click(object sender, System.EventArgs e)
@@ -1634,16 +1634,16 @@ namespace MelnoRex
 				StreamReader sr = new StreamReader(Application.StartupPath + "\\PVErrorLog.txt");
 				string s = sr.ReadToEnd();
 				sr.Close();
-				string html = xmlRead.xml_Scene_Read(Application.StartupPath +"\\resources\\pvp\\profile.pvp","","/PVUserProfile",6);
+				string fromEmail = xmlRead.xml_Scene_Read(Application.StartupPath +"\\resources\\pvp\\profile.pvp","","/PVUserProfile",6);
 				string localComputer = SystemInformation.ComputerName;
 				sr = new StreamReader(Application.StartupPath + "\\bugreport-temp.rss");
-				string kml = sr.ReadToEnd();
+				string report = sr.ReadToEnd();
 				sr.Close();
-				kml = kml.Replace("[body]",s);
-				kml = kml.Replace("[fromemail]",html);
-				kml = kml.Replace("[computername]",localComputer);
+				report = report.Replace("[body]",s);
+				report = report.Replace("[fromemail]",fromEmail);
+				report = report.Replace("[computername]",localComputer);
 				StreamWriter sw = new StreamWriter(Application.StartupPath + "\\bugreport.htm");
-				sw.Write(kml);
+				sw.Write(report);
 				sw.Close();
 				Process.Start("about:blank");					
 				Help.ShowHelp(this,Application.StartupPath + "\\bugreport.htm");
@@ -1852,35 +1852,35 @@ namespace MelnoRex
 																			
 				mnuContextMenu = new ContextMenu();
 				
-				MenuItem menuItem1 = new MenuItem();
-				menuItem1.Text = "Bring to Front";					
-				mnuContextMenu.MenuItems.Add(menuItem1);
-				menuItem1.Click +=new EventHandler(mnuBringToFront_Click);
+				MenuItem mnuItemBringToFront = new MenuItem();
+				mnuItemBringToFront.Text = "Bring to Front";					
+				mnuContextMenu.MenuItems.Add(mnuItemBringToFront);
+				mnuItemBringToFront.Click +=new EventHandler(mnuBringToFront_Click);
 
-				MenuItem menuItem2 = new MenuItem();
-				menuItem2.Text = "Send to Back";					
-				mnuContextMenu.MenuItems.Add(menuItem2);
-				menuItem2.Click +=new EventHandler(mnuSendToBack_Click);
+				MenuItem mnuItemSendToBack = new MenuItem();
+				mnuItemSendToBack.Text = "Send to Back";					
+				mnuContextMenu.MenuItems.Add(mnuItemSendToBack);
+				mnuItemSendToBack.Click +=new EventHandler(mnuSendToBack_Click);
 
-				MenuItem menuItem3 = new MenuItem();
-				menuItem3.Text = "Align Top";					
-				mnuContextMenu.MenuItems.Add(menuItem3);
-				menuItem3.Click +=new EventHandler(mnuAlignTop_Click);
+				MenuItem mnuItemAlignTop = new MenuItem();
+				mnuItemAlignTop.Text = "Align Top";					
+				mnuContextMenu.MenuItems.Add(mnuItemAlignTop);
+				mnuItemAlignTop.Click +=new EventHandler(mnuAlignTop_Click);
 
-				MenuItem menuItem4 = new MenuItem();
-				menuItem4.Text = "Align Horizontal";					
-				mnuContextMenu.MenuItems.Add(menuItem4);
-				menuItem4.Click +=new EventHandler(mnuAlignHorizontal_Click);											
+				MenuItem mnuItemAlignHorizontal = new MenuItem();
+				mnuItemAlignHorizontal.Text = "Align Horizontal";					
+				mnuContextMenu.MenuItems.Add(mnuItemAlignHorizontal);
+				mnuItemAlignHorizontal.Click +=new EventHandler(mnuAlignHorizontal_Click);											
 
-				MenuItem menuItem5 = new MenuItem();
-				menuItem5.Text = "Remove";					
-				mnuContextMenu.MenuItems.Add(menuItem5);
-				menuItem5.Click +=new EventHandler(mnuRemove_Click);											
+				MenuItem mnuItemRemove = new MenuItem();
+				mnuItemRemove.Text = "Remove";					
+				mnuContextMenu.MenuItems.Add(mnuItemRemove);
+				mnuItemRemove.Click +=new EventHandler(mnuRemove_Click);											
 
-				MenuItem menuItem6 = new MenuItem();
-				menuItem6.Text = "Remove All";					
-				mnuContextMenu.MenuItems.Add(menuItem6);
-				menuItem6.Click +=new EventHandler(mnuRemoveAll_Click);											
+				MenuItem mnuItemRemoveImages = new MenuItem();
+				mnuItemRemoveImages.Text = "Remove All";					
+				mnuContextMenu.MenuItems.Add(mnuItemRemoveImages);
+				mnuItemRemoveImages.Click +=new EventHandler(mnuRemoveAll_Click);											
 									
 
 				mnuContextMenuFile = new ContextMenu();		
@@ -2066,21 +2066,21 @@ namespace MelnoRex
 				panelAdjust.Controls.Add(lstAdjust);	
 				lstAdjust.SelectedIndexChanged +=new EventHandler(lstAdjust_Click);
 
-				Button btn= new Button();
-				btn.Location= new System.Drawing.Point(50,50);
-				btn.Size= new System.Drawing.Size(80,25);
-				btn.Text="Move Left";								
-				btn.FlatStyle = FlatStyle.System;
-				panelAdjust.Controls.Add(btn);
-				btn.Click +=new EventHandler(btnLeft_Click);
+				Button btnLeft= new Button();
+				btnLeft.Location= new System.Drawing.Point(50,50);
+				btnLeft.Size= new System.Drawing.Size(80,25);
+				btnLeft.Text="Move Left";								
+				btnLeft.FlatStyle = FlatStyle.System;
+				panelAdjust.Controls.Add(btnLeft);
+				btnLeft.Click +=new EventHandler(btnLeft_Click);
 
-				Button btn1= new Button();
-				btn1.Location= new System.Drawing.Point(140,50);
-				btn1.Size= new System.Drawing.Size(80,25);
-				btn1.Text="Move Right";						
-				btn1.FlatStyle = FlatStyle.System;
-				panelAdjust.Controls.Add(btn1);
-				btn1.Click +=new EventHandler(btnRight_Click);
+				Button btnRight= new Button();
+				btnRight.Location= new System.Drawing.Point(140,50);
+				btnRight.Size= new System.Drawing.Size(80,25);
+				btnRight.Text="Move Right";						
+				btnRight.FlatStyle = FlatStyle.System;
+				panelAdjust.Controls.Add(btnRight);
+				btnRight.Click +=new EventHandler(btnRight_Click);
 
 				Panel p = new Panel();				
 				p.BorderStyle = BorderStyle.FixedSingle;
@@ -2089,13 +2089,13 @@ namespace MelnoRex
 				p.BackColor = Color.WhiteSmoke;			
 				panelAdjust.Controls.Add(p);
 							
-				Label l1 = new Label();
-				l1.Location= new Point(5,7);
-				l1.Size= new System.Drawing.Size(80,15);
-				l1.BackColor = Color.Transparent;
-				l1.Font = new Font("Verdana",8);
-				l1.Text = "Brightness";				
-				p.Controls.Add(l1);
+				Label lblBrightness = new Label();
+				lblBrightness.Location= new Point(5,7);
+				lblBrightness.Size= new System.Drawing.Size(80,15);
+				lblBrightness.BackColor = Color.Transparent;
+				lblBrightness.Font = new Font("Verdana",8);
+				lblBrightness.Text = "Brightness";				
+				p.Controls.Add(lblBrightness);
 
 				TrackBrightness.AutoSize = false;			
 				TrackBrightness.Location= new System.Drawing.Point(75,5);
@@ -2110,13 +2110,13 @@ namespace MelnoRex
 				p.Controls.Add(TrackBrightness);			
 				TrackBrightness.ValueChanged +=new EventHandler(setBrightness);
 
-				Label l2 = new Label();
-				l2.Location= new Point(5,37);
-				l2.Size= new System.Drawing.Size(80,15);
-				l2.BackColor = Color.Transparent;
-				l2.Font = new Font("Verdana",8);
-				l2.Text = "Contrast";						
-				p.Controls.Add(l2);
+				Label lblContrast = new Label();
+				lblContrast.Location= new Point(5,37);
+				lblContrast.Size= new System.Drawing.Size(80,15);
+				lblContrast.BackColor = Color.Transparent;
+				lblContrast.Font = new Font("Verdana",8);
+				lblContrast.Text = "Contrast";						
+				p.Controls.Add(lblContrast);
 
 				TrackContrast.AutoSize = false;			
 				TrackContrast.Location= new System.Drawing.Point(75,35);
@@ -2131,13 +2131,13 @@ namespace MelnoRex
 				p.Controls.Add(TrackContrast);			
 				TrackContrast.ValueChanged +=new EventHandler(setContrast);
 				
-				Label l3 = new Label();
-				l3.Location= new Point(5,67);
-				l3.Size= new System.Drawing.Size(80,15);
-				l3.BackColor = Color.Transparent;
-				l3.Font = new Font("Verdana",8);
-				l3.Text = "Saturation";				
-				p.Controls.Add(l3);
+				Label lblSaturation = new Label();
+				lblSaturation.Location= new Point(5,67);
+				lblSaturation.Size= new System.Drawing.Size(80,15);
+				lblSaturation.BackColor = Color.Transparent;
+				lblSaturation.Font = new Font("Verdana",8);
+				lblSaturation.Text = "Saturation";				
+				p.Controls.Add(lblSaturation);
 
 				TrackSaturation.AutoSize = false;			
 				TrackSaturation.Location= new System.Drawing.Point(75,65);
