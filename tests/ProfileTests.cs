@@ -48,7 +48,7 @@ namespace Tests
 				}));
 				MelnoRex.PanoStart start = new MelnoRex.PanoStart();
 				start.Show();
-				Ui.Invoke(start, "label1_Click", null, EventArgs.Empty);
+				Ui.Invoke(start, "lblStart_Click", null, EventArgs.Empty);
 				Assert.Equal(new[] { "Please enter your Activation Code !", "Invalid Activation Code !" }, Ui.Messages);
 				Assert.True(stillOpen);
 				Assert.False(dialogOpen);

@@ -43,7 +43,7 @@ namespace MelnoRex
 				Application.Run(new PanoStart());
 		}
 		
-		private void label2_Click(object sender, EventArgs e)
+		private void lblExit_Click(object sender, EventArgs e)
 		{
 			Application.Exit();
 		}
@@ -56,7 +56,7 @@ namespace MelnoRex
 			Application.Exit();
 		}
 		
-		private void label1_Click(object sender, System.EventArgs e)
+		private void lblStart_Click(object sender, System.EventArgs e)
 		{
 			// Stores the install folder on every start. StreamWriter replaces any earlier contents
 			// of the file.
@@ -103,25 +103,25 @@ namespace MelnoRex
 			//
 			ToolTip tip = new ToolTip();
 			
-			Label label1 = new Label();
-			label1.BackColor = System.Drawing.Color.Transparent;
-			label1.Cursor = System.Windows.Forms.Cursors.Hand;
-			label1.Location = new System.Drawing.Point(320, 510);
-			label1.Size = new System.Drawing.Size(80, 24);
-			label1.Click+=new System.EventHandler(label1_Click);
+			Label lblStart = new Label();
+			lblStart.BackColor = System.Drawing.Color.Transparent;
+			lblStart.Cursor = System.Windows.Forms.Cursors.Hand;
+			lblStart.Location = new System.Drawing.Point(320, 510);
+			lblStart.Size = new System.Drawing.Size(80, 24);
+			lblStart.Click+=new System.EventHandler(lblStart_Click);
 			
-			Label label2 = new Label();
-			label2.BackColor = System.Drawing.Color.Transparent;
-			label2.Cursor = System.Windows.Forms.Cursors.Hand;
-			label2.Location = new System.Drawing.Point(602, 241);
-			label2.Size = new System.Drawing.Size(22, 22);
-			tip.SetToolTip(label2,"Exit");
-			label2.Click+=new System.EventHandler(label2_Click);
+			Label lblExit = new Label();
+			lblExit.BackColor = System.Drawing.Color.Transparent;
+			lblExit.Cursor = System.Windows.Forms.Cursors.Hand;
+			lblExit.Location = new System.Drawing.Point(602, 241);
+			lblExit.Size = new System.Drawing.Size(22, 22);
+			tip.SetToolTip(lblExit,"Exit");
+			lblExit.Click+=new System.EventHandler(lblExit_Click);
 
 			this.BackgroundImage = System.Drawing.Image.FromFile(Application.StartupPath+@"/images/splash.gif");
 			this.Size = new System.Drawing.Size(729, 573);
-			this.Controls.Add(label1);
-			this.Controls.Add(label2);
+			this.Controls.Add(lblStart);
+			this.Controls.Add(lblExit);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			
 			//Create a region for the background image
