@@ -905,10 +905,10 @@ namespace MelnoRex
 				if(panoWindow.Substring(0,5)=="close")
 				{
 					this.Show();
-					char[] seperator=new char[]{','};				
+					char[] separator=new char[]{','};				
 					// This skips the six characters of "close,", leaving only "X,Y" to split.
 					panoWindow=panoWindow.Substring(6);
-					Array arr=panoWindow.Split(seperator);
+					Array arr=panoWindow.Split(separator);
 					Left=Convert.ToInt32(arr.GetValue(0));
 					Top=Convert.ToInt32(arr.GetValue(1));				
 					// The value is cleared so the restore runs once per close and not on every 100
