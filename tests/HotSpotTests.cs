@@ -88,8 +88,8 @@ namespace Tests
 
 				// Back in the step, choosing the scene shows the hotspot as stored.
 				Form nav = Application.OpenForms.OfType<MelnoRex.Navigation>().Single();
-				Ui.Invoke(nav, "DisableButton", "Skin");
-				Ui.Invoke(nav, "DisableButton", "Hotspot");
+				Ui.Invoke(nav, "ChangeStep", "Skin");
+				Ui.Invoke(nav, "ChangeStep", "Hotspot");
 				hs = (PV_HotSpot.HotSpot)Ui.Get(nav, "hsForm");
 				Ui.Invoke(hs, "PicBox_Click", ((PictureBox[])Ui.Get(hs, "PicBox"))[2], EventArgs.Empty);
 				PictureBox spot = ((PictureBox[])Ui.Get(hs, "PicHotSpot"))[1];

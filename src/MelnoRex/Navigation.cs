@@ -453,7 +453,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Skin")
 					{
-						DisableButton("Skin");
+						ChangeStep("Skin");
 					}
 				}
 				catch(Exception ex)
@@ -473,7 +473,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Manage")
 					{
-						DisableButton("Manage");
+						ChangeStep("Manage");
 					}
 				}
 				catch(Exception ex)
@@ -493,7 +493,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Scene")
 					{
-						DisableButton("Scene");
+						ChangeStep("Scene");
 					}
 				}
 				catch(Exception ex)
@@ -513,7 +513,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Hotspot")
 					{
-						DisableButton("Hotspot");
+						ChangeStep("Hotspot");
 					}
 				}
 				catch(Exception ex)
@@ -533,7 +533,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Publish")
 					{
-						DisableButton("Publish");
+						ChangeStep("Publish");
 					}
 				}
 				catch(Exception ex)
@@ -543,10 +543,10 @@ namespace MelnoRex
 			}
 
 			/// <summary>
-			/// Despite its name, this leaves the current step and then enters the requested one.
+			/// Leaves the current step and then enters the requested one.
 			/// Asking for the current step does nothing.
 			/// </summary>
-			private void DisableButton(string buttonName)
+			private void ChangeStep(string buttonName)
 			{
 				try
 				{

@@ -176,14 +176,14 @@ namespace MelnoRex
 
 		#endregion
 		
-		#region DisableButton
+		#region ChangeStep
 
 		/// <summary>
-		/// Despite the name, this switches steps. It re-enables the button of the step in this.Text
+		/// Switches steps. It re-enables the button of the step in this.Text
 		/// and disposes that step's form, then disables the button for buttonName and creates its
 		/// form. Only Manage saves its data before it is disposed.
 		/// </summary>
-		public void DisableButton(string buttonName)
+		public void ChangeStep(string buttonName)
 		{
 			try
 			{
@@ -355,7 +355,7 @@ namespace MelnoRex
 
 				if (this.Text != "Skin")
 				{
-				DisableButton("Skin");
+				ChangeStep("Skin");
 				}
 			}
 			catch(Exception Ex)
@@ -375,7 +375,7 @@ namespace MelnoRex
 
 				if (this.Text != "Manage")
 				{
-					DisableButton("Manage");
+					ChangeStep("Manage");
 				}
 			}
 			catch(Exception Ex)
@@ -395,7 +395,7 @@ namespace MelnoRex
 
 				if (this.Text != "Scene")
 				{
-					DisableButton("Scene");
+					ChangeStep("Scene");
 				}
 			}
 			catch(Exception Ex)
@@ -415,7 +415,7 @@ namespace MelnoRex
 
 				if (this.Text != "Hotspot")
 				{
-					DisableButton("Hotspot");
+					ChangeStep("Hotspot");
 				}
 			}
 			catch(Exception Ex)
@@ -461,7 +461,7 @@ namespace MelnoRex
 
 				if (this.Text != "Publish")
 				{
-					DisableButton("Publish");
+					ChangeStep("Publish");
 				}
 			}
 			catch(Exception Ex)
