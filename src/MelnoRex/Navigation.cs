@@ -179,13 +179,13 @@ namespace MelnoRex
 					// after a save and differ once album.pvp has changed. If the album file is
 					// missing, GetLastWriteTime returns its fixed default time, so that case also
 					// counts as changed.
-					DateTime srcFile = new DateTime();
-					srcFile = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
+					DateTime srcTime = new DateTime();
+					srcTime = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
 					
-					DateTime trgFile = new DateTime();
-					trgFile = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
+					DateTime trgTime = new DateTime();
+					trgTime = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
 				
-					if(srcFile != trgFile)
+					if(srcTime != trgTime)
 					{
 						DialogResult res = MessageBox.Show("Do you want to save the changes ?","galroTia",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
 						if(res == DialogResult.Cancel)
@@ -749,13 +749,13 @@ namespace MelnoRex
 					}
 				
 					DialogResult res;
-					DateTime srcFile = new DateTime();
-					srcFile = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
+					DateTime srcTime = new DateTime();
+					srcTime = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
 					
-					DateTime trgFile = new DateTime();
-					trgFile = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
+					DateTime trgTime = new DateTime();
+					trgTime = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
 				
-					if(srcFile != trgFile)
+					if(srcTime != trgTime)
 					{
 						res = MessageBox.Show("Do you want to save the changes ?","galroTia",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
 						if(res == DialogResult.Cancel)
