@@ -526,31 +526,31 @@ namespace MelnoRex
 		{
 			GraphicsPath graphicPath = new GraphicsPath();
 			Color colorTransparent=bitmap.GetPixel(0,0);
-			int pixel=0;
+			int runStart=0;
 
 			for(int row =0;row<bitmap.Height;row++)
 			{
-				pixel=0;
+				runStart=0;
 				for(int column=0;column<bitmap.Width;column++)
 				{
 					if ( bitmap.GetPixel(column,row) !=colorTransparent)
 					{
-						pixel=column;
-						int columnWidth=column;
+						runStart=column;
+						int runEnd=column;
 
-						columnWidth=pixel;
-						while (columnWidth<bitmap.Width)
+						runEnd=runStart;
+						while (runEnd<bitmap.Width)
 						{
-							if ( bitmap.GetPixel(columnWidth,row)==colorTransparent)
+							if ( bitmap.GetPixel(runEnd,row)==colorTransparent)
 							{
 								break;
 							}
-							columnWidth++;
+							runEnd++;
 						}
-						graphicPath.AddRectangle(new Rectangle(pixel,row,columnWidth - pixel,1));
+						graphicPath.AddRectangle(new Rectangle(runStart,row,runEnd - runStart,1));
 						// The pixel that ended the run is transparent, so the loop's increment may
 						// step past it.
-						column=columnWidth;
+						column=runEnd;
 					}
 				}
 			}
