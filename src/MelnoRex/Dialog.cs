@@ -896,19 +896,19 @@ namespace MelnoRex
 		{
 			try
 			{			
-				string panoWindow = Application.SafeTopLevelCaptionFormat;
+				string reply = Application.SafeTopLevelCaptionFormat;
 				// This guard lets Substring(0,5) run without throwing on "" or "open".
-				if(panoWindow.Length<5)
+				if(reply.Length<5)
 				{
 					return;
 				}
-				if(panoWindow.Substring(0,5)=="close")
+				if(reply.Substring(0,5)=="close")
 				{
 					this.Show();
 					char[] separator=new char[]{','};				
 					// This skips the six characters of "close,", leaving only "X,Y" to split.
-					panoWindow=panoWindow.Substring(6);
-					Array arr=panoWindow.Split(separator);
+					reply=reply.Substring(6);
+					Array arr=reply.Split(separator);
 					Left=Convert.ToInt32(arr.GetValue(0));
 					Top=Convert.ToInt32(arr.GetValue(1));				
 					// The value is cleared so the restore runs once per close and not on every 100
