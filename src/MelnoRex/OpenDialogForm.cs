@@ -532,10 +532,10 @@ namespace MelnoRex
 		{
 			try
 			{
-				DialogResult fileDialog;
-				fileDialog= MessageBox.Show("Do you want to Exit ?", "MelnoRex Unwrapper", MessageBoxButtons.YesNo);
+				DialogResult exitDialog;
+				exitDialog= MessageBox.Show("Do you want to Exit ?", "MelnoRex Unwrapper", MessageBoxButtons.YesNo);
 					
-				if(fileDialog == DialogResult.Yes)
+				if(exitDialog == DialogResult.Yes)
 				{
 					// Application.Exit also closes any dialogs opened from here.
 					Application.Exit();
