@@ -56,13 +56,13 @@ namespace MelnoRex
 		System.Windows.Forms.PictureBox imgHelp = new System.Windows.Forms.PictureBox();
 		System.Windows.Forms.PictureBox imgLogo = new System.Windows.Forms.PictureBox();
 
-		System.Windows.Forms.PictureBox imgMenuBar;
-		System.Windows.Forms.PictureBox imgMenuBar2;
-		System.Windows.Forms.PictureBox imgMenuBar3;
+		System.Windows.Forms.PictureBox imgMenuFile;
+		System.Windows.Forms.PictureBox imgMenuAction;
+		System.Windows.Forms.PictureBox imgMenuHelp;
 
-		ContextMenu mnuContextMenu = new ContextMenu();
-		ContextMenu mnuContextMenu2 = new ContextMenu();
-		ContextMenu mnuContextMenu3 = new ContextMenu();
+		ContextMenu mnuContextMenuFile = new ContextMenu();
+		ContextMenu mnuContextMenuAction = new ContextMenu();
+		ContextMenu mnuContextMenuHelp = new ContextMenu();
 
 		System.Windows.Forms.MenuItem mnuItemNew = new MenuItem();
 		System.Windows.Forms.MenuItem mnuItemOpen = new MenuItem();
@@ -122,9 +122,9 @@ namespace MelnoRex
 				imgSaveButton.Click += new System.EventHandler(this.Save_Click);
 				imgLogo.Click += new System.EventHandler(this.Logo_Click);
 
-				imgMenuBar.MouseEnter += new System.EventHandler(this.imgMenuBar_MouseEnter);
-				imgMenuBar2.MouseEnter += new System.EventHandler(this.imgMenuBar2_MouseEnter);
-				imgMenuBar3.MouseEnter += new System.EventHandler(this.imgMenuBar3_MouseEnter);
+				imgMenuFile.MouseEnter += new System.EventHandler(this.imgMenuFile_MouseEnter);
+				imgMenuAction.MouseEnter += new System.EventHandler(this.imgMenuAction_MouseEnter);
+				imgMenuHelp.MouseEnter += new System.EventHandler(this.imgMenuHelp_MouseEnter);
 
 				mnuItemSkin.Click += new System.EventHandler(this.Skin_Click);
 				mnuItemManage.Click += new System.EventHandler(this.Manage_Click);
@@ -746,24 +746,24 @@ namespace MelnoRex
 			Help.ShowHelp(this, "http://www.tourmaker.example");
 		}
 
-		private void imgMenuBar_MouseEnter(object sender, System.EventArgs e)
+		private void imgMenuFile_MouseEnter(object sender, System.EventArgs e)
 		{
 			// The menu bars are 10 pixels tall, so a y offset of 13 opens the menu 3 pixels below
 			// the bar.
 			Point mnuPoint = new Point(0,13);
-			imgMenuBar.ContextMenu.Show(imgMenuBar, mnuPoint);
+			imgMenuFile.ContextMenu.Show(imgMenuFile, mnuPoint);
 		}
 
-		private void imgMenuBar2_MouseEnter(object sender, System.EventArgs e)
+		private void imgMenuAction_MouseEnter(object sender, System.EventArgs e)
 		{
-			Point mnuPoint2 = new Point(0,13);
-			imgMenuBar2.ContextMenu.Show(imgMenuBar2, mnuPoint2);
+			Point mnuPoint = new Point(0,13);
+			imgMenuAction.ContextMenu.Show(imgMenuAction, mnuPoint);
 		}
 
-		private void imgMenuBar3_MouseEnter(object sender, System.EventArgs e)
+		private void imgMenuHelp_MouseEnter(object sender, System.EventArgs e)
 		{
-			Point mnuPoint3 = new Point(0,13);
-			imgMenuBar3.ContextMenu.Show(imgMenuBar3, mnuPoint3);
+			Point mnuPoint = new Point(0,13);
+			imgMenuHelp.ContextMenu.Show(imgMenuHelp, mnuPoint);
 		}
 
 		private void Form_Load(object sender, System.EventArgs e)
@@ -939,29 +939,29 @@ namespace MelnoRex
 			this.Controls.Add(imgHotspotButton.ctlName);
 			this.Controls.Add(imgPublishButton.ctlName);
 
-			imgMenuBar = new System.Windows.Forms.PictureBox();
-			imgMenuBar.Location = new System.Drawing.Point(57, 5);
-			imgMenuBar.Size = new System.Drawing.Size(40, 10);
-			imgMenuBar.Cursor = System.Windows.Forms.Cursors.Hand;
-			imgMenuBar.BackColor = System.Drawing.Color.Transparent;
-			imgMenuBar.ContextMenu = this.mnuContextMenu;
-			this.Controls.Add(imgMenuBar);
+			imgMenuFile = new System.Windows.Forms.PictureBox();
+			imgMenuFile.Location = new System.Drawing.Point(57, 5);
+			imgMenuFile.Size = new System.Drawing.Size(40, 10);
+			imgMenuFile.Cursor = System.Windows.Forms.Cursors.Hand;
+			imgMenuFile.BackColor = System.Drawing.Color.Transparent;
+			imgMenuFile.ContextMenu = this.mnuContextMenuFile;
+			this.Controls.Add(imgMenuFile);
 
-			imgMenuBar2 = new System.Windows.Forms.PictureBox();
-			imgMenuBar2.Location = new System.Drawing.Point(107, 5);
-			imgMenuBar2.Size = new System.Drawing.Size(40, 10);
-			imgMenuBar2.Cursor = System.Windows.Forms.Cursors.Hand;
-			imgMenuBar2.BackColor = System.Drawing.Color.Transparent;
-			imgMenuBar2.ContextMenu = this.mnuContextMenu2;
-			this.Controls.Add(imgMenuBar2);
+			imgMenuAction = new System.Windows.Forms.PictureBox();
+			imgMenuAction.Location = new System.Drawing.Point(107, 5);
+			imgMenuAction.Size = new System.Drawing.Size(40, 10);
+			imgMenuAction.Cursor = System.Windows.Forms.Cursors.Hand;
+			imgMenuAction.BackColor = System.Drawing.Color.Transparent;
+			imgMenuAction.ContextMenu = this.mnuContextMenuAction;
+			this.Controls.Add(imgMenuAction);
 
-			imgMenuBar3 = new System.Windows.Forms.PictureBox();
-			imgMenuBar3.Location = new System.Drawing.Point(160, 5);
-			imgMenuBar3.Size = new System.Drawing.Size(40, 10);
-			imgMenuBar3.Cursor = System.Windows.Forms.Cursors.Hand;
-			imgMenuBar3.BackColor = System.Drawing.Color.Transparent;
-			imgMenuBar3.ContextMenu = this.mnuContextMenu3;
-			this.Controls.Add(imgMenuBar3);
+			imgMenuHelp = new System.Windows.Forms.PictureBox();
+			imgMenuHelp.Location = new System.Drawing.Point(160, 5);
+			imgMenuHelp.Size = new System.Drawing.Size(40, 10);
+			imgMenuHelp.Cursor = System.Windows.Forms.Cursors.Hand;
+			imgMenuHelp.BackColor = System.Drawing.Color.Transparent;
+			imgMenuHelp.ContextMenu = this.mnuContextMenuHelp;
+			this.Controls.Add(imgMenuHelp);
 
 			this.mnuItemProfile.Text = "&Profile";
 			this.mnuItemNew.Text = "&New";
@@ -978,19 +978,19 @@ namespace MelnoRex
 			this.mnuItemQuickHelp.Text = "&Quick Help";
 			this.mnuItemAboutPV.Text = "&About";  
 			
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemNew);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemOpen);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemSave);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemProfile);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemExit);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemSkin);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemManage);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemScene);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemHotspot);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemPreview);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemPublish);
-			this.mnuContextMenu3.MenuItems.Add(this.mnuItemQuickHelp);
-			this.mnuContextMenu3.MenuItems.Add(this.mnuItemAboutPV);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemNew);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemOpen);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemSave);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemProfile);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemExit);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemSkin);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemManage);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemScene);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemHotspot);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemPreview);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemPublish);
+			this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemQuickHelp);
+			this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemAboutPV);
 
 			this.components = new System.ComponentModel.Container();
 		}
