@@ -278,7 +278,7 @@ namespace MelnoRex
 				navigationWindow.posY=this.Top;		
 				navigationWindow.Show();
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 			}
 			catch(Exception err)
 			{
@@ -473,7 +473,7 @@ namespace MelnoRex
 				navigationWindow.posY=this.Top;
 				navigationWindow.Show();
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 			}
 			catch(Exception err)
 			{
@@ -556,7 +556,7 @@ namespace MelnoRex
 			}
 			return graphicPath;
 		}
-		private void ReleaseDll(object obj)
+		private void ReleaseObject(object obj)
 		{
 			try
 			{

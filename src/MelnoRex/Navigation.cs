@@ -227,7 +227,7 @@ namespace MelnoRex
 					// The window is disposed before Application.Exit, because every Closing event
 					// is cancelled in Navigation_Closing.
 					this.Dispose();
-					ReleaseDll(this);
+					ReleaseObject(this);
 					Application.Exit();
 				}
 				catch(Exception ex)
@@ -568,7 +568,7 @@ namespace MelnoRex
 									this.imgSkinButton.Image = Image.FromFile(Application.StartupPath + "/images/imgSkinButton_up.gif");
 									this.imgSkinButton.Cursor = Cursors.Hand;
 									skForm.Dispose();
-									ReleaseDll(skForm);
+									ReleaseObject(skForm);
 									this.imgLeftButton.Cursor = Cursors.Hand;
 									break;
 
@@ -578,7 +578,7 @@ namespace MelnoRex
 									this.imgManageButton.Cursor = Cursors.Hand;
 									mgForm.SaveData();
 									mgForm.Dispose();
-									ReleaseDll(mgForm);
+									ReleaseObject(mgForm);
 									break;
 
 							case "Scene": //Scene
@@ -587,7 +587,7 @@ namespace MelnoRex
 									this.imgSceneButton.Cursor = Cursors.Hand;
 									scForm.SaveData();
 									scForm.dispose();
-									ReleaseDll(scForm);
+									ReleaseObject(scForm);
 									this.Focus();
 									break;
 
@@ -601,7 +601,7 @@ namespace MelnoRex
 									this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "/images/imgHotspotButton_up.gif");
 									this.imgHotspotButton.Cursor = Cursors.Hand;
 									hsForm.Dispose();
-									ReleaseDll(hsForm);
+									ReleaseObject(hsForm);
 									break;
 
 							case "Publish": //Publish
@@ -613,7 +613,7 @@ namespace MelnoRex
 
 									// Leaving Publish also restores the right arrow's hand cursor.
 									pbForm.Dispose();
-									ReleaseDll(pbForm);
+									ReleaseObject(pbForm);
 									break;
 						}
 						//End Button Up Event
@@ -782,7 +782,7 @@ namespace MelnoRex
 					myDlg.Show();
 
 					this.Dispose();
-					ReleaseDll(this);
+					ReleaseObject(this);
 				}
 				catch(Exception ex)
 				{
@@ -930,8 +930,8 @@ namespace MelnoRex
 		//Control Code Generation
 		#region Control Code Generation
 		
-			#region ReleaseDll
-			private void ReleaseDll(object obj)
+			#region ReleaseObject
+			private void ReleaseObject(object obj)
 			{
 				// Blocks until pending finalizers have run, then stops obj from being finalized.
 				// SuppressFinalize throws on a null obj, and that exception goes to pvErr.

@@ -195,7 +195,7 @@ namespace MelnoRex
 						imgSkinButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						
 						skForm.Dispose();
-						ReleaseDll(skForm);
+						ReleaseObject(skForm);
 						imgLeftButton.Cursor = System.Windows.Forms.Cursors.Hand;
 						break;
 
@@ -205,7 +205,7 @@ namespace MelnoRex
 						imgManageButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						mgForm.SaveData();
 						mgForm.Dispose();
-						ReleaseDll(mgForm);
+						ReleaseObject(mgForm);
 						break;
 
 					case "Scene":
@@ -215,7 +215,7 @@ namespace MelnoRex
 						// The scene form is released through its own lowercase dispose(), then
 						// focus returns to this window.
 						scForm.dispose();
-						ReleaseDll(scForm);
+						ReleaseObject(scForm);
 						this.Focus();
 						break;
 
@@ -224,7 +224,7 @@ namespace MelnoRex
 						imgHotspotButton.ctlName.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\imgHotspotButton_up.gif");
 						imgHotspotButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						hsForm.Dispose();
-						ReleaseDll(hsForm);
+						ReleaseObject(hsForm);
 						break;
 
 					case "Publish":
@@ -233,7 +233,7 @@ namespace MelnoRex
 						imgPublishButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						imgRightButton.Cursor = System.Windows.Forms.Cursors.Hand;
 						pbForm.Dispose();
-						ReleaseDll(pbForm);
+						ReleaseObject(pbForm);
 						break;
 				}
 				
@@ -621,7 +621,7 @@ namespace MelnoRex
 				// The window is disposed only after the save decision, so a Yes answer has
 				// finished copying the album first.
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 
 			}
 			catch(Exception Ex)
@@ -687,7 +687,7 @@ namespace MelnoRex
 				}
 
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 
 				Application.Exit();
 			}
@@ -1001,7 +1001,7 @@ namespace MelnoRex
 		/// This waits for finalizers, then removes obj from finalization. Setting obj to null
 		/// clears only this parameter, and the caller's field still refers to the object.
 		/// </summary>
-		public void ReleaseDll(Object obj)
+		public void ReleaseObject(Object obj)
 		{
 			try
 			{
