@@ -1078,7 +1078,6 @@ namespace MelnoRex
 				xmlRead = new XMLRW.xml_Update();
 
 				System.Windows.Forms.PictureBox logo = new System.Windows.Forms.PictureBox();
-				logo = new System.Windows.Forms.PictureBox();
 				logo.Location = new System.Drawing.Point(15,15);
 				logo.Size = new System.Drawing.Size(36,28);
 				logo.Cursor = Cursors.Hand;
