@@ -963,7 +963,6 @@ namespace MelnoRex
 			imgMenuHelp.ContextMenu = this.mnuContextMenuHelp;
 			this.Controls.Add(imgMenuHelp);
 
-			this.mnuItemProfile.Text = "&Profile";
 			this.mnuItemNew.Text = "&New";
 			this.mnuItemOpen.Text = "&Open";
 			this.mnuItemSave.Text = "&Save";
