@@ -278,7 +278,7 @@ namespace MelnoRex
 				navigationWindow.posY=this.Top;		
 				navigationWindow.Show();
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 			}
 			catch(Exception err)
 			{
@@ -473,7 +473,7 @@ namespace MelnoRex
 				navigationWindow.posY=this.Top;
 				navigationWindow.Show();
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 			}
 			catch(Exception err)
 			{
@@ -526,37 +526,37 @@ namespace MelnoRex
 		{
 			GraphicsPath graphicPath = new GraphicsPath();
 			Color colorTransparent=bitmap.GetPixel(0,0);
-			int pixel=0;
+			int runStart=0;
 
 			for(int row =0;row<bitmap.Height;row++)
 			{
-				pixel=0;
+				runStart=0;
 				for(int column=0;column<bitmap.Width;column++)
 				{
 					if ( bitmap.GetPixel(column,row) !=colorTransparent)
 					{
-						pixel=column;
-						int columnWidth=column;
+						runStart=column;
+						int runEnd=column;
 
-						columnWidth=pixel;
-						while (columnWidth<bitmap.Width)
+						runEnd=runStart;
+						while (runEnd<bitmap.Width)
 						{
-							if ( bitmap.GetPixel(columnWidth,row)==colorTransparent)
+							if ( bitmap.GetPixel(runEnd,row)==colorTransparent)
 							{
 								break;
 							}
-							columnWidth++;
+							runEnd++;
 						}
-						graphicPath.AddRectangle(new Rectangle(pixel,row,columnWidth - pixel,1));
+						graphicPath.AddRectangle(new Rectangle(runStart,row,runEnd - runStart,1));
 						// The pixel that ended the run is transparent, so the loop's increment may
 						// step past it.
-						column=columnWidth;
+						column=runEnd;
 					}
 				}
 			}
 			return graphicPath;
 		}
-		private void ReleaseDll(object obj)
+		private void ReleaseObject(object obj)
 		{
 			try
 			{
@@ -896,19 +896,19 @@ namespace MelnoRex
 		{
 			try
 			{			
-				string panoWindow = Application.SafeTopLevelCaptionFormat;
+				string reply = Application.SafeTopLevelCaptionFormat;
 				// This guard lets Substring(0,5) run without throwing on "" or "open".
-				if(panoWindow.Length<5)
+				if(reply.Length<5)
 				{
 					return;
 				}
-				if(panoWindow.Substring(0,5)=="close")
+				if(reply.Substring(0,5)=="close")
 				{
 					this.Show();
-					char[] seperator=new char[]{','};				
+					char[] separator=new char[]{','};				
 					// This skips the six characters of "close,", leaving only "X,Y" to split.
-					panoWindow=panoWindow.Substring(6);
-					Array arr=panoWindow.Split(seperator);
+					reply=reply.Substring(6);
+					Array arr=reply.Split(separator);
 					Left=Convert.ToInt32(arr.GetValue(0));
 					Top=Convert.ToInt32(arr.GetValue(1));				
 					// The value is cleared so the restore runs once per close and not on every 100

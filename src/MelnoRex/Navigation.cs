@@ -179,13 +179,13 @@ namespace MelnoRex
 					// after a save and differ once album.pvp has changed. If the album file is
 					// missing, GetLastWriteTime returns its fixed default time, so that case also
 					// counts as changed.
-					DateTime srcFile = new DateTime();
-					srcFile = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
+					DateTime srcTime = new DateTime();
+					srcTime = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
 					
-					DateTime trgFile = new DateTime();
-					trgFile = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
+					DateTime trgTime = new DateTime();
+					trgTime = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
 				
-					if(srcFile != trgFile)
+					if(srcTime != trgTime)
 					{
 						DialogResult res = MessageBox.Show("Do you want to save the changes ?","galroTia",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
 						if(res == DialogResult.Cancel)
@@ -227,7 +227,7 @@ namespace MelnoRex
 					// The window is disposed before Application.Exit, because every Closing event
 					// is cancelled in Navigation_Closing.
 					this.Dispose();
-					ReleaseDll(this);
+					ReleaseObject(this);
 					Application.Exit();
 				}
 				catch(Exception ex)
@@ -453,7 +453,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Skin")
 					{
-						DisableButton("Skin");
+						ChangeStep("Skin");
 					}
 				}
 				catch(Exception ex)
@@ -473,7 +473,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Manage")
 					{
-						DisableButton("Manage");
+						ChangeStep("Manage");
 					}
 				}
 				catch(Exception ex)
@@ -493,7 +493,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Scene")
 					{
-						DisableButton("Scene");
+						ChangeStep("Scene");
 					}
 				}
 				catch(Exception ex)
@@ -513,7 +513,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Hotspot")
 					{
-						DisableButton("Hotspot");
+						ChangeStep("Hotspot");
 					}
 				}
 				catch(Exception ex)
@@ -533,7 +533,7 @@ namespace MelnoRex
 
 					if(this.AccessibleDescription != "Publish")
 					{
-						DisableButton("Publish");
+						ChangeStep("Publish");
 					}
 				}
 				catch(Exception ex)
@@ -543,10 +543,10 @@ namespace MelnoRex
 			}
 
 			/// <summary>
-			/// Despite its name, this leaves the current step and then enters the requested one.
+			/// Leaves the current step and then enters the requested one.
 			/// Asking for the current step does nothing.
 			/// </summary>
-			private void DisableButton(string buttonName)
+			private void ChangeStep(string buttonName)
 			{
 				try
 				{
@@ -568,7 +568,7 @@ namespace MelnoRex
 									this.imgSkinButton.Image = Image.FromFile(Application.StartupPath + "/images/imgSkinButton_up.gif");
 									this.imgSkinButton.Cursor = Cursors.Hand;
 									skForm.Dispose();
-									ReleaseDll(skForm);
+									ReleaseObject(skForm);
 									this.imgLeftButton.Cursor = Cursors.Hand;
 									break;
 
@@ -578,7 +578,7 @@ namespace MelnoRex
 									this.imgManageButton.Cursor = Cursors.Hand;
 									mgForm.SaveData();
 									mgForm.Dispose();
-									ReleaseDll(mgForm);
+									ReleaseObject(mgForm);
 									break;
 
 							case "Scene": //Scene
@@ -587,7 +587,7 @@ namespace MelnoRex
 									this.imgSceneButton.Cursor = Cursors.Hand;
 									scForm.SaveData();
 									scForm.dispose();
-									ReleaseDll(scForm);
+									ReleaseObject(scForm);
 									this.Focus();
 									break;
 
@@ -601,7 +601,7 @@ namespace MelnoRex
 									this.imgHotspotButton.Image = Image.FromFile(Application.StartupPath + "/images/imgHotspotButton_up.gif");
 									this.imgHotspotButton.Cursor = Cursors.Hand;
 									hsForm.Dispose();
-									ReleaseDll(hsForm);
+									ReleaseObject(hsForm);
 									break;
 
 							case "Publish": //Publish
@@ -613,7 +613,7 @@ namespace MelnoRex
 
 									// Leaving Publish also restores the right arrow's hand cursor.
 									pbForm.Dispose();
-									ReleaseDll(pbForm);
+									ReleaseObject(pbForm);
 									break;
 						}
 						//End Button Up Event
@@ -749,13 +749,13 @@ namespace MelnoRex
 					}
 				
 					DialogResult res;
-					DateTime srcFile = new DateTime();
-					srcFile = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
+					DateTime srcTime = new DateTime();
+					srcTime = File.GetLastWriteTime(Application.StartupPath + "\\temp\\album.pvp");
 					
-					DateTime trgFile = new DateTime();
-					trgFile = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
+					DateTime trgTime = new DateTime();
+					trgTime = File.GetLastWriteTime(Application.StartupPath + "\\Pano_Album\\" + xmlRead.xml_Scene_Read(Application.StartupPath + "\\temp\\PreviewChooser.pvp","","/ScenePreviewChooser",0).Trim() + ".pvp");
 				
-					if(srcFile != trgFile)
+					if(srcTime != trgTime)
 					{
 						res = MessageBox.Show("Do you want to save the changes ?","galroTia",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
 						if(res == DialogResult.Cancel)
@@ -782,7 +782,7 @@ namespace MelnoRex
 					myDlg.Show();
 
 					this.Dispose();
-					ReleaseDll(this);
+					ReleaseObject(this);
 				}
 				catch(Exception ex)
 				{
@@ -930,8 +930,8 @@ namespace MelnoRex
 		//Control Code Generation
 		#region Control Code Generation
 		
-			#region ReleaseDll
-			private void ReleaseDll(object obj)
+			#region ReleaseObject
+			private void ReleaseObject(object obj)
 			{
 				// Blocks until pending finalizers have run, then stops obj from being finalized.
 				// SuppressFinalize throws on a null obj, and that exception goes to pvErr.
@@ -1078,7 +1078,6 @@ namespace MelnoRex
 				xmlRead = new XMLRW.xml_Update();
 
 				System.Windows.Forms.PictureBox logo = new System.Windows.Forms.PictureBox();
-				logo = new System.Windows.Forms.PictureBox();
 				logo.Location = new System.Drawing.Point(15,15);
 				logo.Size = new System.Drawing.Size(36,28);
 				logo.Cursor = Cursors.Hand;

@@ -56,13 +56,13 @@ namespace MelnoRex
 		System.Windows.Forms.PictureBox imgHelp = new System.Windows.Forms.PictureBox();
 		System.Windows.Forms.PictureBox imgLogo = new System.Windows.Forms.PictureBox();
 
-		System.Windows.Forms.PictureBox imgMenuBar;
-		System.Windows.Forms.PictureBox imgMenuBar2;
-		System.Windows.Forms.PictureBox imgMenuBar3;
+		System.Windows.Forms.PictureBox imgMenuFile;
+		System.Windows.Forms.PictureBox imgMenuAction;
+		System.Windows.Forms.PictureBox imgMenuHelp;
 
-		ContextMenu mnuContextMenu = new ContextMenu();
-		ContextMenu mnuContextMenu2 = new ContextMenu();
-		ContextMenu mnuContextMenu3 = new ContextMenu();
+		ContextMenu mnuContextMenuFile = new ContextMenu();
+		ContextMenu mnuContextMenuAction = new ContextMenu();
+		ContextMenu mnuContextMenuHelp = new ContextMenu();
 
 		System.Windows.Forms.MenuItem mnuItemNew = new MenuItem();
 		System.Windows.Forms.MenuItem mnuItemOpen = new MenuItem();
@@ -122,9 +122,9 @@ namespace MelnoRex
 				imgSaveButton.Click += new System.EventHandler(this.Save_Click);
 				imgLogo.Click += new System.EventHandler(this.Logo_Click);
 
-				imgMenuBar.MouseEnter += new System.EventHandler(this.imgMenuBar_MouseEnter);
-				imgMenuBar2.MouseEnter += new System.EventHandler(this.imgMenuBar2_MouseEnter);
-				imgMenuBar3.MouseEnter += new System.EventHandler(this.imgMenuBar3_MouseEnter);
+				imgMenuFile.MouseEnter += new System.EventHandler(this.imgMenuFile_MouseEnter);
+				imgMenuAction.MouseEnter += new System.EventHandler(this.imgMenuAction_MouseEnter);
+				imgMenuHelp.MouseEnter += new System.EventHandler(this.imgMenuHelp_MouseEnter);
 
 				mnuItemSkin.Click += new System.EventHandler(this.Skin_Click);
 				mnuItemManage.Click += new System.EventHandler(this.Manage_Click);
@@ -176,14 +176,14 @@ namespace MelnoRex
 
 		#endregion
 		
-		#region DisableButton
+		#region ChangeStep
 
 		/// <summary>
-		/// Despite the name, this switches steps. It re-enables the button of the step in this.Text
+		/// Switches steps. It re-enables the button of the step in this.Text
 		/// and disposes that step's form, then disables the button for buttonName and creates its
 		/// form. Only Manage saves its data before it is disposed.
 		/// </summary>
-		public void DisableButton(string buttonName)
+		public void ChangeStep(string buttonName)
 		{
 			try
 			{
@@ -195,7 +195,7 @@ namespace MelnoRex
 						imgSkinButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						
 						skForm.Dispose();
-						ReleaseDll(skForm);
+						ReleaseObject(skForm);
 						imgLeftButton.Cursor = System.Windows.Forms.Cursors.Hand;
 						break;
 
@@ -205,7 +205,7 @@ namespace MelnoRex
 						imgManageButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						mgForm.SaveData();
 						mgForm.Dispose();
-						ReleaseDll(mgForm);
+						ReleaseObject(mgForm);
 						break;
 
 					case "Scene":
@@ -215,7 +215,7 @@ namespace MelnoRex
 						// The scene form is released through its own lowercase dispose(), then
 						// focus returns to this window.
 						scForm.dispose();
-						ReleaseDll(scForm);
+						ReleaseObject(scForm);
 						this.Focus();
 						break;
 
@@ -224,7 +224,7 @@ namespace MelnoRex
 						imgHotspotButton.ctlName.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\images\\imgHotspotButton_up.gif");
 						imgHotspotButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						hsForm.Dispose();
-						ReleaseDll(hsForm);
+						ReleaseObject(hsForm);
 						break;
 
 					case "Publish":
@@ -233,7 +233,7 @@ namespace MelnoRex
 						imgPublishButton.ctlName.Cursor = System.Windows.Forms.Cursors.Hand;
 						imgRightButton.Cursor = System.Windows.Forms.Cursors.Hand;
 						pbForm.Dispose();
-						ReleaseDll(pbForm);
+						ReleaseObject(pbForm);
 						break;
 				}
 				
@@ -355,7 +355,7 @@ namespace MelnoRex
 
 				if (this.Text != "Skin")
 				{
-				DisableButton("Skin");
+				ChangeStep("Skin");
 				}
 			}
 			catch(Exception Ex)
@@ -375,7 +375,7 @@ namespace MelnoRex
 
 				if (this.Text != "Manage")
 				{
-					DisableButton("Manage");
+					ChangeStep("Manage");
 				}
 			}
 			catch(Exception Ex)
@@ -395,7 +395,7 @@ namespace MelnoRex
 
 				if (this.Text != "Scene")
 				{
-					DisableButton("Scene");
+					ChangeStep("Scene");
 				}
 			}
 			catch(Exception Ex)
@@ -415,7 +415,7 @@ namespace MelnoRex
 
 				if (this.Text != "Hotspot")
 				{
-					DisableButton("Hotspot");
+					ChangeStep("Hotspot");
 				}
 			}
 			catch(Exception Ex)
@@ -461,7 +461,7 @@ namespace MelnoRex
 
 				if (this.Text != "Publish")
 				{
-					DisableButton("Publish");
+					ChangeStep("Publish");
 				}
 			}
 			catch(Exception Ex)
@@ -621,7 +621,7 @@ namespace MelnoRex
 				// The window is disposed only after the save decision, so a Yes answer has
 				// finished copying the album first.
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 
 			}
 			catch(Exception Ex)
@@ -687,7 +687,7 @@ namespace MelnoRex
 				}
 
 				this.Dispose();
-				ReleaseDll(this);
+				ReleaseObject(this);
 
 				Application.Exit();
 			}
@@ -746,24 +746,24 @@ namespace MelnoRex
 			Help.ShowHelp(this, "http://www.tourmaker.example");
 		}
 
-		private void imgMenuBar_MouseEnter(object sender, System.EventArgs e)
+		private void imgMenuFile_MouseEnter(object sender, System.EventArgs e)
 		{
 			// The menu bars are 10 pixels tall, so a y offset of 13 opens the menu 3 pixels below
 			// the bar.
 			Point mnuPoint = new Point(0,13);
-			imgMenuBar.ContextMenu.Show(imgMenuBar, mnuPoint);
+			imgMenuFile.ContextMenu.Show(imgMenuFile, mnuPoint);
 		}
 
-		private void imgMenuBar2_MouseEnter(object sender, System.EventArgs e)
+		private void imgMenuAction_MouseEnter(object sender, System.EventArgs e)
 		{
-			Point mnuPoint2 = new Point(0,13);
-			imgMenuBar2.ContextMenu.Show(imgMenuBar2, mnuPoint2);
+			Point mnuPoint = new Point(0,13);
+			imgMenuAction.ContextMenu.Show(imgMenuAction, mnuPoint);
 		}
 
-		private void imgMenuBar3_MouseEnter(object sender, System.EventArgs e)
+		private void imgMenuHelp_MouseEnter(object sender, System.EventArgs e)
 		{
-			Point mnuPoint3 = new Point(0,13);
-			imgMenuBar3.ContextMenu.Show(imgMenuBar3, mnuPoint3);
+			Point mnuPoint = new Point(0,13);
+			imgMenuHelp.ContextMenu.Show(imgMenuHelp, mnuPoint);
 		}
 
 		private void Form_Load(object sender, System.EventArgs e)
@@ -939,31 +939,30 @@ namespace MelnoRex
 			this.Controls.Add(imgHotspotButton.ctlName);
 			this.Controls.Add(imgPublishButton.ctlName);
 
-			imgMenuBar = new System.Windows.Forms.PictureBox();
-			imgMenuBar.Location = new System.Drawing.Point(57, 5);
-			imgMenuBar.Size = new System.Drawing.Size(40, 10);
-			imgMenuBar.Cursor = System.Windows.Forms.Cursors.Hand;
-			imgMenuBar.BackColor = System.Drawing.Color.Transparent;
-			imgMenuBar.ContextMenu = this.mnuContextMenu;
-			this.Controls.Add(imgMenuBar);
+			imgMenuFile = new System.Windows.Forms.PictureBox();
+			imgMenuFile.Location = new System.Drawing.Point(57, 5);
+			imgMenuFile.Size = new System.Drawing.Size(40, 10);
+			imgMenuFile.Cursor = System.Windows.Forms.Cursors.Hand;
+			imgMenuFile.BackColor = System.Drawing.Color.Transparent;
+			imgMenuFile.ContextMenu = this.mnuContextMenuFile;
+			this.Controls.Add(imgMenuFile);
 
-			imgMenuBar2 = new System.Windows.Forms.PictureBox();
-			imgMenuBar2.Location = new System.Drawing.Point(107, 5);
-			imgMenuBar2.Size = new System.Drawing.Size(40, 10);
-			imgMenuBar2.Cursor = System.Windows.Forms.Cursors.Hand;
-			imgMenuBar2.BackColor = System.Drawing.Color.Transparent;
-			imgMenuBar2.ContextMenu = this.mnuContextMenu2;
-			this.Controls.Add(imgMenuBar2);
+			imgMenuAction = new System.Windows.Forms.PictureBox();
+			imgMenuAction.Location = new System.Drawing.Point(107, 5);
+			imgMenuAction.Size = new System.Drawing.Size(40, 10);
+			imgMenuAction.Cursor = System.Windows.Forms.Cursors.Hand;
+			imgMenuAction.BackColor = System.Drawing.Color.Transparent;
+			imgMenuAction.ContextMenu = this.mnuContextMenuAction;
+			this.Controls.Add(imgMenuAction);
 
-			imgMenuBar3 = new System.Windows.Forms.PictureBox();
-			imgMenuBar3.Location = new System.Drawing.Point(160, 5);
-			imgMenuBar3.Size = new System.Drawing.Size(40, 10);
-			imgMenuBar3.Cursor = System.Windows.Forms.Cursors.Hand;
-			imgMenuBar3.BackColor = System.Drawing.Color.Transparent;
-			imgMenuBar3.ContextMenu = this.mnuContextMenu3;
-			this.Controls.Add(imgMenuBar3);
+			imgMenuHelp = new System.Windows.Forms.PictureBox();
+			imgMenuHelp.Location = new System.Drawing.Point(160, 5);
+			imgMenuHelp.Size = new System.Drawing.Size(40, 10);
+			imgMenuHelp.Cursor = System.Windows.Forms.Cursors.Hand;
+			imgMenuHelp.BackColor = System.Drawing.Color.Transparent;
+			imgMenuHelp.ContextMenu = this.mnuContextMenuHelp;
+			this.Controls.Add(imgMenuHelp);
 
-			this.mnuItemProfile.Text = "&Profile";
 			this.mnuItemNew.Text = "&New";
 			this.mnuItemOpen.Text = "&Open";
 			this.mnuItemSave.Text = "&Save";
@@ -978,19 +977,19 @@ namespace MelnoRex
 			this.mnuItemQuickHelp.Text = "&Quick Help";
 			this.mnuItemAboutPV.Text = "&About";  
 			
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemNew);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemOpen);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemSave);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemProfile);
-			this.mnuContextMenu.MenuItems.Add(this.mnuItemExit);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemSkin);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemManage);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemScene);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemHotspot);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemPreview);
-			this.mnuContextMenu2.MenuItems.Add(this.mnuItemPublish);
-			this.mnuContextMenu3.MenuItems.Add(this.mnuItemQuickHelp);
-			this.mnuContextMenu3.MenuItems.Add(this.mnuItemAboutPV);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemNew);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemOpen);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemSave);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemProfile);
+			this.mnuContextMenuFile.MenuItems.Add(this.mnuItemExit);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemSkin);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemManage);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemScene);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemHotspot);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemPreview);
+			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemPublish);
+			this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemQuickHelp);
+			this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemAboutPV);
 
 			this.components = new System.ComponentModel.Container();
 		}
@@ -1001,7 +1000,7 @@ namespace MelnoRex
 		/// This waits for finalizers, then removes obj from finalization. Setting obj to null
 		/// clears only this parameter, and the caller's field still refers to the object.
 		/// </summary>
-		public void ReleaseDll(Object obj)
+		public void ReleaseObject(Object obj)
 		{
 			try
 			{
