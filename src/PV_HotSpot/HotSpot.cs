@@ -92,7 +92,7 @@ namespace PV_HotSpot
 		private string[] strHs;
 		private float ConsHsWCen;
 		private int ConsHsRCen;
-		public Boolean Dragging3;
+		public Boolean DraggingThumb;
 		public Boolean Dragging;
         public int mousex;
         public int mousey;
@@ -100,7 +100,7 @@ namespace PV_HotSpot
 		private float PosChkY;
 		private string LinkSceneName;
 		private string LinkScene;
-        private int RandomNo;
+        private int HsImgSaveNo;
 		private Match MatchHint;
 		private string strAttribute;
 		private string[] strAttributeArray;
@@ -388,10 +388,10 @@ namespace PV_HotSpot
 				HsP= xmlRW.xml_Hs_Read(Application.StartupPath + @"\temp\album.pvp" ,ImgId,Convert.ToString(i),"/HsP",0);
 				if (HsP=="Yes" && strHs[i]!="")
 				{
-					RandomNo=RandomNo+1;
-					// RandomNo is incremented before each save, so the file name changes on every
+					HsImgSaveNo=HsImgSaveNo+1;
+					// HsImgSaveNo is incremented before each save, so the file name changes on every
 					// save even for the same scene and slot.
-					strHsImg= "myHs" + ImgId + i + RandomNo +"."+ strHsExt.ToLower() ;	
+					strHsImg= "myHs" + ImgId + i + HsImgSaveNo +"."+ strHsExt.ToLower() ;	
 					// The image is always encoded as JPEG, whatever extension is recorded in the
 					// file name.
 					BmapHs[i].Save(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + strHsImg ,ImageFormat.Jpeg);
@@ -403,9 +403,9 @@ namespace PV_HotSpot
 		/// <summary>
 		/// Writing changes make to the current hotspot to scene xml file in pvp format.
 		/// </summary>
-		public void HsNotMov()
+		public void HsPropsToArrays()
 		{
-			// HsNotMov only copies the editor controls into the arrays for the current slot. The
+			// HsPropsToArrays only copies the editor controls into the arrays for the current slot. The
 			// writer methods called after it put those values into the project file.
 			HsP= xmlRW.xml_Hs_Read(Application.StartupPath + @"\temp\album.pvp" ,ImgId,HsId,"/HsP",0);
 			if (HsP=="Yes")
@@ -459,11 +459,11 @@ namespace PV_HotSpot
                         {
                             //save current data write everything.
                             HSPresentWriter();
-                            // HsNotMov must run before HintWriter, VisibilityWriter and
+                            // HsPropsToArrays must run before HintWriter, VisibilityWriter and
                             // LinkedSceneImgWriter, since it fills the arrays that those writers
                             // save.
                             XYPosWriter();
-                            HsNotMov();
+                            HsPropsToArrays();
                             HintWriter();
                             txtHint.Text = "";
                             txtHint.Enabled = false;
@@ -550,7 +550,7 @@ namespace PV_HotSpot
                             }
                         }
                     }
-                    Dragging3 = false;
+                    DraggingThumb = false;
                     PicBox[ImgRef].BorderStyle = BorderStyle.Fixed3D;
                     PicPreview.Image = Image.FromFile(Application.StartupPath + @"/Pano_Album/" + AlbumName + @"/PV_Images/" + Img);
                     PicPreview.Refresh();
@@ -684,7 +684,7 @@ namespace PV_HotSpot
                     {
                         // Dragging a thumbnail only arms the load. The scene actually changes when
                         // the pointer enters the preview, through PicPreviewMouseUp.
-                        Dragging3 = true;
+                        DraggingThumb = true;
                         ImgRef = (int)((PictureBox)sender).Tag;
                         PicBox[ImgRef].MouseMove += new System.Windows.Forms.MouseEventHandler(this.PicThumbMouseMove);
                         PicBox[ImgRef].MouseUp += new System.Windows.Forms.MouseEventHandler(this.PicThumbMouseUp);
@@ -700,12 +700,12 @@ namespace PV_HotSpot
 		{
 			try
 			{
-				if (Dragging3==true)
+				if (DraggingThumb==true)
 				{
 					this.ImgRef=(int)((PictureBox)sender).Tag;
                     Cursor.Current = new System.Windows.Forms.Cursor(Application.StartupPath + @"\resources\icons\copy4way.cur");
 					// This handler is added again on every move, so entering the preview can run
-					// it more than once. Dragging3 is cleared on the first run, so the later runs
+					// it more than once. DraggingThumb is cleared on the first run, so the later runs
 					// do nothing.
 					this.PicPreview.MouseEnter += new EventHandler(this.PicPreviewMouseUp);
 				}
@@ -720,7 +720,7 @@ namespace PV_HotSpot
 		{
 			try
 			{
-				if (Dragging3==true)
+				if (DraggingThumb==true)
 				{
 					if (ImgRef!=0 && HsRef!=0)
 					{
@@ -729,7 +729,7 @@ namespace PV_HotSpot
 							//save current data
 							HSPresentWriter();
 							XYPosWriter();
-							HsNotMov();
+							HsPropsToArrays();
 							HintWriter();
 							txtHint.Text="";
 							txtHint.Enabled=false;
@@ -821,7 +821,7 @@ namespace PV_HotSpot
 					PicPreview.Refresh();
 
 					Cursor.Current=System.Windows.Forms.Cursors.Default;
-					Dragging3=false;
+					DraggingThumb=false;
 					Capture= false;
 
 					for (i=1;i<=5;i++)
@@ -934,7 +934,7 @@ namespace PV_HotSpot
 				// over the preview does not load its scene.
 				if (!PicPreview.RectangleToScreen(PicPreview.ClientRectangle).Contains(PicBox[ImgRef].PointToScreen(e.Location)))
 				{
-					Dragging3=false;
+					DraggingThumb=false;
 				}
 			}
 			catch(Exception error)
@@ -1023,9 +1023,9 @@ namespace PV_HotSpot
 						// Each newly added hotspot is staggered 30 px right and 3 px down by slot
 						// number, so the new ones do not stack exactly on top of each other. For
 						// example, slot 3 is placed at 419,145.
-						int f=(HsRef-1)*30;
-						int l=(HsRef-1)*3;
-						PicHotSpot[j].Location= new Point(359+f,139+l);
+						int offsetX=(HsRef-1)*30;
+						int offsetY=(HsRef-1)*3;
+						PicHotSpot[j].Location= new Point(359+offsetX,139+offsetY);
 						PicHotSpot[j].Image=Image.FromFile(Application.StartupPath + @"/images/HSpot.gif");
 						PicHotSpot[j].BringToFront();
 						PicHsBox.Image=Image.FromFile(Application.StartupPath + @"/images/HSpot.gif").GetThumbnailImage(21,21,null,IntPtr.Zero);
@@ -1036,7 +1036,7 @@ namespace PV_HotSpot
 							lblHsSel[i].Hide();
 						}
 						lblHsSel[j].Visible=true;
-						lblHsSel[j].Location= new Point(359+f,125+l);
+						lblHsSel[j].Location= new Point(359+offsetX,125+offsetY);
 						lblHsSel[j].BringToFront();
 						PicHotSpot[j].MouseDown -= new MouseEventHandler(this.picMD);
 						PicHotSpot[j].MouseDown += new MouseEventHandler(this.picMD);
@@ -1480,7 +1480,7 @@ namespace PV_HotSpot
                 {
                     HSPresentWriter();
                     XYPosWriter();
-                    HsNotMov();
+                    HsPropsToArrays();
                     HintWriter();
                     VisibilityWriter();
                     LinkedSceneImgWriter();
