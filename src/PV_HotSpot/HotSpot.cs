@@ -216,7 +216,7 @@ namespace PV_HotSpot
 			{
 				// Scrolling right moves the strip 100 px at a time and stops once its right edge
 				// is inside the scroller. It does nothing when the strip is no wider than 545 px.
-				if (PanelThumbnail.Width>545 && PanelThumbnail.Left+PanelThumbnail.Width>PanelScroller.Width)
+				if (PanelThumbnail.Width>PanelScroller.Width && PanelThumbnail.Left+PanelThumbnail.Width>PanelScroller.Width)
 				{
 					PanelThumbnail.Left= PanelThumbnail.Left-100;
 				}
@@ -590,12 +590,12 @@ namespace PV_HotSpot
                                         // The stored scene id back to its combo position, as LinkedSceneImgWriter reads it.
                                         arrLinkedScene[i] = Convert.ToString(Array.IndexOf(strAttributeArray, arrLinkedScene[i]) + 1);
                                     }
-                                    // 103 and 100 are the preview's offset on the form. ConsHsRCen
+                                    // The preview's offset on the form is added. ConsHsRCen
                                     // is subtracted so the hotspot's centre, not its top-left
                                     // corner, sits on the stored point. The label sits 15 px above
                                     // the hotspot.
-                                    PicHotSpot[i].Location = new Point(103 + ChgXPos[i] - ConsHsRCen, 100 + ChgYPos[i] - ConsHsRCen);
-                                    lblHsSel[i].Location = new Point(103 + ChgXPos[i] - ConsHsRCen, 100 + ChgYPos[i] - 15 - ConsHsRCen);
+                                    PicHotSpot[i].Location = new Point(PicPreview.Left + ChgXPos[i] - ConsHsRCen, PicPreview.Top + ChgYPos[i] - ConsHsRCen);
+                                    lblHsSel[i].Location = new Point(PicPreview.Left + ChgXPos[i] - ConsHsRCen, PicPreview.Top + ChgYPos[i] - 15 - ConsHsRCen);
                                     ReadHsImg = xmlRW.xml_Hs_Read(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HotSpotImage", 0);
                                     if (ReadHsImg == "")
                                     {
@@ -854,8 +854,8 @@ namespace PV_HotSpot
 										arrLinkedSceneName[i]= xmlRW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp" ,arrLinkedScene[i],"/PVImage",4);
 										arrLinkedScene[i]= Convert.ToString(Array.IndexOf(strAttributeArray,arrLinkedScene[i]) + 1);
 									}
-									PicHotSpot[i].Location = new Point(103 + ChgXPos[i] - ConsHsRCen ,100 + ChgYPos[i] - ConsHsRCen);
-									lblHsSel[i].Location = new Point(103 + ChgXPos[i] - ConsHsRCen ,100 + ChgYPos[i] - 15 - ConsHsRCen);
+									PicHotSpot[i].Location = new Point(PicPreview.Left + ChgXPos[i] - ConsHsRCen ,PicPreview.Top + ChgYPos[i] - ConsHsRCen);
+									lblHsSel[i].Location = new Point(PicPreview.Left + ChgXPos[i] - ConsHsRCen ,PicPreview.Top + ChgYPos[i] - 15 - ConsHsRCen);
 									ReadHsImg = xmlRW.xml_Hs_Read(Application.StartupPath + @"\temp\album.pvp" ,ImgId,HsId,"/HotSpotImage",0);
 									if (ReadHsImg=="")
 									{
@@ -1319,8 +1319,8 @@ namespace PV_HotSpot
                     cmbSceneImage.Text = "---Select Scene Name---";
                     float PreviewPosX = PicHotSpot[HsRef].Left - PicPreview.Left + ConsHsWCen;
                     float PreviewPosY = PicHotSpot[HsRef].Top - PicPreview.Top + ConsHsWCen;
-                    float ResetX = PreviewPosX * ((float)Bmap.Width / (float)PicPreview.Width);
-                    float ResetY = PreviewPosY * ((float)Bmap.Height / (float)PicPreview.Height);
+                    float ResetX = PreviewPosX * ImgRatioX;
+                    float ResetY = PreviewPosY * ImgRatioY;
                     arrXpos[HsRef] = Convert.ToString(ResetX);
                     arrYpos[HsRef] = Convert.ToString(ResetY);
                 }
