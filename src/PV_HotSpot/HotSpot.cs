@@ -1349,7 +1349,6 @@ namespace PV_HotSpot
                             // slot that is reused later starts empty.
                             xmlWriteHsP = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HsP", 0, "No");
                             xmlWriteHsNo = xmlRW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, "/HotSpot", 1, Convert.ToString(NoHsImg - 1));
-                            //including of this code to avoid multiple writes by Recolorscene page.
                             xmlHsRmv = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HotSpotImage", 0, "");
                             xmlWriteHint = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/Hint", 0, "");
                             xmlWriteVisibility = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HotSpotVisibility", 0, "");
@@ -1427,7 +1426,6 @@ namespace PV_HotSpot
                         // With no hotspots left, the scene-level HotSpot flag is set to "No" so
                         // that loading this scene skips reading its hotspots.
                         xmlWriteHSPresent = xmlRW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, "/HotSpot", 0, "No");
-                        //including thisof this code to avoid multiple writes by Recolorscene page.
                         xmlHsRmv = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HotSpotImage", 0, "");
                         xmlWriteHint = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/Hint", 0, "");
                         xmlWriteVisibility = xmlRW.xml_Hs_Update(Application.StartupPath + @"\temp\album.pvp", ImgId, HsId, "/HotSpotVisibility", 0, "");
