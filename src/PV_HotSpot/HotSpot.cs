@@ -401,7 +401,7 @@ namespace PV_HotSpot
 		}
 
 		/// <summary>
-		/// Writing changes make to the current hotspot to scene xml file in pvp format.
+		/// Copies the editor's hint, visibility and linked scene into the arrays for the current hotspot.
 		/// </summary>
 		public void HsPropsToArrays()
 		{
