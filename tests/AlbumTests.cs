@@ -252,7 +252,7 @@ namespace Tests
 					shown = ((TextBox)Ui.Get(f, "txtUser")).Text;
 					Ui.Close(f);
 				});
-				Ui.Invoke(nav, "mnuItemQuickHelp_Click", null, EventArgs.Empty);
+				Ui.Invoke(nav, "mnuItemBugReport_Click", null, EventArgs.Empty);
 				string html = File.ReadAllText(report);
 				Assert.Contains("<pre>logged fault</pre>", html);
 				Assert.Contains("From: me@example.org", html);

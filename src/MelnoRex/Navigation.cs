@@ -68,7 +68,7 @@ namespace MelnoRex
 			private System.Windows.Forms.MenuItem mnuItemHotspot;
 			private System.Windows.Forms.MenuItem mnuItemPreview;
 			private System.Windows.Forms.MenuItem mnuItemPublish;
-			private System.Windows.Forms.MenuItem mnuItemQuickHelp;
+			private System.Windows.Forms.MenuItem mnuItemBugReport;
 			private System.Windows.Forms.MenuItem mnuItemAboutPV;
 		#endregion
 
@@ -1316,10 +1316,10 @@ namespace MelnoRex
 
 				//Help Menu
 
-                this.mnuItemQuickHelp = new System.Windows.Forms.MenuItem();
-                this.mnuItemQuickHelp.Text = "&Send Bug Report";
-                this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemQuickHelp);
-                this.mnuItemQuickHelp.Click +=new EventHandler(this.mnuItemQuickHelp_Click);
+                this.mnuItemBugReport = new System.Windows.Forms.MenuItem();
+                this.mnuItemBugReport.Text = "&Send Bug Report";
+                this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemBugReport);
+                this.mnuItemBugReport.Click +=new EventHandler(this.mnuItemBugReport_Click);
                 
                 
 
@@ -1336,7 +1336,7 @@ namespace MelnoRex
         /// fills every occurrence; a missing log or template, or a page that cannot be opened, is
         /// reported through pvErr.
         /// </summary>
-        private void mnuItemQuickHelp_Click(object sender, System.EventArgs e)
+        private void mnuItemBugReport_Click(object sender, System.EventArgs e)
         {
             try
             {

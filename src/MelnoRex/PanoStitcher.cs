@@ -78,7 +78,7 @@ namespace MelnoRex
 			MenuItem mnuItemAutoAlign;
 			MenuItem mnuItemStitch;
 			MenuItem mnuItemRemoveAll;
-			MenuItem mnuItemQuickHelp;
+			MenuItem mnuItemBugReport;
 			MenuItem mnuItemAboutPV;
 		 	Label lblProgress = new Label();	
 			Label lblTitle= new Label();
@@ -1629,7 +1629,7 @@ namespace MelnoRex
 				// Returns null when no encoder has this MIME type.
 				return null;  
 				}  
-			private void mnuItemQuickHelp_Click(object sender, System.EventArgs e)
+			private void mnuItemBugReport_Click(object sender, System.EventArgs e)
 			{
 				StreamReader sr = new StreamReader(Application.StartupPath + "\\PVErrorLog.txt");
 				string s = sr.ReadToEnd();
@@ -1973,10 +1973,10 @@ namespace MelnoRex
 				mnuContextMenuAction.MenuItems.Add(mnuItemRemoveAll);			
 				mnuItemRemoveAll.Click +=new EventHandler(mnuRemoveAll_Click);			
 				
-				mnuItemQuickHelp = new MenuItem();
-				mnuItemQuickHelp.Text = "&Send Bug Report";				
-				mnuItemQuickHelp.Click +=new EventHandler(mnuItemQuickHelp_Click);	
-				mnuContextMenuHelp.MenuItems.Add(mnuItemQuickHelp);
+				mnuItemBugReport = new MenuItem();
+				mnuItemBugReport.Text = "&Send Bug Report";				
+				mnuItemBugReport.Click +=new EventHandler(mnuItemBugReport_Click);	
+				mnuContextMenuHelp.MenuItems.Add(mnuItemBugReport);
 
 				mnuItemAboutPV = new MenuItem();
 				mnuItemAboutPV.Text = "&About";

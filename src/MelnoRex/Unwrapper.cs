@@ -60,7 +60,7 @@ namespace MelnoRex
 		private MenuItem mnuItemFlipV; 
 		private MenuItem mnuItemFlipH; 
 		private MenuItem mnuItemPreview; 
-		private MenuItem mnuItemQuickHelp; 
+		private MenuItem mnuItemBugReport; 
 		private MenuItem mnuItemAboutPV; 
 		private PictureBox imgHelp; 
 		private Label lblTitle; 
@@ -1321,7 +1321,7 @@ namespace MelnoRex
 				Application.Exit();
 		}
 
-		private void mnuItemQuickHelp_Click(object sender, EventArgs e)
+		private void mnuItemBugReport_Click(object sender, EventArgs e)
 		{
 			System.IO.StreamReader sr = new System.IO.StreamReader(Application.StartupPath + "\\PVErrorLog.txt");
 			string message = sr.ReadToEnd();
@@ -1563,10 +1563,10 @@ namespace MelnoRex
 			this.mnuContextMenuAction.MenuItems.Add(this.mnuItemPreview);
 			mnuItemPreview.Click +=new EventHandler(this.Preview_Click);
 
-			this.mnuItemQuickHelp = new MenuItem();
-			this.mnuItemQuickHelp.Text ="&Send Bug Report";
-			this.mnuItemQuickHelp.Click +=new EventHandler(this.mnuItemQuickHelp_Click);
-			this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemQuickHelp);
+			this.mnuItemBugReport = new MenuItem();
+			this.mnuItemBugReport.Text ="&Send Bug Report";
+			this.mnuItemBugReport.Click +=new EventHandler(this.mnuItemBugReport_Click);
+			this.mnuContextMenuHelp.MenuItems.Add(this.mnuItemBugReport);
 
 			this.mnuItemAboutPV = new MenuItem();
 			this.mnuItemAboutPV.Text ="&About";
