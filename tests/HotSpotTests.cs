@@ -105,7 +105,7 @@ namespace Tests
 				Ui.Invoke(hs, "PicThumbMouseDown", third, left);
 				Ui.Invoke(hs, "PicThumbMouseMove", third, left);
 				Ui.Invoke(hs, "PicThumbMouseUp", third, left);
-				Ui.Invoke(hs, "PicPreviewMouseUp", null, EventArgs.Empty);
+				Ui.Invoke(hs, "PicPreviewMouseEnter", null, EventArgs.Empty);
 				Assert.Equal("2", Ui.Get(hs, "ImgId"));
 
 				// A click on the hotspot, then the pointer over the hint box: the hotspot stays.
@@ -204,7 +204,7 @@ namespace Tests
 					{
 						Ui.Invoke(hs, "PicThumbMouseDown", thumbs[2], left);
 						Ui.Invoke(hs, "PicThumbMouseMove", thumbs[2], left);
-						Ui.Invoke(hs, "PicPreviewMouseUp", null, EventArgs.Empty);
+						Ui.Invoke(hs, "PicPreviewMouseEnter", null, EventArgs.Empty);
 					}
 					else
 					{

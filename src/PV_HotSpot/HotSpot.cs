@@ -683,7 +683,7 @@ namespace PV_HotSpot
                     if (ed.Button == MouseButtons.Left)
                     {
                         // Dragging a thumbnail only arms the load. The scene actually changes when
-                        // the pointer enters the preview, through PicPreviewMouseUp.
+                        // the pointer enters the preview, through PicPreviewMouseEnter.
                         DraggingThumb = true;
                         ImgRef = (int)((PictureBox)sender).Tag;
                         PicBox[ImgRef].MouseMove += new System.Windows.Forms.MouseEventHandler(this.PicThumbMouseMove);
@@ -707,7 +707,7 @@ namespace PV_HotSpot
 					// This handler is added again on every move, so entering the preview can run
 					// it more than once. DraggingThumb is cleared on the first run, so the later runs
 					// do nothing.
-					this.PicPreview.MouseEnter += new EventHandler(this.PicPreviewMouseUp);
+					this.PicPreview.MouseEnter += new EventHandler(this.PicPreviewMouseEnter);
 				}
 			}
 			catch(Exception error)
@@ -716,7 +716,7 @@ namespace PV_HotSpot
 			}
 		}
 
-		private void PicPreviewMouseUp(object sender, EventArgs ep)
+		private void PicPreviewMouseEnter(object sender, EventArgs ep)
 		{
 			try
 			{
