@@ -118,13 +118,13 @@ namespace XMLRW
             XmlElement xmlSceneSound = xmlDoc.CreateElement("Sound");
             sceneElement.AppendChild(xmlSceneSound);
 
-            XmlElement xmlSceneSound1 = xmlDoc.CreateElement("SoundFileName");
-            xmlSceneSound1.InnerText = " ";
-            xmlSceneSound.AppendChild(xmlSceneSound1);
+            XmlElement xmlSoundFileName = xmlDoc.CreateElement("SoundFileName");
+            xmlSoundFileName.InnerText = " ";
+            xmlSceneSound.AppendChild(xmlSoundFileName);
 
-            XmlElement xmlSceneSound2 = xmlDoc.CreateElement("SoundSize");
-            xmlSceneSound2.InnerText = "200";
-            xmlSceneSound.AppendChild(xmlSceneSound2);
+            XmlElement xmlSoundSize = xmlDoc.CreateElement("SoundSize");
+            xmlSoundSize.InnerText = "200";
+            xmlSceneSound.AppendChild(xmlSoundSize);
 
             // Transition Effects
             XmlElement trEff = xmlDoc.CreateElement("TransitionEffects");
@@ -208,24 +208,24 @@ namespace XMLRW
             {
 
 
-                XmlElement hsProp1 = xmlDoc.CreateElement("HotSpotProp");
-                hsProp.AppendChild(hsProp1);
+                XmlElement hsSlot = xmlDoc.CreateElement("HotSpotProp");
+                hsProp.AppendChild(hsSlot);
 
 
 
                 // Set the Hotspot id
                 XmlAttribute hsAtt = xmlDoc.CreateAttribute("HsId");
                 hsAtt.Value = i.ToString();
-                hsProp1.SetAttributeNode(hsAtt);
+                hsSlot.SetAttributeNode(hsAtt);
 
 
                 XmlElement hsP = xmlDoc.CreateElement("HsP");
                 hsP.InnerText = "No";
-                hsProp1.AppendChild(hsP);
+                hsSlot.AppendChild(hsP);
 
 
                 XmlElement hsPosition = xmlDoc.CreateElement("Position");
-                hsProp1.AppendChild(hsPosition);
+                hsSlot.AppendChild(hsPosition);
                 XmlElement hsX = xmlDoc.CreateElement("X");
                 hsX.InnerText = " ";
                 hsPosition.AppendChild(hsX);
@@ -234,7 +234,7 @@ namespace XMLRW
                 hsPosition.AppendChild(hsY);
 
                 XmlElement hsImage = xmlDoc.CreateElement("HotSpotImage");
-                hsProp1.AppendChild(hsImage);
+                hsSlot.AppendChild(hsImage);
                 XmlElement hsImageName = xmlDoc.CreateElement("ImageName");
                 hsImageName.InnerText = " ";
                 hsImage.AppendChild(hsImageName);
@@ -242,25 +242,25 @@ namespace XMLRW
                 hsImageSize.InnerText = " ";
                 hsImage.AppendChild(hsImageSize);
 
-                XmlElement hsProp9 = xmlDoc.CreateElement("Hint");
-                hsProp1.AppendChild(hsProp9);
-                XmlElement hsProp10 = xmlDoc.CreateElement("HintText");
-                hsProp10.InnerText = " ";
-                hsProp9.AppendChild(hsProp10);
-                XmlElement hsProp11 = xmlDoc.CreateElement("HintBackgroundColor");
-                hsProp11.InnerText = " ";
-                hsProp9.AppendChild(hsProp11);
+                XmlElement hsHint = xmlDoc.CreateElement("Hint");
+                hsSlot.AppendChild(hsHint);
+                XmlElement hsHintText = xmlDoc.CreateElement("HintText");
+                hsHintText.InnerText = " ";
+                hsHint.AppendChild(hsHintText);
+                XmlElement hsHintBackColor = xmlDoc.CreateElement("HintBackgroundColor");
+                hsHintBackColor.InnerText = " ";
+                hsHint.AppendChild(hsHintBackColor);
 
 
                 XmlElement hsVisibility = xmlDoc.CreateElement("HotSpotVisibility");
-                hsProp1.AppendChild(hsVisibility);
+                hsSlot.AppendChild(hsVisibility);
                 XmlElement hsVisibilityValue = xmlDoc.CreateElement("Visibility");
                 hsVisibilityValue.InnerText = " ";
                 hsVisibility.AppendChild(hsVisibilityValue);
 
 
                 XmlElement hsLinkedSceneId = xmlDoc.CreateElement("LinkedSceneId");
-                hsProp1.AppendChild(hsLinkedSceneId);
+                hsSlot.AppendChild(hsLinkedSceneId);
                 XmlElement hsLinkedSceneIdValue = xmlDoc.CreateElement("Id");
                 hsLinkedSceneIdValue.InnerText = " ";
                 hsLinkedSceneId.AppendChild(hsLinkedSceneIdValue);

@@ -9,10 +9,10 @@ namespace XMLRW
         /// <summary>
         /// sName is passed with its own leading slash, for example "/Pan". Prefixed with "/", it
         /// becomes "//Pan", which finds that element at any depth. When sId is empty, the child at
-        /// index sAttribute of the last matching node is returned. Otherwise only nodes owned by
+        /// index childIndex of the last matching node is returned. Otherwise only nodes owned by
         /// scene or hotspot sId count. Returns null if nothing matches.
         /// </summary>
-        public string xml_Scene_Read(string SFileName, string sId, string sName, int sAttribute)
+        public string xml_Scene_Read(string SFileName, string sId, string sName, int childIndex)
         {
             XmlDocument xmlDoc;
             XmlNodeList xmlNodeList;
@@ -58,16 +58,16 @@ namespace XMLRW
 
                     if (str == sId)
                     {
-                        // sAttribute is a zero-based child index, so it depends on the order in
+                        // childIndex is zero-based, so it depends on the order in
                         // which xml_Add_Data builds the children. For example, under Pan, index 1
                         // is PanMin.
-                        sRet = xNode.ChildNodes.Item(sAttribute).InnerText;
+                        sRet = xNode.ChildNodes.Item(childIndex).InnerText;
                     }
 
                 }
                 else
                 {
-                    sRet = xNode.ChildNodes.Item(sAttribute).InnerText;
+                    sRet = xNode.ChildNodes.Item(childIndex).InnerText;
                 }
             }
             return sRet;
@@ -77,7 +77,7 @@ namespace XMLRW
         /// Like xml_Scene_Read, but a hotspot sub-element matches only when both its scene id
         /// (three levels up: HotSpotProp, HotSpot, PVImage) and its HsId equal the arguments.
         /// </summary>
-        public string xml_Hs_Read(string SFileName, string sId, string HsId, string sName, int sAttribute)
+        public string xml_Hs_Read(string SFileName, string sId, string HsId, string sName, int childIndex)
         {
             XmlDocument xmlDoc;
             XmlNodeList xmlNodeList;
@@ -122,24 +122,24 @@ namespace XMLRW
                     // Both ids must match, so the same HsId in other scenes is skipped.
                     if ((str == sId) && (hsStr == HsId))
                     {
-                        sRet = xNode.ChildNodes.Item(sAttribute).InnerText;
+                        sRet = xNode.ChildNodes.Item(childIndex).InnerText;
                     }
 
                 }
                 else
                 {
-                    sRet = xNode.ChildNodes.Item(sAttribute).InnerText;
+                    sRet = xNode.ChildNodes.Item(childIndex).InnerText;
                 }
             }
             return sRet;
         }
 
         /// <summary>
-        /// Writes sValue into the child at index sAttribute of each matching node and saves the
+        /// Writes sValue into the child at index childIndex of each matching node and saves the
         /// whole file after every write. Returns true if at least one node was written. An empty
         /// sId writes to every node found.
         /// </summary>
-        public bool xml_Scene_Update(string SFileName, string sId, string sName, int sAttribute, string sValue)
+        public bool xml_Scene_Update(string SFileName, string sId, string sName, int childIndex, string sValue)
         {
             XmlDocument xmlDoc;
             XmlNodeList xmlNodeList;
@@ -179,7 +179,7 @@ namespace XMLRW
 
                     if (str == sId)
                     {
-                        xNode.ChildNodes.Item(sAttribute).InnerText = sValue;
+                        xNode.ChildNodes.Item(childIndex).InnerText = sValue;
                         // Saving inside the loop means the file on disk already holds the earlier
                         // writes if a later node throws.
                         xmlDoc.Save(SFileName);
@@ -189,7 +189,7 @@ namespace XMLRW
                 }
                 else
                 {
-                    xNode.ChildNodes.Item(sAttribute).InnerText = sValue;
+                    xNode.ChildNodes.Item(childIndex).InnerText = sValue;
                     xmlDoc.Save(SFileName);
                     bRet = true;
                 }
@@ -273,7 +273,7 @@ namespace XMLRW
         /// <summary>
         /// Like xml_Hs_Read, but writes sValue and saves the file after each matching node.
         /// </summary>
-        public bool xml_Hs_Update(string SFileName, string sId, string HsId, string sName, int sAttribute, string sValue)
+        public bool xml_Hs_Update(string SFileName, string sId, string HsId, string sName, int childIndex, string sValue)
         {
             XmlDocument xmlDoc;
             XmlNodeList xmlNodeList;
@@ -318,7 +318,7 @@ namespace XMLRW
 
                     if ((str == sId) && (hsStr == HsId))
                     {
-                        xNode.ChildNodes.Item(sAttribute).InnerText = sValue;
+                        xNode.ChildNodes.Item(childIndex).InnerText = sValue;
                         xmlDoc.Save(SFileName);
                         bRet = true;
                     }
@@ -326,7 +326,7 @@ namespace XMLRW
                 }
                 else
                 {
-                    xNode.ChildNodes.Item(sAttribute).InnerText = sValue;
+                    xNode.ChildNodes.Item(childIndex).InnerText = sValue;
                     xmlDoc.Save(SFileName);
                     bRet = true;
                 }
@@ -359,10 +359,10 @@ namespace XMLRW
 
 
         /// <summary>
-        /// sAttribute is a scene id, compared as its decimal string. The method always returns
+        /// sceneId is compared as its decimal string. The method always returns
         /// true, even when no scene matched.
         /// </summary>
-        public bool xml_Attribute_Update(string SFileName, int sAttribute, string sValue)
+        public bool xml_Attribute_Update(string SFileName, int sceneId, string sValue)
         {
 
             XmlDocument xmlDoc = new XmlDocument();
@@ -373,7 +373,7 @@ namespace XMLRW
 
             foreach (XmlNode xNodeAttr in xNodeList)
             {
-                if (xNodeAttr.Attributes.GetNamedItem("PVImageId").Value == sAttribute.ToString())
+                if (xNodeAttr.Attributes.GetNamedItem("PVImageId").Value == sceneId.ToString())
                 {
                     xNodeAttr.Attributes.GetNamedItem("position").Value = sValue;
                     xmlDoc.Save(SFileName);
@@ -389,7 +389,7 @@ namespace XMLRW
         /// RemoveAll clears the attributes and children before the scene is detached. The file is
         /// saved for each scene removed. The method always returns true.
         /// </summary>
-        public bool xml_Attribute_Delete(string SFileName, int sAttribute)
+        public bool xml_Attribute_Delete(string SFileName, int sceneId)
         {
 
             XmlDocument xmlDoc = new XmlDocument();
@@ -401,7 +401,7 @@ namespace XMLRW
             foreach (XmlNode xNodeAttr in xNodeList)
             {
 
-                if (xNodeAttr.Attributes.GetNamedItem("PVImageId").Value == sAttribute.ToString())
+                if (xNodeAttr.Attributes.GetNamedItem("PVImageId").Value == sceneId.ToString())
                 {
 
                     xNodeAttr.RemoveAll();
