@@ -794,11 +794,11 @@ namespace MelnoRex
 		//Load Method
 		#region Load Method
 
-			private void Form_Load(System.Object sender, System.EventArgs e)
+			private void Form_Activated(System.Object sender, System.EventArgs e)
 			{
 
 					
-				// Form_Load is wired to Activated, so this runs on every activation. A caption
+				// This runs on every activation. A caption
 				// format such as "close,120,80" becomes "120,80", giving posX 120 and posY 80.
 				string parList  = System.Windows.Forms.Application.SafeTopLevelCaptionFormat;
 				if(parList.Length > 5 && parList.Substring(0,5) == "close")
@@ -1065,7 +1065,7 @@ namespace MelnoRex
 				this.Name = "frmNav";
 
 				this.Closing += new CancelEventHandler(Navigation_Closing);
-				this.Activated +=new EventHandler(Form_Load);
+				this.Activated +=new EventHandler(Form_Activated);
 				this.MinimumSizeChanged +=new EventHandler(ImageCountCheck);
 				this.MaximumSizeChanged +=new EventHandler(Preview_Click);
                 this.Closed +=new EventHandler(Form_Closed);

@@ -86,7 +86,7 @@ namespace MelnoRex
 			{
 				InitializeComponent();
 				this.StartPosition = FormStartPosition.CenterScreen;
-				// This name is a placeholder until Form_Load reads the album name on the first
+				// This name is a placeholder until Form_Activated reads the album name on the first
 				// activation.
 				this.AccessibleName = "frmNav";
 				SetToolTip();
@@ -142,7 +142,7 @@ namespace MelnoRex
 
 				// Activated fires on every activation, but the body runs only while no step has
 				// been chosen (Text is "").
-				this.Activated +=new System.EventHandler(this.Form_Load);
+				this.Activated +=new System.EventHandler(this.Form_Activated);
 				// MinimumSize doubles as the image-count flag. A height of 100 means the album has
 				// no scene images and 200 means it has some. Changing it raises this event, and
 				// ImageCountCheck re-gates the later steps.
@@ -541,7 +541,7 @@ namespace MelnoRex
 			else if (this.Text == "Manage")
 			{
 				// Scene cannot be reached from Manage while the album has no images, using the
-				// same height-100 flag set in Form_Load.
+				// same height-100 flag set in Form_Activated.
 				if (this.MinimumSize.Height == 100)
 				{	
 					MessageBox.Show("No Image Selected", "360 MelnoRex");
@@ -766,7 +766,7 @@ namespace MelnoRex
 			imgMenuHelp.ContextMenu.Show(imgMenuHelp, mnuPoint);
 		}
 
-		private void Form_Load(object sender, System.EventArgs e)
+		private void Form_Activated(object sender, System.EventArgs e)
 		{
 
 			if (this.Text == "")
