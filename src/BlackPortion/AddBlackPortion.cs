@@ -9,7 +9,7 @@ namespace BlackPortion
 {
 	public class AddBlackPortion
 	{
-		public void AddBlackPortion1(string sImage)
+		public void AddBlackPortionHeight(string sImage)
 		{
 			ImageHeader ih = new ImageHeader();
 

@@ -1661,7 +1661,7 @@ namespace _BELTAZAManage
 						if(imgHead.GetData(imgFilePath[sId]) == "b" || imgHead.GetData(imgFilePath[sId]) == "t")
 						{
 							AddBlackPortion addBlackPortion = new AddBlackPortion();
-							addBlackPortion.AddBlackPortion1(sBoxPht);
+							addBlackPortion.AddBlackPortionHeight(sBoxPht);
 						}
 						else
 						{
