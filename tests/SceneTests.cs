@@ -46,7 +46,7 @@ namespace Tests
 		static void Choose(object step, int scene)
 		{
 			PictureBox[] pics = Ui.Get<PictureBox[]>(step, "_Pic");
-			((_galroTia_Scene.Scene_BELTAZA)step).Pic_DoubleClick(pics[scene], EventArgs.Empty);
+			((_galroTia_Scene.Scene_BELTAZA)step).Pic_Click(pics[scene], EventArgs.Empty);
 		}
 
 		[Fact]

@@ -346,7 +346,7 @@ namespace _galroTia_Scene
                             _Pic[i].BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                             // The image is scaled to 120x60 and shown in a 100x60 box.
                             _Pic[i].Image = Image.FromFile(Application.StartupPath + albumPath + @"/PV_Images/" + PVI).GetThumbnailImage(120, 60, null, IntPtr.Zero);
-                            _Pic[i].Click += new System.EventHandler(this.Pic_DoubleClick);
+                            _Pic[i].Click += new System.EventHandler(this.Pic_Click);
                             // Each thumbnail and its label take a 75 px slot. The panel grows by
                             // the same amount so every slot stays inside it.
                             MynewPos.Y += 75;
@@ -362,7 +362,7 @@ namespace _galroTia_Scene
                     _BrowserSceneView.Visible = true;
                     _PanelSceneBottom.Visible = false;
                     // The first listed scene is shown at load without any save step.
-                    Pic_DoubleClick(intialImg); 
+                    Pic_Click(intialImg); 
                 }
             }
             catch (Exception e)
@@ -375,7 +375,7 @@ namespace _galroTia_Scene
         /// Clicking a thumbnail saves the current scene, then loads the clicked scene's fields and
         /// view.
         /// </summary>
-        public void Pic_DoubleClick(object sender, EventArgs e)
+        public void Pic_Click(object sender, EventArgs e)
         {
             // Before switching scenes, the current one is validated and saved. If validation
             // fails, the method returns and the previous scene stays selected.
@@ -385,7 +385,7 @@ namespace _galroTia_Scene
                 {
                     return;
                 }
-                wrtieToXml();
+                writeToXml();
             }
             _BrowserSceneView.Visible = true;
             _BrowserSceneView.Navigate("about:blank");
@@ -416,7 +416,7 @@ namespace _galroTia_Scene
                 
                 _txtSceneName.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 4);
                 _txtSceneDescription.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 5);
-                // Newlines in the description are stored as '~' in the album file, and wrtieToXml
+                // Newlines in the description are stored as '~' in the album file, and writeToXml
                 // converts them back on save.
                 _txtSceneDescription.Text = _txtSceneDescription.Text.Replace("~", "\n");
 
@@ -458,7 +458,7 @@ namespace _galroTia_Scene
         /// This overload selects a scene without validating or saving the previous one. It is used
         /// for the first scene at load and to restore the selection after a preview.
         /// </summary>
-        public void Pic_DoubleClick(int imgRef)
+        public void Pic_Click(int imgRef)
         {
             _BrowserSceneView.Refresh();
             _BrowserSceneView.Visible = true;
@@ -579,7 +579,7 @@ namespace _galroTia_Scene
         /// This writes the edited fields and the viewer's fov, pan and tilt for the scene in sRef
         /// into the temp album file.
         /// </summary>
-        public void wrtieToXml()
+        public void writeToXml()
         {
             try
             {
@@ -641,7 +641,7 @@ namespace _galroTia_Scene
                     {
                         return;
                     }
-                    wrtieToXml();
+                    writeToXml();
                 }
                
                 // Slot 1 set to "1" marks preview mode. PreviewStop resets it to "0".
@@ -739,7 +739,7 @@ namespace _galroTia_Scene
                     }
                 }
 
-                Pic_DoubleClick(k);
+                Pic_Click(k);
                
 
             }
@@ -751,7 +751,7 @@ namespace _galroTia_Scene
 
         /// <summary>
         /// This copies a chosen sound into the album's audio folder. The album entry itself is
-        /// written by wrtieToXml from the label text.
+        /// written by writeToXml from the label text.
         /// </summary>
         private void AddSound(object sender, System.EventArgs e)
         {
@@ -844,7 +844,7 @@ namespace _galroTia_Scene
                 {
                     return;
                 }
-                wrtieToXml();
+                writeToXml();
 
             }
         }
