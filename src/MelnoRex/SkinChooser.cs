@@ -456,9 +456,8 @@ namespace MelnoRex
 		private void SaveJPEG(Bitmap theBitMap, FileStream filename)
 		{
 			ImageCodecInfo ICI = GetEncoderInfo("image/jpeg");                
-			Encoder E = Encoder.Quality;
 			EncoderParameters EPs = new EncoderParameters(1);
-			EncoderParameter EP = new EncoderParameter(E, (long) 90);
+			EncoderParameter EP = new EncoderParameter(Encoder.Quality, (long) 90);
 			EPs.Param[0] = EP;
 			theBitMap.Save(filename, ICI, EPs);
 		}

@@ -92,8 +92,7 @@ namespace _galroTia_Scene
                 // Album values are parsed and written with Convert and ToString, so the thread
                 // culture is fixed to en-US. Without it, a comma-decimal locale would misread
                 // "1.5" and write "1,5".
-                CultureInfo MyCulture = new CultureInfo("en-US");
-                Thread.CurrentThread.CurrentCulture = MyCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
 
                 // The album folder name comes from the chooser file and is resolved against the
                 // startup path.
@@ -426,8 +425,7 @@ namespace _galroTia_Scene
                 // tenths, so 1.5 becomes 15. A value outside the track bar's range throws, and the
                 // handler below catches it.
                 double rot1 = (Convert.ToDouble(rotation) * 10);
-                int rot = Convert.ToInt32(rot1);
-                _trackRotation.Value = rot;
+                _trackRotation.Value = Convert.ToInt32(rot1);
                 this.SetToolTipText();
                 _PanelSceneBottom.Visible = true;
                 // Add Sound is shown when the scene has no sound entry, and Remove Sound
@@ -490,8 +488,7 @@ namespace _galroTia_Scene
                 _lblSoundName.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/Sound", 0);
                 float rotation = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 9));
                 double rot1 = (Convert.ToDouble(rotation) * 10);
-                int rot = Convert.ToInt32(rot1);
-                _trackRotation.Value = rot;
+                _trackRotation.Value = Convert.ToInt32(rot1);
                 this.SetToolTipText();
                 _PanelSceneBottom.Visible = true;
                 if (xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/Sound", 0).Replace(" ", "") == null || xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/Sound", 0).Length == 0)
@@ -596,22 +593,21 @@ namespace _galroTia_Scene
                 // The viewer page exposes its current view as input elements named fovInit,
                 // panInit and tiltInit. Their values are copied into the album.
                 HTMLDocument doc = (HTMLDocument)_BrowserSceneView.Document;
-                IHTMLElementCollection TagCol = doc.getElementsByTagName("input");
-                foreach (IHTMLElement filter in TagCol)
+                foreach (IHTMLElement input in doc.getElementsByTagName("input"))
                 {
-                    if (filter.getAttribute("name", 0).ToString() == "fovInit")
+                    if (input.getAttribute("name", 0).ToString() == "fovInit")
                     {
-                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Fov", 0, filter.getAttribute("value", 0).ToString());                       
+                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Fov", 0, input.getAttribute("value", 0).ToString());                       
                     }
                     // Pan is written only when the page supplies a non-empty value, so an empty
                     // field does not overwrite the stored pan.
-                    if (filter.getAttribute("name", 0).ToString() == "panInit" && (filter.getAttribute("value", 0).ToString().Length!=0))
+                    if (input.getAttribute("name", 0).ToString() == "panInit" && (input.getAttribute("value", 0).ToString().Length!=0))
                     {
-                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Pan", 0, filter.getAttribute("value", 0).ToString());                      
+                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Pan", 0, input.getAttribute("value", 0).ToString());                      
                     }
-                    if (filter.getAttribute("name", 0).ToString() == "tiltInit")
+                    if (input.getAttribute("name", 0).ToString() == "tiltInit")
                     {
-                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Tilt", 0, filter.getAttribute("value", 0).ToString());                      
+                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Tilt", 0, input.getAttribute("value", 0).ToString());                      
                     }
                   
                 }
@@ -758,8 +754,7 @@ namespace _galroTia_Scene
             try
             {
                 // Create does nothing if the audio folder already exists.
-                System.IO.DirectoryInfo dirTree = new System.IO.DirectoryInfo(Application.StartupPath + albumPath + @"\PV_Audio"); ;
-               dirTree.Create();
+                new System.IO.DirectoryInfo(Application.StartupPath + albumPath + @"\PV_Audio").Create();
 
                 System.Windows.Forms.OpenFileDialog findFile = new System.Windows.Forms.OpenFileDialog();
                 findFile.Filter = "Sound Files (*.mid)|*.mid|(*.wav)|*.wav|(*.au)|*.au|(*.aif)|*.aif";
