@@ -92,8 +92,7 @@ namespace _galroTia_Scene
                 // Album values are parsed and written with Convert and ToString, so the thread
                 // culture is fixed to en-US. Without it, a comma-decimal locale would misread
                 // "1.5" and write "1,5".
-                CultureInfo MyCulture = new CultureInfo("en-US");
-                Thread.CurrentThread.CurrentCulture = MyCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
 
                 // The album folder name comes from the chooser file and is resolved against the
                 // startup path.
@@ -346,7 +345,7 @@ namespace _galroTia_Scene
                             _Pic[i].BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                             // The image is scaled to 120x60 and shown in a 100x60 box.
                             _Pic[i].Image = Image.FromFile(Application.StartupPath + albumPath + @"/PV_Images/" + PVI).GetThumbnailImage(120, 60, null, IntPtr.Zero);
-                            _Pic[i].Click += new System.EventHandler(this.Pic_DoubleClick);
+                            _Pic[i].Click += new System.EventHandler(this.Pic_Click);
                             // Each thumbnail and its label take a 75 px slot. The panel grows by
                             // the same amount so every slot stays inside it.
                             MynewPos.Y += 75;
@@ -362,7 +361,7 @@ namespace _galroTia_Scene
                     _BrowserSceneView.Visible = true;
                     _PanelSceneBottom.Visible = false;
                     // The first listed scene is shown at load without any save step.
-                    Pic_DoubleClick(intialImg); 
+                    Pic_Click(intialImg); 
                 }
             }
             catch (Exception e)
@@ -375,7 +374,7 @@ namespace _galroTia_Scene
         /// Clicking a thumbnail saves the current scene, then loads the clicked scene's fields and
         /// view.
         /// </summary>
-        public void Pic_DoubleClick(object sender, EventArgs e)
+        public void Pic_Click(object sender, EventArgs e)
         {
             // Before switching scenes, the current one is validated and saved. If validation
             // fails, the method returns and the previous scene stays selected.
@@ -385,7 +384,7 @@ namespace _galroTia_Scene
                 {
                     return;
                 }
-                wrtieToXml();
+                writeToXml();
             }
             _BrowserSceneView.Visible = true;
             _BrowserSceneView.Navigate("about:blank");
@@ -416,7 +415,7 @@ namespace _galroTia_Scene
                 
                 _txtSceneName.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 4);
                 _txtSceneDescription.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 5);
-                // Newlines in the description are stored as '~' in the album file, and wrtieToXml
+                // Newlines in the description are stored as '~' in the album file, and writeToXml
                 // converts them back on save.
                 _txtSceneDescription.Text = _txtSceneDescription.Text.Replace("~", "\n");
 
@@ -426,8 +425,7 @@ namespace _galroTia_Scene
                 // tenths, so 1.5 becomes 15. A value outside the track bar's range throws, and the
                 // handler below catches it.
                 double rot1 = (Convert.ToDouble(rotation) * 10);
-                int rot = Convert.ToInt32(rot1);
-                _trackRotation.Value = rot;
+                _trackRotation.Value = Convert.ToInt32(rot1);
                 this.SetToolTipText();
                 _PanelSceneBottom.Visible = true;
                 // Add Sound is shown when the scene has no sound entry, and Remove Sound
@@ -458,7 +456,7 @@ namespace _galroTia_Scene
         /// This overload selects a scene without validating or saving the previous one. It is used
         /// for the first scene at load and to restore the selection after a preview.
         /// </summary>
-        public void Pic_DoubleClick(int imgRef)
+        public void Pic_Click(int imgRef)
         {
             _BrowserSceneView.Refresh();
             _BrowserSceneView.Visible = true;
@@ -490,8 +488,7 @@ namespace _galroTia_Scene
                 _lblSoundName.Text = xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/Sound", 0);
                 float rotation = Convert.ToSingle(xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/PVImage", 9));
                 double rot1 = (Convert.ToDouble(rotation) * 10);
-                int rot = Convert.ToInt32(rot1);
-                _trackRotation.Value = rot;
+                _trackRotation.Value = Convert.ToInt32(rot1);
                 this.SetToolTipText();
                 _PanelSceneBottom.Visible = true;
                 if (xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/Sound", 0).Replace(" ", "") == null || xml_RW.xml_Scene_Read(Application.StartupPath + @"\temp\album.pvp", sRef, "/Sound", 0).Length == 0)
@@ -579,7 +576,7 @@ namespace _galroTia_Scene
         /// This writes the edited fields and the viewer's fov, pan and tilt for the scene in sRef
         /// into the temp album file.
         /// </summary>
-        public void wrtieToXml()
+        public void writeToXml()
         {
             try
             {
@@ -596,22 +593,21 @@ namespace _galroTia_Scene
                 // The viewer page exposes its current view as input elements named fovInit,
                 // panInit and tiltInit. Their values are copied into the album.
                 HTMLDocument doc = (HTMLDocument)_BrowserSceneView.Document;
-                IHTMLElementCollection TagCol = doc.getElementsByTagName("input");
-                foreach (IHTMLElement filter in TagCol)
+                foreach (IHTMLElement input in doc.getElementsByTagName("input"))
                 {
-                    if (filter.getAttribute("name", 0).ToString() == "fovInit")
+                    if (input.getAttribute("name", 0).ToString() == "fovInit")
                     {
-                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Fov", 0, filter.getAttribute("value", 0).ToString());                       
+                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Fov", 0, input.getAttribute("value", 0).ToString());                       
                     }
                     // Pan is written only when the page supplies a non-empty value, so an empty
                     // field does not overwrite the stored pan.
-                    if (filter.getAttribute("name", 0).ToString() == "panInit" && (filter.getAttribute("value", 0).ToString().Length!=0))
+                    if (input.getAttribute("name", 0).ToString() == "panInit" && (input.getAttribute("value", 0).ToString().Length!=0))
                     {
-                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Pan", 0, filter.getAttribute("value", 0).ToString());                      
+                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Pan", 0, input.getAttribute("value", 0).ToString());                      
                     }
-                    if (filter.getAttribute("name", 0).ToString() == "tiltInit")
+                    if (input.getAttribute("name", 0).ToString() == "tiltInit")
                     {
-                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Tilt", 0, filter.getAttribute("value", 0).ToString());                      
+                        isSaved = xml_RW.xml_Scene_Update(Application.StartupPath + @"\temp\album.pvp", sRef, "/Tilt", 0, input.getAttribute("value", 0).ToString());                      
                     }
                   
                 }
@@ -641,7 +637,7 @@ namespace _galroTia_Scene
                     {
                         return;
                     }
-                    wrtieToXml();
+                    writeToXml();
                 }
                
                 // Slot 1 set to "1" marks preview mode. PreviewStop resets it to "0".
@@ -739,7 +735,7 @@ namespace _galroTia_Scene
                     }
                 }
 
-                Pic_DoubleClick(k);
+                Pic_Click(k);
                
 
             }
@@ -751,15 +747,14 @@ namespace _galroTia_Scene
 
         /// <summary>
         /// This copies a chosen sound into the album's audio folder. The album entry itself is
-        /// written by wrtieToXml from the label text.
+        /// written by writeToXml from the label text.
         /// </summary>
         private void AddSound(object sender, System.EventArgs e)
         {
             try
             {
                 // Create does nothing if the audio folder already exists.
-                System.IO.DirectoryInfo dirTree = new System.IO.DirectoryInfo(Application.StartupPath + albumPath + @"\PV_Audio"); ;
-               dirTree.Create();
+                new System.IO.DirectoryInfo(Application.StartupPath + albumPath + @"\PV_Audio").Create();
 
                 System.Windows.Forms.OpenFileDialog findFile = new System.Windows.Forms.OpenFileDialog();
                 findFile.Filter = "Sound Files (*.mid)|*.mid|(*.wav)|*.wav|(*.au)|*.au|(*.aif)|*.aif";
@@ -844,7 +839,7 @@ namespace _galroTia_Scene
                 {
                     return;
                 }
-                wrtieToXml();
+                writeToXml();
 
             }
         }
