@@ -48,7 +48,7 @@ namespace _galroTia_Scene
         int k;
         int noImgs;
 
-        int intialImg = 0;
+        int initialImg = 0;
         bool isSaved = false;
         public string[] sceneRef;
         public string sRef = null;
@@ -320,9 +320,9 @@ namespace _galroTia_Scene
                             i = Convert.ToInt32(attribute);
                             // Only the first non-empty reference becomes the scene shown
                             // initially.
-                            if (intialImg == 0)
+                            if (initialImg == 0)
                             {
-                                intialImg = i;
+                                initialImg = i;
                             }
                             Label lblThumb = new Label();
                             sceneRef[i] = attribute;
@@ -361,7 +361,7 @@ namespace _galroTia_Scene
                     _BrowserSceneView.Visible = true;
                     _PanelSceneBottom.Visible = false;
                     // The first listed scene is shown at load without any save step.
-                    Pic_Click(intialImg); 
+                    Pic_Click(initialImg); 
                 }
             }
             catch (Exception e)
