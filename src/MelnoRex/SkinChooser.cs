@@ -453,13 +453,13 @@ namespace MelnoRex
 		/// <summary>
 		/// Writes the bitmap as JPEG at quality 90.
 		/// </summary>
-		private void SaveJPEG(Bitmap theBitMap, FileStream filename)
+		private void SaveJPEG(Bitmap theBitMap, FileStream stream)
 		{
 			ImageCodecInfo ICI = GetEncoderInfo("image/jpeg");                
 			EncoderParameters EPs = new EncoderParameters(1);
 			EncoderParameter EP = new EncoderParameter(Encoder.Quality, (long) 90);
 			EPs.Param[0] = EP;
-			theBitMap.Save(filename, ICI, EPs);
+			theBitMap.Save(stream, ICI, EPs);
 		}
 
 		/// <summary>
