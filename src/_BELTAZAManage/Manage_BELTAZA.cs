@@ -1599,31 +1599,31 @@ namespace _BELTAZAManage
 			try
 			{
 				Compress compress = new Compress();
-				System.IO.DirectoryInfo fi = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"/PV_Images");
-				if (fi.Exists == false)
+				System.IO.DirectoryInfo pvFolder = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"/PV_Images");
+				if (pvFolder.Exists == false)
 				{
-					fi.Create();
+					pvFolder.Create();
 				}
-				System.IO.DirectoryInfo fi1 = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"\\PT_Images");
-				if (fi1.Exists == false)
+				System.IO.DirectoryInfo ptFolder = new System.IO.DirectoryInfo(Application.StartupPath+albumPath+"\\PT_Images");
+				if (ptFolder.Exists == false)
 				{
-					fi1.Create();
+					ptFolder.Create();
 				}
 
 				if (imgFilePath[sId] != null)
 				{
-					string sBox = "R";
-					string sBox1 = null;
-					string sBoxPht = null;
-					sBoxPht = fi+"/BELTAZA_"+sId+"_PV.jpg";
+					string header = "R";
+					string headerMark = null;
+					string pvImagePath = null;
+					pvImagePath = pvFolder+"/BELTAZA_"+sId+"_PV.jpg";
 					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
-						sBox = imgHead.GetData(imgFilePath[sId]);
+						header = imgHead.GetData(imgFilePath[sId]);
 					}
 					if(lensType == "StitchedImages")
 					{
-						sBox = imgHead.GetPanMax(imgFilePath[sId]);
-						sBox1=sBox.Substring(0,1);
+						header = imgHead.GetPanMax(imgFilePath[sId]);
+						headerMark=header.Substring(0,1);
 					}
 					_Pic[sId].Image = null;
 					fs = new System.IO.FileStream(imgFilePath[sId], FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
@@ -1635,52 +1635,52 @@ namespace _BELTAZAManage
 					fs.Close();
 					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
-						if(sBox == "b" || sBox == "t")
+						if(header == "b" || header == "t")
 						{
-							imgHead.SetData(outImg,sBox);
+							imgHead.SetData(outImg,header);
 						}
 					}
 
 					if(lensType == "StitchedImages")
 					{
-						if(sBox1 == "n" || sBox1 == "t" || sBox1 == "b")
+						if(headerMark == "n" || headerMark == "t" || headerMark == "b")
 						{
 						}
 						else
 						{
-							imgHead.SetData(outImg,sBox);
+							imgHead.SetData(outImg,header);
 						}
 					}
 				
-					compress.SaveImage(outImg,sBoxPht);
+					compress.SaveImage(outImg,pvImagePath);
 				
-					System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
+					System.IO.File.SetAttributes(pvImagePath,FileAttributes.Normal);
 
 					if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 					{
 						if(imgHead.GetData(imgFilePath[sId]) == "b" || imgHead.GetData(imgFilePath[sId]) == "t")
 						{
 							AddBlackPortion addBlackPortion = new AddBlackPortion();
-							addBlackPortion.AddBlackPortionHeight(sBoxPht);
+							addBlackPortion.AddBlackPortionHeight(pvImagePath);
 						}
 						else
 						{
 							// Skipped when the slot already points at the output file, because
 							// File.Copy onto its own path throws.
-							if(imgFilePath[sId] != sBoxPht)
+							if(imgFilePath[sId] != pvImagePath)
 							{
-								System.IO.File.Copy(imgFilePath[sId],sBoxPht,true);
-								System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
+								System.IO.File.Copy(imgFilePath[sId],pvImagePath,true);
+								System.IO.File.SetAttributes(pvImagePath,FileAttributes.Normal);
 							}
-							System.IO.FileInfo f2 = new System.IO.FileInfo(sBoxPht);
+							System.IO.FileInfo f2 = new System.IO.FileInfo(pvImagePath);
 							// This copy is taken before the watermark is added below, so PT_Images
 							// receives the image without the watermark.
-							System.IO.File.Copy(sBoxPht,fi1+"\\" + f2.Name,true);
-							System.IO.File.SetAttributes(fi1+"\\" + f2.Name,FileAttributes.Normal);
+							System.IO.File.Copy(pvImagePath,ptFolder+"\\" + f2.Name,true);
+							System.IO.File.SetAttributes(ptFolder+"\\" + f2.Name,FileAttributes.Normal);
 						}
 					}
 
-						fs = new System.IO.FileStream(sBoxPht, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
+						fs = new System.IO.FileStream(pvImagePath, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 						System.Drawing.Bitmap img = new Bitmap(System.Drawing.Image.FromStream(fs));
 						fs.Flush();
 						fs.Close();
@@ -1689,53 +1689,53 @@ namespace _BELTAZAManage
 						outImg = watermark.AddWaterMark(img);
 						if(lensType == "Egg" || lensType == "RemoteReality" || lensType == "TotalView")
 						{
-							if(sBox == "b" || sBox == "t")
+							if(header == "b" || header == "t")
 							{
-								imgHead.SetData(outImg,sBox);
+								imgHead.SetData(outImg,header);
 							}
 						}
 						if(lensType == "StitchedImages")
 						{
-							if(sBox1 == "n" || sBox1 == "t" || sBox1 == "b" || sBox1 == "f")
+							if(headerMark == "n" || headerMark == "t" || headerMark == "b" || headerMark == "f")
 							{
 							}
 							else
 							{
-								imgHead.SetData(outImg,sBox);
+								imgHead.SetData(outImg,header);
 							}
 						}
-						compress.SaveImage(outImg,sBoxPht);
+						compress.SaveImage(outImg,pvImagePath);
 
 						//show Saved Image
-						fs = new System.IO.FileStream(sBoxPht, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
+						fs = new System.IO.FileStream(pvImagePath, FileMode.Open, FileAccess.Read,FileShare.ReadWrite);
 						_Pic[sId].Image = System.Drawing.Image.FromStream(fs).GetThumbnailImage(120,65,null,IntPtr.Zero);
 						fs.Flush();
 						fs.Close();
 
 						if(lensType == "StitchedImages")
 						{
-							if(sBox1 != "n" && sBox1 != "t" && sBox1 != "b" && sBox1 != "f")
+							if(headerMark != "n" && headerMark != "t" && headerMark != "b" && headerMark != "f")
 							{
 								AddBlackPortion BP=new AddBlackPortion();
-								BP.AddBlackPortionWidth(sBoxPht);
+								BP.AddBlackPortionWidth(pvImagePath);
 							}
 							else
 							{
-								if(imgFilePath[sId] != sBoxPht)
+								if(imgFilePath[sId] != pvImagePath)
 								{
-									System.IO.File.Copy(imgFilePath[sId],sBoxPht,true);
-									System.IO.File.SetAttributes(sBoxPht,FileAttributes.Normal);
+									System.IO.File.Copy(imgFilePath[sId],pvImagePath,true);
+									System.IO.File.SetAttributes(pvImagePath,FileAttributes.Normal);
 								}
-								System.IO.FileInfo f3 = new System.IO.FileInfo(sBoxPht);
-								System.IO.File.Copy(sBoxPht,fi1+"\\" + f3.Name,true);
-								System.IO.File.SetAttributes(fi1+"\\" + f3.Name,FileAttributes.Normal);
+								System.IO.FileInfo f3 = new System.IO.FileInfo(pvImagePath);
+								System.IO.File.Copy(pvImagePath,ptFolder+"\\" + f3.Name,true);
+								System.IO.File.SetAttributes(ptFolder+"\\" + f3.Name,FileAttributes.Normal);
 							}
 						}
 
 					outImg.Dispose();
 					// From here on the slot points at the saved file, so later saves and moves
 					// work from that file rather than the original.
-					imgFilePath[sId] = sBoxPht;
+					imgFilePath[sId] = pvImagePath;
 				}
 
 				if (imgFilePath[sId] != null)
@@ -1749,14 +1749,14 @@ namespace _BELTAZAManage
 						fs.Flush();
 						fs.Close();
 
-						string fn1 = fi+"\\Logo_" + sId + ".jpg";
-						compress.SaveImage(imgLogo,fi+"\\Logo_" + sId + ".jpg");
+						string logoPath = pvFolder+"\\Logo_" + sId + ".jpg";
+						compress.SaveImage(imgLogo,pvFolder+"\\Logo_" + sId + ".jpg");
 
-						System.IO.File.SetAttributes(fn1,FileAttributes.Normal);
+						System.IO.File.SetAttributes(logoPath,FileAttributes.Normal);
 
 
 						imgLogo.Dispose();
-						imgFilePathLogo[sId] = fi+"\\Logo_" + sId + ".jpg";
+						imgFilePathLogo[sId] = pvFolder+"\\Logo_" + sId + ".jpg";
 
 						if(imgFilePathLogo[sId-1] != null)
 						{
