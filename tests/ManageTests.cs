@@ -273,10 +273,30 @@ namespace Tests
 			{
 				MelnoRex.Navigation nav;
 				Manage_BELTAZA m = NewAlbum("Kaidan", out nav);
-				Ui.Invoke(m, "AddImage", (object)Images(Temp("lens"), Color.Red));
+				// Red on the left, blue on the right.
+				string halves = Temp("halves.jpg");
+				using (Bitmap b = new Bitmap(400, 200))
+				{
+					using (Graphics g = Graphics.FromImage(b))
+					{
+						g.Clear(Color.Red);
+						g.FillRectangle(Brushes.Blue, 200, 0, 200, 200);
+					}
+					b.Save(halves, ImageFormat.Jpeg);
+				}
+				Ui.Invoke(m, "AddImage", (object)new[] { halves });
 				Assert.Empty(Ui.Messages);
 				Assert.Equal("0", Ui.Read(Ui.AlbumFile, "1", "/PVImage", 1));
 				Assert.Contains((Button)Ui.Get(m, "_btnFlipVertical"), nav.Controls.OfType<Button>());
+				// Select it, Flip Horizontal, then the Save button: the saved image is mirrored.
+				Ui.Invoke(m, "PicDoubleClick_N", 1);
+				Ui.Invoke(m, "FlipHorizontal", null, EventArgs.Empty);
+				Ui.Invoke(m, "SavePreview", null, EventArgs.Empty);
+				using (Bitmap saved = new Bitmap(new MemoryStream(File.ReadAllBytes(PV(1)))))
+				{
+					Assert.True(Near(Color.Blue, saved.GetPixel(saved.Width / 4, saved.Height / 2)));
+					Assert.True(Near(Color.Red, saved.GetPixel(saved.Width * 3 / 4, saved.Height / 2)));
+				}
 			});
 		}
 	}

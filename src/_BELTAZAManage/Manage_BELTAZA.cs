@@ -745,8 +745,9 @@ namespace _BELTAZAManage
 				ImgWidth = System.Drawing.Image.FromStream(fs).Width;
 				ImgHeight = System.Drawing.Image.FromStream(fs).Height;
 				_Pic_Preview.SizeMode = PictureBoxSizeMode.StretchImage;
-				// A copy, as the flips and sliders use the preview after fs is closed.
-				_Pic_Preview.Image=new Bitmap(System.Drawing.Image.FromStream(fs));
+				// Decoded from the file's bytes in memory, which live as long as the image: the
+				// flips and sliders use the preview after fs is closed.
+				_Pic_Preview.Image=System.Drawing.Image.FromStream(new MemoryStream(File.ReadAllBytes(RestorePath)));
 				fs.Flush();
 				fs.Close();
 
